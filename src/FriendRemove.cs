@@ -1,0 +1,39 @@
+using System.Text;
+using UnityEngine;
+
+public class FriendRemove : WebMethodMessage
+{
+    public FriendRemove()
+        : base()
+    {
+        mMethodName = "friendRemove";
+    }
+
+    /// <summary>
+    /// The id is posted under the field name friendId, along with the security token only.
+    /// </summary>
+    public void Send(string friendCalletorId)
+    {
+        // Build http form
+        WWWForm form = new WWWForm();
+        AddSecurityToken(form);
+        form.AddField("friendId", friendCalletorId, System.Text.Encoding.UTF8);
+        SendRequest(form);
+    }
+
+    #region Response
+
+    protected override WebResponse DeserialiseResponse(string response)
+    {
+        return Serialization.FromString<FriendRemoveResponse>(response);
+    }
+
+    protected override void ResponseSuccess(WebResponse webResponse)
+    {
+        FriendRemoveResponse response = (FriendRemoveResponse)webResponse;
+        // Success reports the FriendId returned by the service, not the argument passed to Send.
+        OnSucceeded(new EventArgsMessage(response.FriendId));
+    }
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShowEveryPlay : MonoBehaviour
+{
+	/// <summary>
+	/// Empty click handler; clicking does nothing.
+	/// </summary>
+	public void OnClick () {
+	}
+}

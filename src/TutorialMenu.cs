@@ -1,0 +1,28 @@
+using UnityEngine;
+using UGameTools;
+
+/// <summary>
+/// Tutorial menu with no behaviour beyond the base Menu.
+/// </summary>
+public class TutorialMenu : Menu
+{
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+
+    // Use this for initialization
+    public void Start()
+    {
+    }
+
+    public void OnSubmit()
+    {
+
+    }
+
+    public override void Initialise()
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WatchReplay: MonoBehaviour {
+	/// <summary>
+	/// Empty click handler; clicking does nothing.
+	/// </summary>
+	public void OnClick () {
+	}
+}
