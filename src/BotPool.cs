@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum BotType { InvalidBot, Medium, Heavy }
-
 /// <summary>
 /// Pools bot GameObjects per type. A bot is either in its free list or in its used dictionary under
 /// a tag, never both. Released bots sit inactive under PooledBots.

@@ -17,6 +17,9 @@ public enum BotSubClass
 public enum BotType
 {
     NotSet = 0,
+    InvalidBot = 0,
+    None = 0,
+    Undefined = 0,
     Heavy = 1,
     Medium = 2
 }
@@ -249,7 +252,8 @@ public enum MessageFilter
     Vincent = 1 << 24,
     GCPlayer = 1 << 25,
     JavaScript = 1 << 26,
-    CalletorApi = 1 << 27
+    CalletorApi = 1 << 27,
+    Undefined = 1 << 28
 }
 
 public enum MusicClips

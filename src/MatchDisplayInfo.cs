@@ -1,16 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum HakitsuStatus
-{
-    Lost,
-	Open,
-	Won,
-	Invited,
-	MatchMaking,
-	Unknown
-}
-
 /// <summary>
 /// Sorts a match list: finished matches (won or lost) come after unfinished ones, then matches
 /// where it is the local player's turn, then the most recent last action first.

@@ -44,7 +44,7 @@ public abstract class WebMethod
         // The test harness can fail a method before any network traffic. Its error is raised
         // through Failed and no request is sent.
         WebError webError = WebTestHarness.Get.DoTest(mMethodName);
-        if (webError != WebError.None)
+        if (webError != WebError.NotSet)
         {
             OnFailed(new EventArgsWebError(webError, string.Format("Test error - {0}", webError)));
             return;
@@ -97,7 +97,7 @@ public abstract class WebMethod
         }
 
         // Check for errors
-        if (webResponse.ErrorId != WebError.None)
+        if (webResponse.ErrorId != (int)WebError.NotSet)
         {
             OnFailed(new EventArgsWebError(webResponse.ErrorId, webResponse.ErrorMessage));
             return;

@@ -1,0 +1,10 @@
+// Stand-in for the NGUI-style UI kit: UISlicedSprite, a sprite drawn in nine slices.
+using UnityEngine;
+
+public class UISlicedSprite : UISprite
+{
+    public override Type type
+    {
+        get { return Type.Sliced; }
+    }
+}
