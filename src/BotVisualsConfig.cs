@@ -394,9 +394,9 @@ public class BotVisualsConfig : CalletorBehaviour
             if (isWeapon)
             {
                 WeaponMetaData wmd = PurchaseManager.Get.FindWeaponByPrefabName(objectName);
-                // Any-type weapons go on the left weapon arm; every other class is treated as a
+                // Left-hand weapons go on the left weapon arm; every other one is treated as a
                 // right-hand weapon that takes over the lower right arm slot in the loadout.
-                if (wmd.AttachedTo == WeaponMetaData.WeaponClass.WeaponAnytype)
+                if (wmd.AttachedTo == WeaponMetaData.WeaponAttached.LeftHand)
                 {
                     Weapon w = WeaponManager.CreateWeapon(wmd);
                     bConfig.WeaponAttached = w;
@@ -689,7 +689,7 @@ public class BotVisualsConfig : CalletorBehaviour
 
         WeaponMetaData m = PurchaseManager.Get.FindWeaponByPrefabName(objectName);
 
-        if (m.AttachedTo == WeaponMetaData.WeaponClass.WeaponAnytype)
+        if (m.AttachedTo == WeaponMetaData.WeaponAttached.LeftHand)
         {
             // DestroyImmediate is used so the old weapon is gone in the same frame; with deferred
             // Destroy both weapons would sit under the node until the frame ends.

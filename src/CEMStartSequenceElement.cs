@@ -16,7 +16,7 @@ public class CEMStartSequenceElement : SequenceElement
 	
 	public override bool Update()
 	{
-		CEM.CodeExecutionPanel.Get().StartCem(Bot);
+		CodeExecutionPanel.Get().StartCem(Bot);
 		DojoManager.Get.StartCallout(Bot);
 		string camMode = "Debug Cam";
 		// A bot owned by the current player gets the debug camera. Any other bot gets the

@@ -12,7 +12,7 @@ public class CEMStopSequenceElement : SequenceElement
 	
 	public override bool Update()
 	{
-		CEM.CodeExecutionPanel.Get().StopCem();
+		CodeExecutionPanel.Get().StopCem();
 		DojoManager.Get.StopCallout();
 		return true;
 	}

@@ -14,7 +14,7 @@ public class CEMUpdateSequenceElement : SequenceElement
 	
 	public override bool Update()
 	{
-		CEM.CodeExecutionPanel.Get().UpdateCem(LineNumber);
+		CodeExecutionPanel.Get().UpdateCem(LineNumber);
 		return true;
 	}
 }

@@ -540,7 +540,7 @@ public class CalletorMatch : IXPlatformMatch {
     foreach(TurnBasedMatch match in matches) {
       MatchDisplayInfo tempDisplayMatch = new MatchDisplayInfo(match);
 
-      if ( tempDisplayMatch.MatchStatus != MatchDisplayInfo.LinearMatchStatus.Undefined ) {
+      if ( tempDisplayMatch.MatchStatus != HakitsuStatus.Unknown ) {
         displayMatches.Add(tempDisplayMatch);
       }
     }

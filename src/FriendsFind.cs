@@ -22,7 +22,7 @@ public class FriendsFind : WebMethod
         WWWForm form = new WWWForm();
         AddSecurityToken(form);
         // All ids travel in one field, joined with a comma delimiter.
-        form.AddField("facebookIds", Utils.ConvertListToDelimitedString<string>(facebookIds, ','), System.Text.Encoding.UTF8);
+        form.AddField("facebookIds", Utils.ConvertListToDelimitedString(facebookIds, ','), System.Text.Encoding.UTF8);
         SendRequest(form);
     }
 
@@ -31,7 +31,7 @@ public class FriendsFind : WebMethod
         // Build http form
         WWWForm form = new WWWForm();
         AddSecurityToken(form);
-        form.AddField("gameCenterIds", Utils.ConvertListToDelimitedString<string>(gameCenterIds, ','), System.Text.Encoding.UTF8);
+        form.AddField("gameCenterIds", Utils.ConvertListToDelimitedString(gameCenterIds, ','), System.Text.Encoding.UTF8);
         SendRequest(form);
     }
 

@@ -19,7 +19,7 @@ public class FriendsImport : WebMethodSimple
         // Build http form
         WWWForm form = new WWWForm();
         AddSecurityToken(form);
-        form.AddField("calletorIds", Utils.ConvertListToDelimitedString<string>(calletorIds, ','), System.Text.Encoding.UTF8);
+        form.AddField("calletorIds", Utils.ConvertListToDelimitedString(calletorIds, ','), System.Text.Encoding.UTF8);
         SendRequest(form);
     }
 

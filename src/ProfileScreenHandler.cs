@@ -220,7 +220,7 @@ public class ProfileScreenHandler : SocialScreenHandler
     {
         LoginType loginType = AuthenticationManager.Get.GetLoginType();
         
-        if (loginType == LoginType.None)
+        if (loginType == LoginType.NotSet)
         {
             return;
         }

@@ -45,4 +45,15 @@ public static class Utils
 
         return sb.ToString();
     }
+
+    /// <summary>
+    /// Writes each key and value to the log, one line each.
+    /// </summary>
+    public static void logObject(Dictionary<string, object> dict)
+    {
+        foreach (KeyValuePair<string, object> pair in dict)
+        {
+            UnityEngine.Debug.Log(pair.Key + ": " + pair.Value);
+        }
+    }
 }

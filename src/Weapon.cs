@@ -347,7 +347,7 @@ public sealed class Weapon
 			}
 		}
 		
-		if (matchState.GetTileState(xIndex, yIndex) != MatchState.TileState.eBlockrStateNone)
+		if (matchState.GetTileState(xIndex, yIndex) != TileState.EMPTY)
 		{
 			return true;
 		}

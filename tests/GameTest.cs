@@ -12,7 +12,7 @@ public abstract class GameTest : IDisposable
     protected static readonly string RepoRoot = FindRoot();
     private static readonly Type[] sSingletons =
     {
-        typeof(WebTestHarness), typeof(TextManager), typeof(TutorialManager), typeof(PopUpManager), typeof(HakitsuNewsHandler)
+        typeof(WebTestHarness), typeof(TextManager), typeof(TutorialManager), typeof(PopUpManager), typeof(HakitsuNewsHandler), typeof(GcManager)
     };
 
     protected readonly string TempFolder;

@@ -59,19 +59,38 @@ public static class EtceteraAndroid
     }
 
     /// <summary>
-    /// No camera: the prompt is cancelled at once.
+    /// No camera: the prompt is cancelled on the next frame, as the picker answers after the call.
     /// </summary>
     public static void promptToTakePhoto(string name)
     {
-        EtceteraAndroidManager.OnPhotoChooserCancelled();
+        EtceteraAnswer.Later(EtceteraAndroidManager.OnPhotoChooserCancelled);
     }
 
     /// <summary>
-    /// No album: the prompt is cancelled at once.
+    /// No album: the prompt is cancelled on the next frame.
     /// </summary>
     public static void promptForPictureFromAlbum(string name)
     {
-        EtceteraAndroidManager.OnAlbumChooserCancelled();
+        EtceteraAnswer.Later(EtceteraAndroidManager.OnAlbumChooserCancelled);
+    }
+}
+
+/// <summary>
+/// Raises a prompt's answer in its first Update, then goes.
+/// </summary>
+public class EtceteraAnswer : MonoBehaviour
+{
+    Action mAnswer;
+
+    public static void Later(Action answer)
+    {
+        new GameObject("EtceteraAnswer").AddComponent<EtceteraAnswer>().mAnswer = answer;
+    }
+
+    void Update()
+    {
+        Destroy(gameObject);
+        mAnswer();
     }
 }
 

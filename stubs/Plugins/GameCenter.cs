@@ -1,4 +1,5 @@
 // Stand-in for the Game Center plug-in types: GameCenterPlayer, GKTurnBasedMatch, GKTurnBasedParticipant and GameCenterAchievementMetadata.
+using System;
 using System.Collections.Generic;
 
 public class GameCenterPlayer
@@ -16,6 +17,23 @@ public class GameCenterPlayer
             playerId = value as string;
         if (dict.TryGetValue("alias", out value))
             alias = value as string;
+    }
+
+    /// <summary>
+    /// The player signed in on this machine, from the settings GAMECENTER_PLAYER_ID and
+    /// GAMECENTER_ALIAS; null when either is not set.
+    /// </summary>
+    public static GameCenterPlayer LocalPlayer()
+    {
+        string id = Environment.GetEnvironmentVariable("GAMECENTER_PLAYER_ID");
+        string alias = Environment.GetEnvironmentVariable("GAMECENTER_ALIAS");
+        if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(alias))
+            return null;
+
+        var dict = new Dictionary<string, object>();
+        dict["playerId"] = id;
+        dict["alias"] = alias;
+        return new GameCenterPlayer(dict);
     }
 }
 
