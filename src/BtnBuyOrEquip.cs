@@ -89,7 +89,7 @@ public class BtnBuyOrEquip : CalletorBehaviour
 	{ 
 	
 		// Any other currency leaves the icon's sprite and visibility as they were before.
-		if(cur == Currency.Credits)
+		if(cur == Currency.CodingCredits)
 		{
 			mCreditIcon.spriteName = "IconCoins";
 			mCreditIcon.gameObject.SetActive(true);

@@ -145,7 +145,7 @@ public class ChopShopPurchaseManager : CalletorBehaviour
 			// Player does not have enough bytes
 			MessageBox.Show(TextManager.Get.RequestText("POPUP_NOTENOUGHBYTES"), true, false , Vector3.zero, MessageBox.Anchor.Center, 600, 180);
 		}
-		else if (cur == Currency.Credits)
+		else if (cur == Currency.CodingCredits)
 		{
 			// Player does not have enough credits
 			MessageBox.Show(TextManager.Get.RequestText("POPUP_NOTENOUGHCC"), true, false, Vector3.zero, MessageBox.Anchor.Center, 600, 180);

@@ -171,8 +171,8 @@ public class GUILoadOutSectionHandler : CalletorBehaviour
                 if (!IapManager.Get.CanMakePayments())
                 {
                     MessageBox.Show(TextManager.Get.RequestText("POPUP_INAPPPURCHASESDISABLED"), 
-                                    popup_background_width: 600, 
-                                    popup_background_height: 180);
+                                    width: 600, 
+                                    height: 180);
                     ChopShopSFXHandler.Get.PlayIndexedAudioClip(ChopShopSFXHandler.ChopShopSoundIds.CodeError);
                 }
                 else if (PurchaseManager.Get.GotProductData)
@@ -184,8 +184,8 @@ public class GUILoadOutSectionHandler : CalletorBehaviour
                 else
                 {
                     MessageBox.Show(TextManager.Get.RequestText("POPUP_NETWORKFAILURE"), 
-                                    popup_background_width: 600, 
-                                    popup_background_height: 180);
+                                    width: 600, 
+                                    height: 180);
                     ChopShopSFXHandler.Get.PlayIndexedAudioClip(ChopShopSFXHandler.ChopShopSoundIds.CodeError);
                 }
             }
@@ -349,8 +349,8 @@ public class GUILoadOutSectionHandler : CalletorBehaviour
     private void HandlePurchaseManagerGetPurchaseFailed( object sender, EventArgs e )
     {
         MessageBox.Show(TextManager.Get.RequestText("POPUP_NETWORKFAILURE"), 
-                        popup_background_width: 600, 
-                        popup_background_height: 180);
+                        width: 600, 
+                        height: 180);
         ChopShopSFXHandler.Get.PlayIndexedAudioClip(ChopShopSFXHandler.ChopShopSoundIds.CodeError);
     }
 

@@ -187,7 +187,7 @@ public class GUILoadOutStatsDisplay : CalletorBehaviour {
 	private void UpdateBackGroundTint(CSLoadOutItem item) {
 		if(item.CurrencyType == Currency.Iap)
 			IconBackground.color = GUIChopShopManager.PurpleTint;
-		else if(item.CurrencyType == Currency.Money)
+		else if(item.CurrencyType == Currency.Bytes)
 			IconBackground.color = GUIChopShopManager.GreenTint;
 		else
 			IconBackground.color = Color.white;

@@ -28,6 +28,9 @@ public class HakitsuManager : CalletorBehaviour
 		PassAndPlay,	
 	};
 
+	// The int value indexes the challenge menu's groups (0 bootcamp, 1 combat, 2 stealth).
+	public enum ChallengeGroupStars_ContainerType { ONE_STAR, TEN_STARS, THIRTEEN_STARS }
+
 	public const uint MinimumTurnsForCodingCredits = 6;
 
 	public const uint CodingCreditsVictoryAward = 100;

@@ -27,17 +27,6 @@ public class MatchModeHackTheCore : MatchMode
 
     #endregion
 
-    #region Start positions
-
-    public Vector2Serializable P1B1StartPosition { get; set; }
-    public Vector2Serializable P1B2StartPosition { get; set; }
-    public Vector2Serializable P2B1StartPosition { get; set; }
-    public Vector2Serializable P2B2StartPosition { get; set; }
-    public Vector2Serializable P1CorePosition { get; set; }
-    public Vector2Serializable P2CorePosition { get; set; }
-
-    #endregion
-
     #region Rules
 
     public int CoreMaxLives { get; set; }

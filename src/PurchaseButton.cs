@@ -77,7 +77,7 @@ public class PurchaseButton : CalletorBehaviour
             // Bytes or code credits each get their own message. Any other currency fails silently.
             MessageBox.Show(TextManager.Get.RequestText("POPUP_NOTENOUGHBYTES"), true, false, Vector3.zero, MessageBox.Anchor.Center, 600, 180);
         }
-        else if (mPurchaseItem.Currency == Currency.Codecs)
+        else if (mPurchaseItem.Currency == Currency.CodingCredits)
         {
             MessageBox.Show(TextManager.Get.RequestText("POPUP_NOTENOUGHCC"), true, false, Vector3.zero, MessageBox.Anchor.Center, 600, 180);
         }
