@@ -91,7 +91,7 @@ public class BotState
 		set { HasCodeError = value; }
 	}
 
-	public Vector2Serializable GridPosition { get; protected set; }
+	public Vector2Serializable GridPosition { get; set; }
 	
 	public Vector2 FinalPosition {
 		get { return mFinalPos; }

@@ -154,11 +154,11 @@ public class MarketPlaceBrowser : CalletorBehaviour
 		// create a list of weaponry which the player has not unlocked yet
 		foreach(WeaponClassPurchaseDetail weaponDetail in items)
 		{
-			switch(weaponDetail.ItemClass)
+			switch(weaponDetail.WeaponGroup)
 			{
 			case "Shoulder":
 				if(ProfileManager.Instance.Current.CurrentUser.Shoulders == null || 
-					ProfileManager.Instance.Current.CurrentUser.Shoulders.Name != weaponDetail.Name)
+					ProfileManager.Instance.Current.CurrentUser.Shoulders.Name != weaponDetail.WeaponGroup)
 				{
 					playerDoesntHaveWeapon.Add(weaponDetail);
 				}
@@ -170,7 +170,7 @@ public class MarketPlaceBrowser : CalletorBehaviour
 				
 			case "Hand":
 				if(ProfileManager.Instance.Current.CurrentUser.Hands == null || 
-					ProfileManager.Instance.Current.CurrentUser.Hands.Name != weaponDetail.Name)
+					ProfileManager.Instance.Current.CurrentUser.Hands.Name != weaponDetail.WeaponGroup)
 				{
 					playerDoesntHaveWeapon.Add(weaponDetail);	
 				}
@@ -182,7 +182,7 @@ public class MarketPlaceBrowser : CalletorBehaviour
 				
 			case "Vehicle":
 				if(ProfileManager.Instance.Current.CurrentUser.Vehicles == null || 
-					ProfileManager.Instance.Current.CurrentUser.Vehicles.Name != weaponDetail.Name)
+					ProfileManager.Instance.Current.CurrentUser.Vehicles.Name != weaponDetail.WeaponGroup)
 				{
 					playerDoesntHaveWeapon.Add(weaponDetail);	
 				}
@@ -198,8 +198,8 @@ public class MarketPlaceBrowser : CalletorBehaviour
 				{
 					// SlotB is read whenever SlotA is set. Disposables are not listed at all while
 					// SlotA is null.
-					if(ProfileManager.Instance.Current.CurrentUser.SlotA.Name != weaponDetail.Name && 
-						ProfileManager.Instance.Current.CurrentUser.SlotB.Name != weaponDetail.Name)
+					if(ProfileManager.Instance.Current.CurrentUser.SlotA.Name != weaponDetail.WeaponGroup && 
+						ProfileManager.Instance.Current.CurrentUser.SlotB.Name != weaponDetail.WeaponGroup)
 					{
 						playerDoesntHaveWeapon.Add(weaponDetail);	
 					}
@@ -241,7 +241,7 @@ public class MarketPlaceBrowser : CalletorBehaviour
 			MarketItemInfo weaponItemInfo = loadedGameObject.GetComponent<MarketItemInfo>();
 			
 			// update the weaponry item
-			weaponItemInfo.InitialiseMarketInfoMarketView(wepDetail, weaponryViewIndex);
+			weaponItemInfo.InitialiseMarketInfoWeaponryList(wepDetail);
 					
 			// its just a list at the moment so its not hierarchical
 			loadedGameObject.transform.localPosition = new Vector3( 0, itemYCoord, 0);
@@ -274,7 +274,7 @@ public class MarketPlaceBrowser : CalletorBehaviour
 			MarketItemInfo weaponItemInfo = loadedGameObject.GetComponent<MarketItemInfo>();
 			
 			// update the weaponry item
-		    weaponItemInfo.InitialiseMarketInfoMarketView(wepDetail, weaponryViewIndex);
+		    weaponItemInfo.InitialiseMarketInfoWeaponryList(wepDetail);
 			
 			// its not hierarchical yet so its fine
 			loadedGameObject.transform.localPosition = new Vector3( 0, itemYCoord, 0);

@@ -127,7 +127,8 @@ public abstract class MatchDataVersioning
     {
         foreach (string searchElement in mVersion2to3seachElements)
         {
-            XmlNodeList weaponAttachedElements = xmlDocument.GetElementsByTagName(searchElement);
+            // A copy of the live node list, which the replacements below would change.
+            var weaponAttachedElements = new System.Collections.Generic.List<XmlNode>(System.Linq.Enumerable.Cast<XmlNode>(xmlDocument.GetElementsByTagName(searchElement)));
 
             foreach (XmlNode weaponAttachedNode in weaponAttachedElements)
             {

@@ -100,9 +100,8 @@ public abstract class SaveDataVersioning
     {
         foreach (var searchElement in mVersion2to3seachElements)
         {
-            // The node list is live, so replacing nodes while iterating can skip elements in
-            // documents with several matches.
-            var weaponElements = xmlDocument.GetElementsByTagName(searchElement);
+            // A copy of the live node list, which the replacements below would change.
+            var weaponElements = new System.Collections.Generic.List<System.Xml.XmlNode>(System.Linq.Enumerable.Cast<System.Xml.XmlNode>(xmlDocument.GetElementsByTagName(searchElement)));
             foreach (System.Xml.XmlNode element in weaponElements)
             {
                 // The new element keeps only inner content and drops attributes, such as a type

@@ -33,7 +33,7 @@ public abstract class GameTest : IDisposable
         Directory.Delete(TempFolder, true);
     }
 
-    private static void ResetScene()
+    protected static void ResetScene()
     {
         EngineLoop.Reset();
         EngineLoop.LevelNames.Clear();

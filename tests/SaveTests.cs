@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class SignedInPlayerTests : GameTest
+{
+    [Fact]
+    public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
+    {
+        using (var server = new UserInitialiseServer())
+        {
+            StartManagers();
+            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+            AuthenticationManager.Get.Authenticate();
+            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+
+            Assert.Contains("mail.test", server.LastBody);
+            string[] files = Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).ToArray();
+            Assert.Equal(2, files.Length);
+            Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
+            string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
+            Assert.Equal(4, bots.Length);
+            EngineLoop.RunFrame();
+            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+
+            ResetScene();
+            StartManagers();
+            AuthenticationManager.Get.Authenticate();
+            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+
+            Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
+            Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
+            Assert.Equal(files.OrderBy(f => f), Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f));
+        }
+    }
+
+    // Debug settings page: every public static method of Cheats is a row; tapping a row selects it
+    // and the cheat button, a SendMessageOnClick to the list, runs it.
+    [Fact]
+    public void CheatPickedFromTheSettingsListRunsOnTheCheatButton()
+    {
+        using (new UserInitialiseServer())
+        {
+            StartManagers();
+            Spawn<MatchManager>("MatchManager");
+            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+            AuthenticationManager.Get.Authenticate();
+            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+            GameObject dojo = new GameObject("DojoSpecific");
+            Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
+            Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
+            GameObject row = new GameObject("CheatRow");
+            Child(row, "Label").AddComponent<UILabel>();
+            Child(row, "Background").AddComponent<UISlicedSprite>();
+            row.AddComponent<CheatListViewItem>();
+            UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
+            grid.gameObject.AddComponent<UIPanel>();
+            Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+            SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
+            EngineLoop.RunFrame();
+
+            CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+            Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
+            CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
+            give.SendMessage("OnClick");
+            cheatButton.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+
+            Assert.Equal(Color.red, give.BackGround.color);
+            Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
+            Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
+            Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
+            string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
+            Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
+        }
+    }
+
+    // In the editor, so that a new player is not sent straight into the first bootcamp challenge.
+    private void StartManagers()
+    {
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        Spawn<HakitsuManager>("HakitsuManager");
+        Spawn<TextManager>("TextManager");
+        Spawn<WebTestHarness>("WebTestHarness");
+        Spawn<WeaponManager>("WeaponManager");
+        Spawn<NotificationsManager>("NotificationsManager");
+        Spawn<AuthenticationManager>("AuthenticationManager");
+        Spawn<IapManager>("IapManager");
+        Spawn<PurchaseManager>("PurchaseManager");
+        Spawn<PlayerManager>("PlayerManager");
+        EngineLoop.RunFrame();
+    }
+
+    private static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(2);
+        }
+        Assert.True(done());
+    }
+
+    // Answers userInitialise for whoever signs in, on this machine.
+    private sealed class UserInitialiseServer : IDisposable
+    {
+        private readonly HttpListener mListener = new HttpListener();
+        public string LastBody;
+
+        public UserInitialiseServer()
+        {
+            int port = new System.Random().Next(20000, 40000);
+            mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            mListener.Start();
+            Environment.SetEnvironmentVariable("GAME_HOST_MAP", "gamecenter.example=127.0.0.1:" + port);
+            mListener.BeginGetContext(Answer, null);
+        }
+
+        private void Answer(IAsyncResult result)
+        {
+            HttpListenerContext context;
+            try { context = mListener.EndGetContext(result); } catch (Exception) { return; }
+            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+            LastBody = body;
+            var response = new UserInitialiseResponse { CalletorId = "C1", Username = "Ada", SecurityToken = "T1" };
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Serialization.ObjectToString(response));
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+            mListener.BeginGetContext(Answer, null);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
+            mListener.Close();
+        }
+    }
+}
+
+public class VersioningTests : GameTest
+{
+    private const string OldBot =
+        "<Robots><BotConfig><WeaponAttached xsi:type=\"RocketWeapon\"><WeaponFunctions>" +
+        "<WeaponFunction><FunctionName>StrongPunch</FunctionName></WeaponFunction>" +
+        "<WeaponFunction><FunctionName>Punch</FunctionName><MoveTypeName>AttackCode</MoveTypeName></WeaponFunction>" +
+        "</WeaponFunctions></WeaponAttached></BotConfig></Robots>";
+
+    // Version 0 files have no Version element; both older versions drop the weapon subclass.
+    [Theory]
+    [InlineData("", 1, 0)]
+    [InlineData("<Version>1</Version>", 2, 1)]
+    public void OldSaveDataIsUpgradedOnRead(string version, int functionsLeft, int tutorialsLeft)
+    {
+        string path = Path.Combine(TempFolder, "save.xml");
+        File.WriteAllText(path, Xml("SaveData", version + "<TutorialWatchedList><TutorialType>Dojo</TutorialType></TutorialWatchedList>" + OldBot));
+
+        SaveData save = SaveDataVersioning.FromFile(path, false);
+
+        Assert.Equal(2, save.Version);
+        Assert.Equal(functionsLeft, save.Robots[0].WeaponAttached.WeaponFunctions.Count);
+        Assert.Equal("Punch", save.Robots[0].WeaponAttached.WeaponFunctions.Last().FunctionName);
+        Assert.Equal(tutorialsLeft, save.TutorialWatchedList.Count);
+        File.WriteAllText(path, Xml("SaveData", "<Version>3</Version>"));
+        Assert.Null(SaveDataVersioning.FromFile(path, false));
+    }
+
+    [Theory]
+    [InlineData("", 0)]
+    [InlineData("<CurrentVersion>1</CurrentVersion>", 1)]
+    [InlineData("<CurrentVersion>2</CurrentVersion>", 2)]
+    public void OldMatchDataIsUpgradedOnRead(string version, int functionsLeft)
+    {
+        string bot = OldBot.Replace("Robots>", "CurrentBots>").Replace("BotConfig>", "BotState>").Replace("WeaponAttached", "Weapon");
+        string xml = Xml("MatchData", version + "<MatchState>" + bot + "</MatchState>");
+
+        MatchData data = MatchDataVersioning.FromByteArray(Serialization.ToByteArray(xml));
+
+        Assert.Equal(version == "" ? 0 : 3, data.CurrentVersion);
+        if (functionsLeft > 0)
+        {
+            List<WeaponFunction> functions = data.MatchState.CurrentBots[0].Weapon.WeaponFunctions;
+            Assert.Equal(functionsLeft, functions.Count);
+            Assert.Equal("RangedAttackCode", functions.Last().MoveTypeName);
+        }
+        Assert.Null(MatchDataVersioning.ToByteArray(new MatchData { CurrentVersion = 2 }));
+    }
+
+    // A version 0 catalogue: no Version, display names instead of text ids, the old punch and attack names.
+    [Fact]
+    public void OldPurchasesAreUpgradedThroughEveryVersion()
+    {
+        Spawn<HakitsuManager>("HakitsuManager");
+        Spawn<TextManager>("TextManager");
+        Spawn<RewardsManager>("RewardsManager");
+        Spawn<AuthenticationManager>("AuthenticationManager");
+        Spawn<PlayerManager>("PlayerManager");
+        string xml = File.ReadAllText(Path.Combine(RepoRoot, "Resources", "Purchases.xml"));
+        xml = Regex.Replace(xml, "<Version>.*?</Version>", "");
+        xml = Regex.Replace(xml, "<DisplayNameTextId>(.*?)</DisplayNameTextId>", "<DisplayName>$1</DisplayName>");
+        xml = xml.Replace("<MoveTypeName>RangedAttackCode</MoveTypeName>", "<MoveTypeName>AttackCode</MoveTypeName>");
+        xml = new Regex("<WeaponFunctions>").Replace(xml, "<WeaponFunctions><WeaponFunction><FunctionName>StrongPunch</FunctionName></WeaponFunction>", 1);
+        string path = Path.Combine(TempFolder, "purchases.xml");
+        File.WriteAllText(path, xml);
+
+        Purchases purchases = PurchasesVersioning.FromFile(path, false);
+
+        Assert.DoesNotContain(purchases.Items, i => i.KPurchaseId == "BUNDLE_MEDIUM_RIG");
+        PurchaseItem medium = purchases.Items.Single(i => i.KPurchaseId == "CHASSIS_MEDIUM");
+        Assert.Equal(PurchaseStatus.Purchased, medium.Status);
+        Assert.Equal(Currency.Free, medium.Currency);
+        Assert.Equal("PURCHASES_DISPLAYNAME_CHASSIS_MEDIUM", medium.Data.DisplayNameTextId);
+        string upgraded = Serialization.ObjectToString(purchases);
+        Assert.DoesNotContain("StrongPunch", upgraded);
+        Assert.DoesNotContain(">AttackCode<", upgraded);
+        Assert.True(RewardsManager.Get.TriggerBonusOnEnterLobby);
+    }
+
+    private static string Xml(string root, string body)
+    {
+        return "<" + root + " xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">" + body + "</" + root + ">";
+    }
+}
