@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ScriptTests : GameTest
+{
+    // HakitzuJSController.Run runs a bot script in the interpreter; its error is shown in the
+    // output panel and its line is marked in the editor (script line + EditableLineStart - 1).
+    [Theory]
+    [InlineData("Move(\"forward\", 2);\nTurn(\"left\", 1);\nMove(\"forward\", 30);", 3, "Line 2: value 0 of Move is too large.")]
+    [InlineData("Hack();\nJump();", 2, "Line 1: there is a problem with Jump.")]
+    public void ScriptErrorIsShownOnItsEditorLine(string script, int scriptLine, string message)
+    {
+        Spawn<TextManager>("TextManager");
+        GameObject output = new GameObject("OutputCodeEditor");
+        output.SetActive(false);
+        Child(output, "Background").AddComponent<UISlicedSprite>();
+        GameObject errorPanel = Child(output, "ErrorPanel");
+        errorPanel.AddComponent<AudioSource>();
+        Child(errorPanel, "ErrorLabel").AddComponent<UILabel>();
+        Child(output, "DebugPanel");
+        Child(output, "CoreInfoPanel");
+        Child(Child(output, "RespawnWarning"), "Label").AddComponent<UILabel>();
+        output.AddComponent<OutputCodeEditor>();
+        output.SetActive(true);
+        Child(new GameObject("CodeEditorContainer"), "CodeEditor").AddComponent<CodeEditor>();
+        DojoCodeEditor editor = new DojoCodeEditor();
+        editor.CodeEditorSetting = new CodeEditorSettings { EditableLineStart = 4 };
+        CodeEditor.MainCodeEditor.CodeEditorInterface = editor;
+
+        new GameObject("Script").AddComponent<HakitzuJSController>().Run(script);
+
+        Assert.Equal(message, output.transform.Find("ErrorPanel/ErrorLabel").GetComponent<UILabel>().text);
+        Assert.Equal(new List<int> { scriptLine + 3 }, editor.CodeEditorSetting.CurrentErrorList);
+    }
+
+    // The interpreter's own errors, raised as the bot natives are registered in the game.
+    [Theory]
+    [InlineData("var i = 0;\nwhile (i >= 0) { i = i + 1; }", typeof(LoopException), 2)]
+    [InlineData("Move(\"left\", 1);\nMove(\"left\" 3);", typeof(TokenMismatchException), 2)]
+    [InlineData("Sentry();\nMove(\"left\", 1.5);", typeof(ParameterTypeException), 2)]
+    [InlineData("Turn(\"left\", -1);", typeof(NegativeParamException), 1)]
+    [InlineData("var s = \"a\";\nvar o = {};\nvar x = o - s;", typeof(UnsupportedOperationException), 3)]
+    public void ScriptErrorsCarryTheirLine(string script, System.Type expected, int line)
+    {
+        ScriptRunner engine = new GameObject("Script").AddComponent<ScriptRunner>();
+
+        JSException error = (JSException)Record.Exception(() => engine.Execute(script));
+
+        Assert.IsType(expected, error);
+        Assert.Equal(line, error.mLineNumber);
+    }
+
+    private class ScriptRunner : HakitzuJSController
+    {
+        public void Execute(string program)
+        {
+            InitaliseJS();
+            mJSEngine.execute(program);
+        }
+    }
+}
