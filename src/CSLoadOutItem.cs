@@ -91,15 +91,11 @@ public class CSLoadOutItem
     }
 
     /// <summary>
-    /// A body part is owned with its suit; a purchase item is owned once bought, new or not.
+    /// A purchase item is owned once bought, new or not; a bare body part has no purchase of its own.
     /// </summary>
     public bool IsPurchased()
     {
-        if (ObjPurchaseItem != null)
-        {
-            return ObjPurchaseItem.IsPurchased();
-        }
-        return ObjBodyPart != null;
+        return ObjPurchaseItem != null && ObjPurchaseItem.IsPurchased();
     }
 
     /// <summary>
