@@ -16,13 +16,11 @@ public class SignedInPlayerTests : GameTest
     {
         using (var server = new UserInitialiseServer())
         {
-            StartManagers();
             LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            AuthenticationManager.Get.Authenticate();
-            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+            StartAndSignIn();
 
             Assert.Contains("mail.test", server.LastBody);
-            string[] files = Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).ToArray();
+            string[] files = PlayerFiles();
             Assert.Equal(2, files.Length);
             Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
             string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
@@ -31,13 +29,11 @@ public class SignedInPlayerTests : GameTest
             uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
 
             ResetScene();
-            StartManagers();
-            AuthenticationManager.Get.Authenticate();
-            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+            StartAndSignIn();
 
             Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
             Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.Equal(files.OrderBy(f => f), Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f));
+            Assert.Equal(files, PlayerFiles());
         }
     }
 
@@ -48,11 +44,9 @@ public class SignedInPlayerTests : GameTest
     {
         using (new UserInitialiseServer())
         {
-            StartManagers();
-            Spawn<MatchManager>("MatchManager");
             LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            AuthenticationManager.Get.Authenticate();
-            RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+            StartAndSignIn();
+            Spawn<MatchManager>("MatchManager");
             uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
             GameObject dojo = new GameObject("DojoSpecific");
             Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
@@ -83,8 +77,9 @@ public class SignedInPlayerTests : GameTest
         }
     }
 
-    // In the editor, so that a new player is not sent straight into the first bootcamp challenge.
-    private void StartManagers()
+    // The persistent managers in boot order, then sign-in with the stored token until the save is
+    // loaded. In the editor, so that a new player is not sent straight into the first bootcamp challenge.
+    private void StartAndSignIn()
     {
         Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         Spawn<HakitsuManager>("HakitsuManager");
@@ -97,16 +92,19 @@ public class SignedInPlayerTests : GameTest
         Spawn<PurchaseManager>("PurchaseManager");
         Spawn<PlayerManager>("PlayerManager");
         EngineLoop.RunFrame();
-    }
-
-    private static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 500 && !done(); i++)
+        AuthenticationManager.Get.Authenticate();
+        for (int i = 0; i < 500 && PlayerManager.Get.CurrentSaveData == null; i++)
         {
             EngineLoop.RunFrame();
             Thread.Sleep(2);
         }
-        Assert.True(done());
+        Assert.NotNull(PlayerManager.Get.CurrentSaveData);
+    }
+
+    // The save and purchases files, beside the login token.
+    private static string[] PlayerFiles()
+    {
+        return Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f).ToArray();
     }
 
     // Answers userInitialise for whoever signs in, on this machine.
