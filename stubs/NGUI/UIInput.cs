@@ -5,6 +5,11 @@ public class UIInput : MonoBehaviour
 {
     public UILabel label;
 
+    // What the scene wires: Enter hands the text to this function of the receiver (of this object
+    // when none is named).
+    public GameObject eventReceiver;
+    public string functionName = "OnSubmit";
+
     string mText = "";
     string mDefaultText = "";
 
@@ -34,6 +39,28 @@ public class UIInput : MonoBehaviour
         if (label != null)
         {
             label.text = string.IsNullOrEmpty(mText) ? mDefaultText : mText;
+        }
+    }
+
+    // Typed characters, as the kit's camera hands them to the selected field: backspace removes one,
+    // Enter submits.
+    void OnInput(string input)
+    {
+        foreach (char c in input)
+        {
+            if (c == '\n' || c == '\r')
+            {
+                GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
+                receiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+            }
+            else if (c == '\b')
+            {
+                text = mText.Length > 0 ? mText.Substring(0, mText.Length - 1) : mText;
+            }
+            else
+            {
+                text = mText + c;
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Resources and TextAsset. Data files come from the Resources folder; missing art comes back as a blank placeholder of the type asked for.
+// Stand-in for the Unity engine: Resources and TextAsset. Data files come from the Resources folder, prefabs
+// from their text views there (PrefabView); missing art comes back as a blank placeholder of the type asked for.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,8 +51,9 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        // A TextAsset when <path>.xml, .txt or .bytes exists; otherwise a placeholder (a GameObject
-        // prefab when no type is asked for), or null for a missing TextAsset.
+        // A TextAsset when <path>.xml, .txt or .bytes exists; the asset of <path>.prefab (its root, or
+        // the root's component of the type asked for); otherwise a placeholder (a GameObject prefab
+        // when no type is asked for), or null for a missing TextAsset.
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -67,10 +69,33 @@ namespace UnityEngine
             {
                 return null;
             }
+            string view = Resolve(Folder(), path + ".prefab", false);
+            if (view != null)
+            {
+                Object asset = View(view);
+                GameObject root = asset as GameObject;
+                if (typeof(Component).IsAssignableFrom(type) && (object)root != null)
+                {
+                    return root.GetComponent(type);
+                }
+                return type.IsInstanceOfType(asset) ? asset : null;
+            }
             return Placeholder(path, type);
         }
 
-        // The TextAssets in that folder.
+        private static Object View(string file)
+        {
+            string key = "view|" + file;
+            Object cached;
+            if (!sPlaceholders.TryGetValue(key, out cached) || Object.IsNull(cached))
+            {
+                cached = PrefabView.Build(file);
+                sPlaceholders[key] = cached;
+            }
+            return cached;
+        }
+
+        // The TextAssets and prefab views in that folder.
         public static Object[] LoadAll(string path)
         {
             List<Object> found = new List<Object>();
@@ -84,6 +109,10 @@ namespace UnityEngine
                     if (Array.IndexOf(sTextExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
                     {
                         found.Add(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
+                    }
+                    else if (Path.GetExtension(file).ToLowerInvariant() == ".prefab")
+                    {
+                        found.Add(View(file));
                     }
                 }
             }
