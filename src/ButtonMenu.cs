@@ -19,13 +19,16 @@ public class ButtonMenu : CalletorBehaviour
         HakitsuManager.Get.PreviousMenu = HakitsuManager.Get.CurrentMenu;
         switch (menuTo)
         {
-            // The Dojo and Chop Shop menus load their own scenes asynchronously. Other menu types
-            // are switched in place.
+            // The Dojo, Chop Shop and market place menus load their own scenes asynchronously.
+            // Other menu types are switched in place.
             case Menu.MenuType.DojoMenu:
                 HakitsuManager.Get.LoadLevelAsync(HakitsuManager.Scene.Dojo);
                 break;
             case Menu.MenuType.ChopShopMenu:
                 HakitsuManager.Get.LoadLevelAsync(HakitsuManager.Scene.ChopShop);
+                break;
+            case Menu.MenuType.MarketPlaceMenu:
+                HakitsuManager.Get.LoadLevelAsync(HakitsuManager.Scene.MarketPlace);
                 break;
             default:
                 MenuManager.Get.ChangeMenuTo(menuTo);

@@ -91,11 +91,11 @@ public class CSLoadOutItem
     }
 
     /// <summary>
-    /// A purchase item is owned once bought, new or not; a bare body part has no purchase of its own.
+    /// A purchase item is owned once bought, new or not; a body part comes with its owned suit.
     /// </summary>
     public bool IsPurchased()
     {
-        return ObjPurchaseItem != null && ObjPurchaseItem.IsPurchased();
+        return ObjPurchaseItem != null ? ObjPurchaseItem.IsPurchased() : ObjBodyPart != null;
     }
 
     /// <summary>

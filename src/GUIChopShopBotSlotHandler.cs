@@ -381,6 +381,17 @@ public class GUIChopShopBotSlotHandler : CalletorBehaviour
         BackButtonCollider.enabled = false;
         TopBarBackButton.color = Color.grey;
     }
+
+    /// <summary>
+    /// The back button's tap, sent by the scene: the slots' bots are saved, the chop shop's pooled
+    /// bots released and the menu loaded.
+    /// </summary>
+    private IEnumerator OnBackButtonClicked()
+    {
+        yield return StartCoroutine(SaveBotData());
+        yield return StartCoroutine(ChopShop3DSceneHandler.Get.OnSceneUnload());
+        HakitsuManager.Get.LoadLevelAsync(HakitsuManager.Scene.Menu);
+    }
     
     private void HandleChangeCodeWalkerSlot(object sender, ChangeCodeWalkerEventArgs e)
     {

@@ -209,6 +209,12 @@ public class MarketPlaceBrowser : CalletorBehaviour
 					}
 				}
 			break;
+
+			// The data's weapon groups (Laser, Chaintana ...) name no slot, so a class is owned as
+			// a whole, as BuyItem records it.
+			default:
+				(weaponDetail.AllOwned ? playerHasWeapon : playerDoesntHaveWeapon).Add(weaponDetail);
+			break;
 			}
 		}
 		

@@ -30,6 +30,7 @@ public abstract class Menu : CalletorBehaviour
 		Achievements,
 		FriendsMenu,
 		AccountMenu,
+		MarketPlaceMenu,
 	}
 	
 	public enum MenuState

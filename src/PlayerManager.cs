@@ -718,11 +718,11 @@ public class PurchaseManager : CalletorBehaviour
     // we say rig, but this is a set of class weapons
     public IList<WeaponClassPurchaseDetail> GetWeaponClassPurchases()
     {
-        // Until the medium bundle is owned, only the Heavy chassis weapon classes are listed. This
-        // throws if the store has no item with that id.
+        // Until the medium bundle is owned, only the Heavy chassis weapon classes are listed. The
+        // upgrade to version 3 removes the bundle and gives its items, so without it all are listed.
         PurchaseItem item = GetPurchaseItem("BUNDLE_MEDIUM_RIG");
 
-        if (item.IsPurchased())
+        if (item == null || item.IsPurchased())
         {
             return PlayerManager.Get.CurrentPurchases.WeaponPurchaseDetails.AsReadOnly();
         }

@@ -49,7 +49,8 @@ public class PurchaseButton : CalletorBehaviour
             return;
         }
 
-        if (mPurchaseItem.CanAfford())
+        // An in-app item is paid only through the store, which this button does not reach.
+        if (mPurchaseItem.Currency != Currency.Iap && mPurchaseItem.CanAfford())
         {
             // The label and button change straight after BuyItem, without waiting for a result.
             PurchaseManager.Get.BuyItem(mPurchaseItem.KPurchaseId);

@@ -79,7 +79,7 @@ public class SignedInPlayerTests : GameTest
 
     // The persistent managers in boot order, then sign-in with the stored token until the save is
     // loaded. In the editor, so that a new player is not sent straight into the first bootcamp challenge.
-    private void StartAndSignIn()
+    internal static void StartAndSignIn()
     {
         Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         Spawn<HakitsuManager>("HakitsuManager");
@@ -108,7 +108,7 @@ public class SignedInPlayerTests : GameTest
     }
 
     // Answers userInitialise for whoever signs in, on this machine.
-    private sealed class UserInitialiseServer : IDisposable
+    internal sealed class UserInitialiseServer : IDisposable
     {
         private readonly HttpListener mListener = new HttpListener();
         public string LastBody;

@@ -4,13 +4,15 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Answers unpaid: a product-data request fails, a purchase fails and a restore finds only what was
-/// bought here. A purchase succeeds only after a test has called TestApproveNextPurchase for that
-/// product. Answers are given at once, through the callbacks.
+/// bought here. Product data comes only after a test has called TestAnswerProductData, and a purchase
+/// succeeds only after a test has called TestApproveNextPurchase for that product. Answers are given
+/// at once, through the callbacks.
 /// </summary>
 public static class AppStore
 {
     private static readonly HashSet<string> sApproved = new HashSet<string>();
     private static readonly HashSet<string> sOwned = new HashSet<string>();
+    private static Dictionary<string, string> sPrices;
 
     /// <summary>
     /// Billing is available on this device; whether it gets paid is another matter.
@@ -25,7 +27,12 @@ public static class AppStore
     /// </summary>
     public static void RequestProductData(string[] productIds, Action<Dictionary<string, string>> succeeded, Action<string> failed)
     {
-        failed("No product data: the store has no billing account.");
+        if (sPrices == null)
+        {
+            failed("No product data: the store has no billing account.");
+            return;
+        }
+        succeeded(new Dictionary<string, string>(sPrices));
     }
 
     public static void Purchase(string productId, Action<string> succeeded, Action<string> failed)
@@ -57,10 +64,19 @@ public static class AppStore
     }
 
     /// <summary>
-    /// For tests only: forgets approvals and owned products.
+    /// For tests only: product data requests are answered with these prices, by product id.
+    /// </summary>
+    public static void TestAnswerProductData(Dictionary<string, string> prices)
+    {
+        sPrices = prices;
+    }
+
+    /// <summary>
+    /// For tests only: forgets product data, approvals and owned products.
     /// </summary>
     public static void TestReset()
     {
+        sPrices = null;
         sApproved.Clear();
         sOwned.Clear();
     }

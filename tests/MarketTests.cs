@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The market place scene over a signed-in player: the screens and tabs MarketMenuManager finds by
+// name, the weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
+public class MarketPlaceTests : GameTest, IDisposable
+{
+    private SignedInPlayerTests.UserInitialiseServer mServer = new SignedInPlayerTests.UserInitialiseServer();
+    private GameObject mMarket;
+    private GameObject mBox;
+
+    public MarketPlaceTests()
+    {
+        AppStore.TestReset();
+        OpenMarket();
+    }
+
+    public new void Dispose()
+    {
+        mServer.Dispose();
+        base.Dispose();
+    }
+
+    [Fact]
+    public void WeaponClassesAreListedOwnedFirstAndAClassShowsItsWeaponsOwnedOrNot()
+    {
+        List<MarketItemInfo> rows = Rows();
+        Assert.Equal(new[] { "Heavy Fist", "Medium Fist", "Rocket Launcher", "Chaintana", "Laser", "Combat Rifle" }, rows.Select(r => Label(r.gameObject, "ItemNameLabel").text));
+        Assert.Equal("OWNED", Label(rows[0].gameObject, "ItemCostCreditsLabel").text);
+        Assert.False(rows[2].transform.FindChild("ItemCostCreditsLabel").gameObject.activeSelf);
+
+        OpenWeaponClass("Rocket Launcher");
+        Assert.Equal("OWNED", Label(Screen("WeaponItemDescriptionScreen"), "ItemCostCreditsLabel").text);
+        Centre("ROCKETLAUNCHER_LIGHT");
+        Assert.Equal("200", Label(Screen("WeaponItemDescriptionScreen"), "ItemCostCreditsLabel").text);
+        Assert.True(Screen("WeaponItemDescriptionScreen").transform.FindChild("PurchaseButton").collider.enabled);
+
+        Tap("CodeCreditsTabSpriteContainer");
+        Assert.True(Screen("CodeCreditsScreen").activeSelf);
+        Assert.False(Screen("WeaponItemDescriptionScreen").activeSelf);
+        Assert.Equal(Color.green, Screen("CodeCreditsTabSpriteContainer").GetComponent<UISlicedSprite>().color);
+
+        // The upgrade to purchases version 3 takes the medium rig bundle out and gives its items.
+        PlayerManager.Get.CurrentPurchases.Items.RemoveAll(i => i.KPurchaseId == "BUNDLE_MEDIUM_RIG");
+        Tap("WeaponryTabSpriteContainer");
+        Assert.Equal(6, Rows().Count);
+    }
+
+    [Fact]
+    public void WeaponsAreBoughtWithCreditsOrBytesAndRefusedWhenTheBalanceIsShort()
+    {
+        PlayerManager.Get.CurrentPurchases.CurrentCodingCredits = 450;
+        OpenWeaponClass("Rocket Launcher");
+        Centre("ROCKETLAUNCHER_LIGHT");
+        Tap("PurchaseButton");
+        Centre("ROCKETLAUNCHER_ELECTRIC");
+        Tap("PurchaseButton");
+        Tap("WeaponryTabSpriteContainer");
+        OpenWeaponClass("Laser");
+        Centre("LASER_HEAVY");
+        Tap("PurchaseButton");
+        EngineLoop.RunFrame();
+
+        Assert.Equal(250u, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.Equal(15u, PurchaseManager.Get.GetCurrentBytes());
+        Assert.Equal("You do not have enough coding credits.", Label(mBox, "Label").text);
+        Purchases saved = SavedPurchases();
+        Assert.Equal(250u, saved.CurrentCodingCredits);
+        Assert.Equal(15u, saved.CurrentBytes);
+        Assert.Equal(new[] { true, false, true }, new[] { "ROCKETLAUNCHER_LIGHT", "ROCKETLAUNCHER_ELECTRIC", "LASER_HEAVY" }.Select(id => saved.Items.Single(i => i.KPurchaseId == id).IsPurchased()));
+        Assert.True(saved.WeaponPurchaseDetails.Single(w => w.WeaponGroup == "Laser").AllOwned);
+    }
+
+    [Fact]
+    public void TheUnpaidStoreRefusesAndOnlyAnApprovedPurchaseGivesItsBundleWhichARestoreGivesAgain()
+    {
+        Tap("CodeCreditsTabSpriteContainer");
+        Tap("InfiltratorButton");
+        Assert.Equal("The store could not be reached. Please try again later.", Label(mBox, "Label").text);
+
+        AppStore.TestAnswerProductData(new Dictionary<string, string> { { "Infiltrator", "1.99" } });
+        Tap("CodeCreditsTabSpriteContainer");
+        Assert.Equal("1.99", Label(Screen("InfiltratorButton"), "PriceLabel").text);
+        Tap("InfiltratorButton");
+        Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_SUIT_MEDIUM_2").IsPurchased());
+        AppStore.TestApproveNextPurchase("Infiltrator");
+        Tap("InfiltratorButton");
+        Assert.True(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_SUIT_MEDIUM_2").IsPurchased());
+        Assert.True(PurchaseManager.Get.GetPurchaseItemById("SUIT_MEDIUM_2").IsPurchased());
+        Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_PAINT_ENHANCED").IsPurchased());
+
+        // A new device: the same account without its files.
+        ResetScene();
+        Directory.Delete(Application.persistentDataPath, true);
+        OpenMarket();
+        Tap("CodeCreditsTabSpriteContainer");
+        Tap("RestoreButton");
+        Assert.True(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_SUIT_MEDIUM_2").IsPurchased());
+        Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_PAINT_ENHANCED").IsPurchased());
+    }
+
+    [Fact]
+    public void BytesConvertToCreditsAtTheRateOnceTheStoreHasAnswered()
+    {
+        Tap("CodeCreditsTabSpriteContainer");
+        Tap("OpenConvertButton");
+        Assert.False(Screen("ConvertBytesToCCPopUp").activeSelf);
+
+        AppStore.TestAnswerProductData(new Dictionary<string, string> { { "Infiltrator", "1.99" } });
+        Tap("CodeCreditsTabSpriteContainer");
+        Tap("OpenConvertButton");
+        Tap("PlusButton");
+        Tap("PlusButton");
+        Tap("MinusButton");
+        Tap("PlusButton");
+        Assert.Equal("10", Label(Screen("ConvertBytesToCCPopUp"), "AmountOfBytesLabel").text);
+        Assert.Equal("100", Label(Screen("ConvertBytesToCCPopUp"), "AmountOfCCLabel").text);
+        Tap("ConvertButton");
+
+        Assert.Equal(10u, PurchaseManager.Get.GetCurrentBytes());
+        Assert.Equal(600u, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.False(Screen("ConvertBytesToCCPopUp").activeSelf);
+    }
+
+    private void OpenMarket()
+    {
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        SignedInPlayerTests.StartAndSignIn();
+        GameObject box = mBox = new GameObject("MessageBox");
+        box.SetActive(false);
+        Child(box, "Label").AddComponent<UILabel>();
+        Child(box, "background");
+        Child(box, "backgroundOK");
+        Child(box, "Sprite (OK)");
+        box.AddComponent<BoxCollider>();
+        box.AddComponent<MessageBox>();
+        box.SetActive(true);
+
+        mMarket = new GameObject("MarketPlace");
+        mMarket.SetActive(false);
+        Child(mMarket, "HomeScreen");
+        GameObject convert = Child(mMarket, "ConvertBytesToCCPopUp");
+        foreach (string name in new[] { "PlusIconButtonBox", "PlusIconButtonSprite", "MinusIconButtonBox", "MinusIconButtonSprite" })
+        {
+            Child(convert, name).AddComponent<UISprite>();
+        }
+        Child(convert, "AmountOfBytesLabel").AddComponent<UILabel>();
+        Child(convert, "AmountOfCCLabel").AddComponent<UILabel>();
+        convert.AddComponent<ConvertBytesToCCManager>();
+        Child(convert, "PlusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
+        Child(convert, "MinusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
+        Child(convert, "ConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
+
+        GameObject view = Child(mMarket, "WeaponItemDescriptionScreen");
+        foreach (string name in new[] { "ItemNameLabel", "ItemCostCreditsLabel", "ItemFunction1Label" })
+        {
+            Child(view, name).AddComponent<UILabel>();
+        }
+        GameObject currency = Child(view, "ItemCostCreditsSprite");
+        currency.AddComponent<UISprite>();
+        currency.AddComponent<PurchaseCurrencyIcon>();
+        GameObject buy = Child(view, "PurchaseButton");
+        buy.AddComponent<UISprite>();
+        buy.AddComponent<BoxCollider>();
+        buy.AddComponent<PurchaseButton>();
+        GameObject panel = Child(view, "WeaponViewPanel");
+        panel.AddComponent<UIDraggablePanel>();
+        Child(panel, "WeaponViewGrid").AddComponent<UIDragPanelContents>();
+        for (int i = 0; i < 3; i++)
+        {
+            Child(view, "DotWeaponryGameObject" + i).AddComponent<UISprite>();
+        }
+        view.AddComponent<MarketItemInfo>();
+        view.AddComponent<MarketPlaceBrowser>();
+        view.AddComponent<ScrollPanelItemViewManager>();
+
+        Child(mMarket, "CodeWalkerItemDescriptionScreen").AddComponent<MarketItemInfo>();
+        Child(mMarket, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();
+        GameObject walkers = Child(mMarket, "CodewalkersScreen");
+        Child(walkers, "CodeWalkersGrid");
+        walkers.AddComponent<MarketPlaceBrowser>();
+        GameObject bytes = Child(mMarket, "CodeCreditsScreen");
+        GameObject pack = Child(bytes, "InfiltratorButton");
+        Child(pack, "PriceLabel").AddComponent<UILabel>();
+        pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
+        Child(bytes, "RestoreButton").AddComponent<RestorePurchases>();
+        Child(bytes, "OpenConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
+
+        string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };
+        MarketMenuManager.MarketScreenType[] screens = { MarketMenuManager.MarketScreenType.WEAPONRY, MarketMenuManager.MarketScreenType.CODEWALKERS, MarketMenuManager.MarketScreenType.CODECREDITS };
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            GameObject tab = Child(mMarket, tabs[i]);
+            tab.AddComponent<UISlicedSprite>();
+            tab.AddComponent<MarketTabButton>().screenType = screens[i];
+        }
+        mMarket.AddComponent<MarketMenuManager>();
+        mMarket.SetActive(true);
+        EngineLoop.RunFrame();
+    }
+
+    // The weaponry list's rows, top first.
+    private static List<MarketItemInfo> Rows()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(MarketItemInfo)).Cast<MarketItemInfo>()
+            .Where(r => r.name == "WeaponInfoRow").OrderByDescending(r => r.transform.localPosition.y).ToList();
+    }
+
+    private void OpenWeaponClass(string weaponGroup)
+    {
+        Rows().Single(r => r.Weapon.WeaponGroup == weaponGroup).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        EngineLoop.RunFrames(2);
+    }
+
+    // The carousel snaps a weapon to the centre.
+    private void Centre(string purchaseId)
+    {
+        Screen("WeaponItemDescriptionScreen").GetComponentsInChildren<ScrollPanelItemViewContainer>().Single(c => c.PurchaseItem.KPurchaseId == purchaseId).ChangePage();
+    }
+
+    private void Tap(string name)
+    {
+        Screen(name).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        EngineLoop.RunFrames(2);
+    }
+
+    private GameObject Screen(string name)
+    {
+        return CalletorBehaviour.FindChild(mMarket, name);
+    }
+
+    private static UILabel Label(GameObject parent, string name)
+    {
+        return CalletorBehaviour.FindChild(parent, name).GetComponent<UILabel>();
+    }
+
+    private static Purchases SavedPurchases()
+    {
+        Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
+        return PurchasesVersioning.FromFile(Path.Combine(Application.persistentDataPath, player.PurchasesFilename), true);
+    }
+}
