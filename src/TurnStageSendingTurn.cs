@@ -85,7 +85,7 @@ public class TurnStageSendingTurn : TurnStageBase
 			case HakitsuManager.GameMode.PassAndPlay:
 				// Only the player who just played rolls the match data back to the pre-turn state
 				// before adding their own script to it.
-				if( MatchManager.Get.IsCurrentPlayersTurn() )
+				if( MatchManager.Get.IsCurrentPlayersTurn() || HakitsuManager.Get.CurrentGameMode == HakitsuManager.GameMode.PassAndPlay )
 				{
 					MatchState prevState = DojoManager.Get.PreviousMatchState;
 
@@ -133,7 +133,7 @@ public class TurnStageSendingTurn : TurnStageBase
         if (DojoManager.Get.IsChallengeMode())
             return;
 
-		if( MatchManager.Get.IsCurrentPlayersTurn() )
+		if( MatchManager.Get.IsCurrentPlayersTurn() || HakitsuManager.Get.CurrentGameMode == HakitsuManager.GameMode.PassAndPlay )
 		{
 			// Turn and current player are advanced before saving or sending, so the stored data
 			// already belongs to the opponent's turn.

@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class SignedInPlayerTests : GameTest
+public class SignedInPlayerTests : SignedInTest
 {
     [Fact]
     public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
@@ -77,69 +77,10 @@ public class SignedInPlayerTests : GameTest
         }
     }
 
-    // The persistent managers in boot order, then sign-in with the stored token until the save is
-    // loaded. In the editor, so that a new player is not sent straight into the first bootcamp challenge.
-    private void StartAndSignIn()
-    {
-        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
-        Spawn<HakitsuManager>("HakitsuManager");
-        Spawn<TextManager>("TextManager");
-        Spawn<WebTestHarness>("WebTestHarness");
-        Spawn<WeaponManager>("WeaponManager");
-        Spawn<NotificationsManager>("NotificationsManager");
-        Spawn<AuthenticationManager>("AuthenticationManager");
-        Spawn<IapManager>("IapManager");
-        Spawn<PurchaseManager>("PurchaseManager");
-        Spawn<PlayerManager>("PlayerManager");
-        EngineLoop.RunFrame();
-        AuthenticationManager.Get.Authenticate();
-        for (int i = 0; i < 500 && PlayerManager.Get.CurrentSaveData == null; i++)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(2);
-        }
-        Assert.NotNull(PlayerManager.Get.CurrentSaveData);
-    }
-
     // The save and purchases files, beside the login token.
     private static string[] PlayerFiles()
     {
         return Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f).ToArray();
-    }
-
-    // Answers userInitialise for whoever signs in, on this machine.
-    private sealed class UserInitialiseServer : IDisposable
-    {
-        private readonly HttpListener mListener = new HttpListener();
-        public string LastBody;
-
-        public UserInitialiseServer()
-        {
-            int port = new System.Random().Next(20000, 40000);
-            mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            mListener.Start();
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", "gamecenter.example=127.0.0.1:" + port);
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        private void Answer(IAsyncResult result)
-        {
-            HttpListenerContext context;
-            try { context = mListener.EndGetContext(result); } catch (Exception) { return; }
-            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-            LastBody = body;
-            var response = new UserInitialiseResponse { CalletorId = "C1", Username = "Ada", SecurityToken = "T1" };
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Serialization.ObjectToString(response));
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
-            mListener.Close();
-        }
     }
 }
 
