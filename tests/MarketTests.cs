@@ -7,9 +7,9 @@ using Xunit;
 
 // The market place scene over a signed-in player: the screens and tabs MarketMenuManager finds by
 // name, the weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
-public class MarketPlaceTests : GameTest, IDisposable
+public class MarketPlaceTests : SignedInTest, IDisposable
 {
-    private SignedInPlayerTests.UserInitialiseServer mServer = new SignedInPlayerTests.UserInitialiseServer();
+    private UserInitialiseServer mServer = new UserInitialiseServer();
     private GameObject mMarket;
     private GameObject mBox;
 
@@ -129,7 +129,7 @@ public class MarketPlaceTests : GameTest, IDisposable
     private void OpenMarket()
     {
         LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-        SignedInPlayerTests.StartAndSignIn();
+        StartAndSignIn();
         GameObject box = mBox = new GameObject("MessageBox");
         box.SetActive(false);
         Child(box, "Label").AddComponent<UILabel>();
