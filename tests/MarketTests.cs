@@ -39,6 +39,11 @@ public class MarketPlaceTests : SignedInTest, IDisposable
         Assert.Equal("200", Label(Screen("WeaponItemDescriptionScreen"), "ItemCostCreditsLabel").text);
         Assert.True(Screen("WeaponItemDescriptionScreen").transform.FindChild("PurchaseButton").collider.enabled);
 
+        Tap("CodewalkersTabSpriteContainer");
+        Transform[] walkers = Screen("CodeWalkersGrid").transform.Cast<Transform>().OrderByDescending(t => t.localPosition.y).ToArray();
+        Assert.Equal(new[] { "Scout suit 2 Parts Pack", "Extra paints", "Scout" }, walkers.Select(w => Label(w.gameObject, "ItemNameLabel").text));
+        Assert.Equal(new[] { "", "", "list_bgOwnedD" }, walkers.Select(w => w.FindChild("ItemBackgroundSprite").GetComponent<UISprite>().spriteName ?? ""));
+
         Tap("CodeCreditsTabSpriteContainer");
         Assert.True(Screen("CodeCreditsScreen").activeSelf);
         Assert.False(Screen("WeaponItemDescriptionScreen").activeSelf);
@@ -130,6 +135,8 @@ public class MarketPlaceTests : SignedInTest, IDisposable
     {
         LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
         StartAndSignIn();
+        Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
+        Spawn<BotSkinManager>("BotSkinManager");
         GameObject box = mBox = new GameObject("MessageBox");
         box.SetActive(false);
         Child(box, "Label").AddComponent<UILabel>();
