@@ -83,6 +83,12 @@ public class MarketPlaceTests : SignedInTest, IDisposable
     [Fact]
     public void TheUnpaidStoreRefusesAndOnlyAnApprovedPurchaseGivesItsBundleWhichARestoreGivesAgain()
     {
+        // The code walkers tab's paint bundle is sold through the store only.
+        Tap("CodewalkersTabSpriteContainer");
+        Screen("CodeWalkersGrid").transform.Cast<Transform>().Single(w => Label(w.gameObject, "ItemNameLabel").text == "Extra paints").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Tap("CodeWalkerItemDescriptionScreen/PurchaseButton");
+        Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_PAINT_ENHANCED").IsPurchased());
+
         Tap("CodeCreditsTabSpriteContainer");
         Tap("InfiltratorButton");
         Assert.Equal("The store could not be reached. Please try again later.", Label(mBox, "Label").text);
@@ -185,7 +191,20 @@ public class MarketPlaceTests : SignedInTest, IDisposable
         view.AddComponent<MarketPlaceBrowser>();
         view.AddComponent<ScrollPanelItemViewManager>();
 
-        Child(mMarket, "CodeWalkerItemDescriptionScreen").AddComponent<MarketItemInfo>();
+        GameObject bundle = Child(mMarket, "CodeWalkerItemDescriptionScreen");
+        foreach (string name in new[] { "ItemDescriptionCodeWalkerText", "ItemDescriptionSuitText", "ItemDescriptionPaintText", "Item3dView" })
+        {
+            Child(bundle, name);
+        }
+        Child(bundle, "ItemCostCreditsLabel").AddComponent<UILabel>();
+        currency = Child(bundle, "ItemCostCreditsSprite");
+        currency.AddComponent<UISprite>();
+        currency.AddComponent<PurchaseCurrencyIcon>();
+        buy = Child(bundle, "PurchaseButton");
+        buy.AddComponent<UISprite>();
+        buy.AddComponent<BoxCollider>();
+        buy.AddComponent<PurchaseButton>();
+        bundle.AddComponent<MarketItemInfo>();
         Child(mMarket, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();
         GameObject walkers = Child(mMarket, "CodewalkersScreen");
         Child(walkers, "CodeWalkersGrid");
@@ -237,7 +256,8 @@ public class MarketPlaceTests : SignedInTest, IDisposable
 
     private GameObject Screen(string name)
     {
-        return CalletorBehaviour.FindChild(mMarket, name);
+        Transform path = mMarket.transform.Find(name);
+        return path != null ? path.gameObject : CalletorBehaviour.FindChild(mMarket, name);
     }
 
     private static UILabel Label(GameObject parent, string name)
