@@ -53,6 +53,9 @@ public class MarketPlaceTests : SignedInTest, IDisposable
         PlayerManager.Get.CurrentPurchases.Items.RemoveAll(i => i.KPurchaseId == "BUNDLE_MEDIUM_RIG");
         Tap("WeaponryTabSpriteContainer");
         Assert.Equal(6, Rows().Count);
+
+        Spawn<ButtonMenu>("MarketPlaceButton", b => b.menuTo = Menu.MenuType.MarketPlaceMenu).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Assert.Equal("MarketPlace", Application.loadedLevelName);
     }
 
     [Fact]
