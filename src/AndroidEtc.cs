@@ -79,9 +79,8 @@ public class AndroidEtc : IXPlatformEtc {
 	}	
 	public void SaveImageToPhotoAlbum(string path) {
 		var filename = Path.GetFileName(path);
-		var directory = Path.GetDirectoryName(path);
 		
-		bool success = EtceteraAndroid.saveImageToGallery(directory, filename);
+		bool success = EtceteraAndroid.saveImageToGallery(path, filename);
 		if (success) {
 			OnSaveImageToPhotoAlbumSucceeded(EventArgs.Empty);
 		}

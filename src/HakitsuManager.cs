@@ -272,6 +272,7 @@ public class HakitsuManager : CalletorBehaviour
 		mPreviousMenuStack = new Stack();
 		
 		CalletorAnalytics.Initialise();
+		DebugUtils.Initialise();
 
 		QualitySettings.SetQualityLevel(1);
 		Debug.Log("QualitySettings : " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
@@ -283,6 +284,7 @@ public class HakitsuManager : CalletorBehaviour
 	void Update()
 	{
 		sFrameCount++;
+		DebugUtils.Update();
 
 		//awake is not working for levels after the menu, so we need to do it here
 		if (mNeedSceneInit)

@@ -384,13 +384,13 @@ public class LoginScreenHandler : SocialScreenHandler
         //Hide loading screen
         PopUpManager.Get.HidePopUp(PopUpManager.PopUpType.Loading);
 
-        EtcManager.Get.SaveImageToPhotoAlbum(e.Path);
         mAvatarTexturePath = e.Path;
 
-        // The save reply handlers are added after SaveImageToPhotoAlbum is called, so a reply
-        // raised during that call would be missed.
+        // The save reply handlers are added before SaveImageToPhotoAlbum, which answers inside the
+        // call.
         EtcManager.Get.SaveImageToPhotoAlbumFailed += HandleSavedImageFailed;
         EtcManager.Get.SaveImageToPhotoAlbumSucceeded += HandleSavedImageSucceeded;
+        EtcManager.Get.SaveImageToPhotoAlbum(e.Path);
 
         EtcManager.Get.ImagePickerChoseImage -= HandleEtcManagerGetImagePickerChoseImage;
         EtcManager.Get.ImagePickerCancelled -= HandleEtcManagerGetImagePickerCancelled;
@@ -420,11 +420,11 @@ public class LoginScreenHandler : SocialScreenHandler
         //Hide loading screen
         PopUpManager.Get.HidePopUp(PopUpManager.PopUpType.Loading);
 
-        EtcManager.Get.SaveImageToPhotoAlbum(e.Path);
         mAvatarTexturePath = e.Path;
 
         EtcManager.Get.SaveImageToPhotoAlbumFailed += HandleSavedImageFailed;
         EtcManager.Get.SaveImageToPhotoAlbumSucceeded += HandleSavedImageSucceeded;
+        EtcManager.Get.SaveImageToPhotoAlbum(e.Path);
 
         EtcManager.Get.ImagePickerChoseImage -= HandleEtcManagerGetImagePickerChoseImage;
         EtcManager.Get.ImagePickerCancelled -= HandleEtcManagerGetImagePickerCancelled;

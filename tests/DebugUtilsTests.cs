@@ -5,7 +5,8 @@ using Xunit;
 
 public class DebugUtilsTests : GameTest
 {
-    // Enabled filters in CalletorConfig, then whether a plain, a Combat and a Network message get out.
+    // Enabled filters in CalletorConfig, read at start; then whether a plain, a Combat and a Network
+    // message get out to the console and, by the next frame, to the log file.
     [Theory]
     [InlineData("Undefined,Combat", true, true, false)]
     [InlineData("Combat", false, true, false)]
@@ -24,11 +25,11 @@ public class DebugUtilsTests : GameTest
         Console.SetOut(output);
         try
         {
-            DebugUtils.Initialise();
+            Host.Boot();
             DebugUtils.LogMessage("plain {0}", tag);
             DebugUtils.LogMessage(MessageFilter.Combat, "combat {0}", tag);
             DebugUtils.LogMessage(MessageFilter.Network, "network {0}", tag);
-            DebugUtils.Update();
+            UnityEngine.EngineLoop.RunFrame();
         }
         finally
         {

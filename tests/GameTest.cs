@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -59,10 +61,17 @@ public abstract class GameTest : IDisposable
         return dir.FullName;
     }
 
-    // Points GAME_RESOURCES at a temporary Resources folder holding this one file.
+    // Points GAME_RESOURCES at a temporary copy of Resources with this one file written over.
     protected void UseResourceFile(string path, string text)
     {
         string folder = Path.Combine(TempFolder, "Resources");
+        string repo = Path.Combine(RepoRoot, "Resources");
+        foreach (string copy in Directory.GetFiles(repo, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(folder, Path.GetRelativePath(repo, copy));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(copy, target, true);
+        }
         string file = Path.Combine(folder, path);
         Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllText(file, text);
@@ -88,5 +97,65 @@ public abstract class GameTest : IDisposable
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go;
+    }
+
+    // Frames until the condition holds (replies come over real HTTP), failing after five seconds.
+    protected static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    // An object of the booted scene by path from its root, e.g. "LoginMenu/Login/Email".
+    protected static GameObject Scene(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        GameObject root = Host.Objects[parts[0]];
+        return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
+    }
+
+    protected static void Tap(string path)
+    {
+        Scene(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+    }
+
+    // Types into the field's input and presses Enter, which hands the text to the scene's receiver.
+    protected static void Type(string field, string text)
+    {
+        Scene(field + "/Input").SendMessage("OnInput", text + "\n", SendMessageOptions.RequireReceiver);
+    }
+
+    protected static bool Showing(string menu)
+    {
+        return Host.Objects[menu].activeSelf;
+    }
+
+    // The message box's text while it shows, else null.
+    protected static string Message()
+    {
+        return Showing("MessageBox") ? Scene("MessageBox/Label").GetComponent<UILabel>().text : null;
+    }
+
+    protected static string Text(string id)
+    {
+        return TextManager.Get.RequestText(id);
+    }
+
+    // A player who has played on this device before: signed in once with the token (in the editor,
+    // so not sent to bootcamp) and given a star for the first bootcamp challenge. The token is kept.
+    protected void PlayedBefore(Func<LoginToken> token)
+    {
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        token();
+        Host.Boot();
+        RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+        HakitsuManager.Get.SaveStarRating("bootcamp", 0, CodingStyle.CodeFinger, 1);
+        EngineLoop.RunFrame();
+        ResetScene();
+        Environment.SetEnvironmentVariable("GAME_EDITOR", null);
     }
 }

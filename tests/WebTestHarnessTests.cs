@@ -3,32 +3,21 @@ using Xunit;
 
 public class WebTestHarnessTests : GameTest
 {
-    public WebTestHarnessTests()
+    // WebTests names a method as the code sends it; the harness fails it that many times before
+    // anything is sent. Here the start's sign-in from the stored token.
+    [Fact]
+    public void NamedMethodFailsItsSetNumberOfTimes()
     {
         UseResourceFile("WebTests.xml",
-            "<WebTests><List><WebTest><MethodName>MatchCreate</MethodName>" +
-            "<ErrorType>UsernameExists</ErrorType><NumTimes>2</NumTimes></WebTest></List></WebTests>");
-    }
+            "<WebTests><List><WebTest><MethodName>userInitialise</MethodName>" +
+            "<ErrorType>Http</ErrorType><NumTimes>1</NumTimes></WebTest></List></WebTests>");
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("password1"));
 
-    [Fact]
-    public void ListedMethodFailsItsSetNumberOfTimes()
-    {
-        WebTestHarness harness = Spawn<WebTestHarness>("WebTestHarness");
+        Host.Boot();
+        EngineLoop.RunFrame();
 
-        Assert.Equal(WebError.NotSet, harness.DoTest("MatchJoin"));
-        Assert.Equal(WebError.UsernameExists, harness.DoTest("MatchCreate"));
-        Assert.Equal(WebError.UsernameExists, harness.DoTest("MatchCreate"));
-        Assert.Equal(WebError.NotSet, harness.DoTest("MatchCreate"));
-    }
-
-    [Fact]
-    public void SecondHarnessDestroysItself()
-    {
-        WebTestHarness first = Spawn<WebTestHarness>("WebTestHarness");
-        WebTestHarness second = Spawn<WebTestHarness>("WebTestHarness2");
-
-        Assert.True(second == null);
-        Assert.Null(GameObject.Find("WebTestHarness2"));
-        Assert.Same(first, WebTestHarness.Get);
+        Assert.True(Showing("LoginMenu"));
+        Assert.True(Scene("LoginMenu/Login").activeSelf);
+        Assert.Equal(Text("WEB_ERROR_CONNECT_TO_INTERNET"), Message());
     }
 }

@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Off a device there is no camera, album, gallery, store page or mail app: prompts are cancelled
-/// and nothing is shown.
+/// Off a device there is no camera, album, store page or mail app: the photo prompts answer with the
+/// image file named by GAME_PHOTO_FILE, and are cancelled without it; nothing else is shown.
 /// </summary>
 public static class EtceteraAndroid
 {
@@ -22,11 +22,11 @@ public static class EtceteraAndroid
     }
 
     /// <summary>
-    /// There is no gallery to save into, so this fails.
+    /// The gallery keeps the file where it is: saving succeeds when the file is there.
     /// </summary>
     public static bool saveImageToGallery(string pathToPhoto, string title)
     {
-        return false;
+        return File.Exists(pathToPhoto);
     }
 
     /// <summary>
@@ -59,19 +59,22 @@ public static class EtceteraAndroid
     }
 
     /// <summary>
-    /// No camera: the prompt is cancelled on the next frame, as the picker answers after the call.
+    /// The photo is the GAME_PHOTO_FILE image, given on the next frame as the picker answers after
+    /// the call; without the setting the prompt is cancelled.
     /// </summary>
     public static void promptToTakePhoto(string name)
     {
-        EtceteraAnswer.Later(EtceteraAndroidManager.OnPhotoChooserCancelled);
+        string photo = Environment.GetEnvironmentVariable("GAME_PHOTO_FILE");
+        EtceteraAnswer.Later(string.IsNullOrEmpty(photo) ? EtceteraAndroidManager.OnPhotoChooserCancelled : () => EtceteraAndroidManager.OnPhotoChooserSucceeded(photo));
     }
 
     /// <summary>
-    /// No album: the prompt is cancelled on the next frame.
+    /// The picture chosen from the album is the GAME_PHOTO_FILE image, on the next frame.
     /// </summary>
     public static void promptForPictureFromAlbum(string name)
     {
-        EtceteraAnswer.Later(EtceteraAndroidManager.OnAlbumChooserCancelled);
+        string photo = Environment.GetEnvironmentVariable("GAME_PHOTO_FILE");
+        EtceteraAnswer.Later(string.IsNullOrEmpty(photo) ? EtceteraAndroidManager.OnAlbumChooserCancelled : () => EtceteraAndroidManager.OnAlbumChooserSucceeded(photo));
     }
 }
 
@@ -94,15 +97,24 @@ public class EtceteraAnswer : MonoBehaviour
     }
 }
 
-/// <summary>
-/// The Succeeded events are never raised: no photo can be taken or chosen off a device.
-/// </summary>
 public static class EtceteraAndroidManager
 {
     public static event Action<string> photoChooserSucceededEvent;
     public static event Action photoChooserCancelledEvent;
     public static event Action<string> albumChooserSucceededEvent;
     public static event Action albumChooserCancelledEvent;
+
+    internal static void OnPhotoChooserSucceeded(string path)
+    {
+        if (photoChooserSucceededEvent != null)
+            photoChooserSucceededEvent(path);
+    }
+
+    internal static void OnAlbumChooserSucceeded(string path)
+    {
+        if (albumChooserSucceededEvent != null)
+            albumChooserSucceededEvent(path);
+    }
 
     internal static void OnPhotoChooserCancelled()
     {
