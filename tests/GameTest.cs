@@ -6,7 +6,8 @@ using UnityEngine;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 // Per test: a fresh persistent-data folder, the repo's Resources, an empty scene and level list,
-// and the singletons that don't clear themselves in OnDestroy set back to null.
+// and the singletons that don't clear themselves in OnDestroy set back to null; the web service
+// stand-in, if the test started one, stopped.
 public abstract class GameTest : IDisposable
 {
     protected static readonly string RepoRoot = FindRoot();
@@ -16,6 +17,7 @@ public abstract class GameTest : IDisposable
     };
 
     protected readonly string TempFolder;
+    private GameServer mServer;
 
     protected GameTest()
     {
@@ -31,6 +33,19 @@ public abstract class GameTest : IDisposable
     {
         ResetScene();
         Directory.Delete(TempFolder, true);
+        if (mServer != null)
+        {
+            mServer.Stop();
+            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
+        }
+    }
+
+    // A fresh web service stand-in on this machine, with the game's host name pointed at it.
+    protected GameServer StartServer()
+    {
+        mServer = GameServer.Start(0);
+        Environment.SetEnvironmentVariable("GAME_HOST_MAP", "gamecenter.example=127.0.0.1:" + mServer.Port);
+        return mServer;
     }
 
     protected static void ResetScene()

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,27 +13,24 @@ public class SignedInPlayerTests : GameTest
     [Fact]
     public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
     {
-        using (var server = new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
+        GameServer.Account ada = SignUpAda();
+        StartAndSignIn();
 
-            Assert.Contains("mail.test", server.LastBody);
-            string[] files = PlayerFiles();
-            Assert.Equal(2, files.Length);
-            Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
-            string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
-            Assert.Equal(4, bots.Length);
-            EngineLoop.RunFrame();
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+        Assert.Equal(ada.CalletorId, AuthenticationManager.Get.PlayerId);
+        string[] files = PlayerFiles();
+        Assert.Equal(2, files.Length);
+        Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
+        string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
+        Assert.Equal(4, bots.Length);
+        EngineLoop.RunFrame();
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
 
-            ResetScene();
-            StartAndSignIn();
+        ResetScene();
+        StartAndSignIn();
 
-            Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
-            Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.Equal(files, PlayerFiles());
-        }
+        Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
+        Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.Equal(files, PlayerFiles());
     }
 
     // Debug settings page: every public static method of Cheats is a row; tapping a row selects it
@@ -42,39 +38,36 @@ public class SignedInPlayerTests : GameTest
     [Fact]
     public void CheatPickedFromTheSettingsListRunsOnTheCheatButton()
     {
-        using (new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
-            Spawn<MatchManager>("MatchManager");
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
-            GameObject dojo = new GameObject("DojoSpecific");
-            Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
-            Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
-            GameObject row = new GameObject("CheatRow");
-            Child(row, "Label").AddComponent<UILabel>();
-            Child(row, "Background").AddComponent<UISlicedSprite>();
-            row.AddComponent<CheatListViewItem>();
-            UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
-            grid.gameObject.AddComponent<UIPanel>();
-            Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
-            SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
-            EngineLoop.RunFrame();
+        SignUpAda();
+        StartAndSignIn();
+        Spawn<MatchManager>("MatchManager");
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+        GameObject dojo = new GameObject("DojoSpecific");
+        Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
+        Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
+        GameObject row = new GameObject("CheatRow");
+        Child(row, "Label").AddComponent<UILabel>();
+        Child(row, "Background").AddComponent<UISlicedSprite>();
+        row.AddComponent<CheatListViewItem>();
+        UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
+        grid.gameObject.AddComponent<UIPanel>();
+        Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
+        EngineLoop.RunFrame();
 
-            CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
-            Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-            CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
-            give.SendMessage("OnClick");
-            cheatButton.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+        Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
+        CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
+        give.SendMessage("OnClick");
+        cheatButton.SendMessage("OnClick");
+        EngineLoop.RunFrame();
 
-            Assert.Equal(Color.red, give.BackGround.color);
-            Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
-            Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
-            string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
-            Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
-        }
+        Assert.Equal(Color.red, give.BackGround.color);
+        Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
+        Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
+        string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
+        Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
     }
 
     // The persistent managers in boot order, then sign-in with the stored token until the save is
@@ -107,39 +100,12 @@ public class SignedInPlayerTests : GameTest
         return Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f).ToArray();
     }
 
-    // Answers userInitialise for whoever signs in, on this machine.
-    private sealed class UserInitialiseServer : IDisposable
+    // An account on the web service stand-in, and the login token the game signs in with.
+    private GameServer.Account SignUpAda()
     {
-        private readonly HttpListener mListener = new HttpListener();
-        public string LastBody;
-
-        public UserInitialiseServer()
-        {
-            int port = new System.Random().Next(20000, 40000);
-            mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            mListener.Start();
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", "gamecenter.example=127.0.0.1:" + port);
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        private void Answer(IAsyncResult result)
-        {
-            HttpListenerContext context;
-            try { context = mListener.EndGetContext(result); } catch (Exception) { return; }
-            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-            LastBody = body;
-            var response = new UserInitialiseResponse { CalletorId = "C1", Username = "Ada", SecurityToken = "T1" };
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Serialization.ObjectToString(response));
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
-            mListener.Close();
-        }
+        GameServer.Account ada = StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        return ada;
     }
 }
 
