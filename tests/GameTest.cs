@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -27,7 +28,10 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(TempFolder);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(TempFolder, "data"));
         Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(RepoRoot, "Resources"));
-        Environment.SetEnvironmentVariable("GAME_EDITOR", null);
+        foreach (string setting in new[] { "GAME_EDITOR", "GAME_PHOTO_FILE", "FACEBOOK_USER_ID", "FACEBOOK_USER_NAME", "GAMECENTER_PLAYER_ID", "GAMECENTER_ALIAS" })
+        {
+            Environment.SetEnvironmentVariable(setting, null);
+        }
         ResetScene();
     }
 
@@ -172,5 +176,43 @@ public abstract class GameTest : IDisposable
         EngineLoop.RunFrame();
         ResetScene();
         Environment.SetEnvironmentVariable("GAME_EDITOR", null);
+    }
+
+    // Ada's account on the web service stand-in; she has played here before and her token is stored.
+    protected GameServer.Account Ada()
+    {
+        GameServer.Account ada = StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("password1"), "Ada");
+        PlayedBefore(() => LoginToken.Create("ada@mail.test", Utils.Encrypt("password1")));
+        return ada;
+    }
+
+    // The start and its first frame, on which MenuManager shows the first menu or signs in.
+    protected static void Boot()
+    {
+        Host.Boot();
+        EngineLoop.RunFrame();
+    }
+
+    // The debug settings page lists every public static method of Cheats as a row; tapping a row
+    // selects it and the cheat button, a SendMessageOnClick to the list, runs it.
+    protected static void RunCheat(string cheat)
+    {
+        GameObject dojo = new GameObject("DojoSpecific");
+        Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
+        Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
+        GameObject row = new GameObject("CheatRow");
+        Child(row, "Label").AddComponent<UILabel>();
+        Child(row, "Background").AddComponent<UISlicedSprite>();
+        row.AddComponent<CheatListViewItem>();
+        UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
+        grid.gameObject.AddComponent<UIPanel>();
+        Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
+        EngineLoop.RunFrame();
+
+        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+        Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
+        rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).SendMessage("OnClick");
+        cheatButton.SendMessage("OnClick");
     }
 }
