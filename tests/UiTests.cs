@@ -77,15 +77,9 @@ public class PopUpManagerTests : GameTest
     [Fact]
     public void PopUpsStartHiddenShowWithTextAndRelayTaps()
     {
-        GameObject loading = new GameObject("LoadingPopUp");
-        GameObject sendFailed = new GameObject("SendFailedPopUp");
-        sendFailed.SetActive(false);
-        Child(sendFailed, "Label").AddComponent<UILabel>();
-        sendFailed.AddComponent<PopUpLabel>();
-        sendFailed.SetActive(true);
-        GameObject retryCancel = new GameObject("RetryCancelPopUp");
-
-        PopUpManager manager = Spawn<PopUpManager>("PopUpManager");
+        Host.Boot();
+        PopUpManager manager = PopUpManager.Get;
+        GameObject loading = Scene("LoadingPopUp"), sendFailed = Scene("SendFailedPopUp"), retryCancel = Scene("RetryCancelPopUp");
         Assert.False(loading.activeSelf || sendFailed.activeSelf || retryCancel.activeSelf);
 
         manager.ShowPopUp(PopUpManager.PopUpType.SendFailed, "Your move was not sent");
