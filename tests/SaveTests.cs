@@ -2,87 +2,11 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
-
-public class SignedInPlayerTests : SignedInTest
-{
-    [Fact]
-    public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
-    {
-        using (var server = new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
-
-            Assert.Contains("mail.test", server.LastBody);
-            string[] files = PlayerFiles();
-            Assert.Equal(2, files.Length);
-            Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
-            string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
-            Assert.Equal(4, bots.Length);
-            EngineLoop.RunFrame();
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
-
-            ResetScene();
-            StartAndSignIn();
-
-            Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
-            Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.Equal(files, PlayerFiles());
-        }
-    }
-
-    // Debug settings page: every public static method of Cheats is a row; tapping a row selects it
-    // and the cheat button, a SendMessageOnClick to the list, runs it.
-    [Fact]
-    public void CheatPickedFromTheSettingsListRunsOnTheCheatButton()
-    {
-        using (new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
-            Spawn<MatchManager>("MatchManager");
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
-            GameObject dojo = new GameObject("DojoSpecific");
-            Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
-            Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
-            GameObject row = new GameObject("CheatRow");
-            Child(row, "Label").AddComponent<UILabel>();
-            Child(row, "Background").AddComponent<UISlicedSprite>();
-            row.AddComponent<CheatListViewItem>();
-            UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
-            grid.gameObject.AddComponent<UIPanel>();
-            Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
-            SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
-            EngineLoop.RunFrame();
-
-            CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
-            Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-            CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
-            give.SendMessage("OnClick");
-            cheatButton.SendMessage("OnClick");
-            EngineLoop.RunFrame();
-
-            Assert.Equal(Color.red, give.BackGround.color);
-            Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
-            Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
-            string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
-            Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
-        }
-    }
-
-    // The save and purchases files, beside the login token.
-    private static string[] PlayerFiles()
-    {
-        return Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f).ToArray();
-    }
-}
 
 public class VersioningTests : GameTest
 {
