@@ -86,7 +86,7 @@ public static class Host
     // The menus of Hackitsu_GameConfig that have a Menu class, each with what it looks up.
     static void Menus()
     {
-        foreach (Type menu in new[] { typeof(MainMenu), typeof(SplashScreenMenu), typeof(OptionsMenu), typeof(LobbyMenu), typeof(ChopShopMenu),
+        foreach (Type menu in new[] { typeof(MainMenu), typeof(SplashScreenMenu), typeof(OptionsMenu), typeof(ChopShopMenu),
             typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer), typeof(ChallengesMenu), typeof(DifficultyMenu) })
         {
             Activate(Root(menu.Name, menu));
@@ -99,13 +99,7 @@ public static class Host
         newsMenu.GridNewsItem = Child(news, "NewsItem");
         Activate(news);
 
-        GameObject newGame = Root("NewGameMenu", typeof(NewGameMenu));
-        Child(newGame, "CheatsCenterBottomAnchor", typeof(CodingStyleSelection));
-        GameObject arenas = Child(newGame, "SelectArenaScrollPanel", typeof(SelectArena));
-        Child(arenas, "ArenaIcon", typeof(UISprite));
-        Child(newGame, "ArenaName", typeof(UILabel));
-        Child(newGame, "ConfirmResign");
-        Activate(newGame);
+        NewGameMenu();
 
         GameObject leaderboards = Root("Leaderboards");
         LeaderboardUI board = leaderboards.AddComponent<LeaderboardUI>();
@@ -131,6 +125,84 @@ public static class Host
 
         LoginMenu();
         AccountMenu();
+        LobbyMenu();
+    }
+
+    // NewGameMenu: the two bot slots with the picker of the four saved bots, the four bot views,
+    // the coding-style buttons, the arena carousel, the match-mode switch and the start button.
+    static void NewGameMenu()
+    {
+        GameObject newGame = Root("NewGameMenu", typeof(NewGameMenu), typeof(NewGameMenuBotsHandler));
+        GameObject fade = Child(newGame, "Fade");
+        GameObject picker = Child(newGame, "BotSelection");
+        for (int i = 0; i < 4; i++)
+        {
+            Child(newGame, "BotItem" + i);
+            BotSelection choice = Button<BotSelection>(picker, "BotChoice" + i);
+            choice.botID = i;
+            choice.Fade = fade;
+        }
+        for (int i = 0; i < 2; i++)
+        {
+            ClickOnBot slot = Button<ClickOnBot>(Child(newGame, "LeftBot" + (i + 1)), "Bot");
+            slot.BotID = i;
+            slot.mBotSelection = picker;
+            slot.Fade = fade;
+            Child(newGame, "BotCamera" + i);
+        }
+        GameObject styles = Child(newGame, "CheatsCenterBottomAnchor", typeof(CodingStyleSelection));
+        foreach (CodingStyle style in new[] { CodingStyle.FreeCoding, CodingStyle.AutoComplete, CodingStyle.AutoCompleteBoost, CodingStyle.CodeFinger })
+        {
+            CodeStyleButton button = Child(styles, style.ToString(), typeof(BoxCollider), typeof(UISprite), typeof(CodeStyleButton)).GetComponent<CodeStyleButton>();
+            button.CodingStyle = style;
+            button.SpriteIcon = button.GetComponent<UISprite>();
+        }
+        // The carousel takes presses and drags on itself; the arena cards sit 300 apart in its panel.
+        GameObject arenas = Child(newGame, "SelectArenaScrollPanel", typeof(BoxCollider), typeof(AudioSource), typeof(UIDragPanelContents),
+            typeof(SelectArena), typeof(ScrollPanelSelectionArenaManager));
+        GameObject cards = Child(arenas, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel));
+        for (int i = 0; i < SelectArena.STR_ARENAS.Length; i++)
+        {
+            GameObject card = Child(cards, SelectArena.STR_ARENAS[i], typeof(UISprite), typeof(ScrollPanelSelectionArenaContainer));
+            card.GetComponent<ScrollPanelSelectionArenaContainer>().ContainerId = i;
+            card.transform.localPosition = new Vector3(300f * i, 0f, 0f);
+        }
+        Child(newGame, "SelectionArenaDotsAnchor");
+        Child(newGame, "ArenaName", typeof(UILabel));
+        Child(newGame, "ArenaIcon", typeof(UISprite));
+        Child(newGame, "LabelSelectArena");
+        Child(newGame, "LabelSelectArena2");
+        UiNewGameMode mode = Child(newGame, "MatchMode", typeof(UiNewGameMode)).GetComponent<UiNewGameMode>();
+        mode.LabelNormal = Child(mode.gameObject, "LabelNormal");
+        mode.LabelBlitz = Child(mode.gameObject, "LabelBlitz");
+        Send(Button<SendMessageOnClick>(mode.gameObject, "MatchModeButton"), mode.gameObject, "MatchModeButtonPressed");
+        Child(newGame, "FaderStartButtonBackground", typeof(UISprite), typeof(BoxCollider));
+        Send(Button<SendMessageOnClick>(newGame, "StartButton"), newGame, "StartGame");
+        Child(newGame, "ConfirmResign");
+        Child(newGame, "MarketPlaceButton");
+        Child(newGame, "ChopShopButton");
+        Activate(newGame);
+    }
+
+    static void Send(SendMessageOnClick button, GameObject recipient, string method)
+    {
+        button.Message = new Message();
+        button.Message.MessageRecipient = recipient;
+        button.Message.MethodName = method;
+    }
+
+    // LobbyMenu: a statistic label (the lobby's refresh needs one listening), the join and create
+    // buttons, and the match list HakitsuBrowser fills with its rows.
+    static void LobbyMenu()
+    {
+        GameObject lobby = Root("LobbyMenu", typeof(LobbyMenu));
+        Child(lobby, "VictoriesLabel", typeof(UILabel), typeof(LobbyLabel));
+        Button<CreateGameButton>(lobby, "JoinGameButton").JoinGame = true;
+        Button<CreateGameButton>(lobby, "CreateGameButton");
+        GameObject entries = Child(lobby, "EntriesScrollPanel");
+        Child(Child(entries, "DragPanel", typeof(UIPanel), typeof(MatchesDragPanel)), "Container");
+        entries.AddComponent<HakitsuBrowser>().yOffset = 20;
+        Activate(lobby);
     }
 
     // LoginMenu with its sub-screens; the fields hand their text to LoginScreenHandler.
