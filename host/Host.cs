@@ -128,10 +128,11 @@ public static class Host
         LobbyMenu();
     }
 
-    // NewGameMenu: the two bot slots with the picker of the four saved bots, the four bot views,
+    // NewGameMenu (and the skin manager its bot views use): the two bot slots with the picker of the four saved bots, the four bot views,
     // the coding-style buttons, the arena carousel, the match-mode switch and the start button.
     static void NewGameMenu()
     {
+        Activate(Root("BotSkinManager", typeof(BotSkinManager)));
         GameObject newGame = Root("NewGameMenu", typeof(NewGameMenu), typeof(NewGameMenuBotsHandler));
         GameObject fade = Child(newGame, "Fade");
         GameObject picker = Child(newGame, "BotSelection");
