@@ -45,10 +45,6 @@ public class AchievementsManager : CalletorBehaviour
     private bool mLoading;
     private bool mAttached;
 
-    // Progress that arrived before the server's values were known; applied once they are.
-    private Dictionary<AchievementType, int> mPendingSteps = new Dictionary<AchievementType, int>();
-    private Dictionary<AchievementType, float> mPendingPercentages = new Dictionary<AchievementType, float>();
-
     // The queue sends one report at a time; the next finished event confirms this one.
     private Achievement mReportInFlight;
 
@@ -325,8 +321,6 @@ public class AchievementsManager : CalletorBehaviour
         mInterface.ResetAchievements();
 
         mAchievementsList.Clear();
-        mPendingSteps.Clear();
-        mPendingPercentages.Clear();
         mReportInFlight = null;
 
         if (PlayerManager.Get != null && PlayerManager.Get.CurrentSaveData != null)
@@ -407,20 +401,11 @@ public class AchievementsManager : CalletorBehaviour
     }
 
     /// <summary>
-    /// Counts steps more occurrences of a counted event. The count so far comes from the server's
-    /// percentage, so before the first load the steps wait for it.
+    /// Counts steps more occurrences of a counted event. The count so far comes from the known
+    /// percentage.
     /// </summary>
     private void AddSteps(AchievementType type, int steps)
     {
-        if (!mLoaded)
-        {
-            int pending;
-            mPendingSteps.TryGetValue(type, out pending);
-            mPendingSteps[type] = pending + steps;
-            LoadIfNeverLoaded();
-            return;
-        }
-
         int target = GetTarget(type);
         int count = 0;
         Achievement current;
@@ -438,17 +423,6 @@ public class AchievementsManager : CalletorBehaviour
     /// </summary>
     private void SetProgress(AchievementType type, float percentage)
     {
-        if (!mLoaded)
-        {
-            float pending;
-            if (!mPendingPercentages.TryGetValue(type, out pending) || pending < percentage)
-            {
-                mPendingPercentages[type] = percentage;
-            }
-            LoadIfNeverLoaded();
-            return;
-        }
-
         Achievement current;
         if (mAchievementsList.TryGetValue(type, out current)
             && (current.Complete || current.PercentageComplete >= percentage))
@@ -461,10 +435,6 @@ public class AchievementsManager : CalletorBehaviour
         achievement.PercentageComplete = percentage;
         achievement.Complete = percentage >= 100f;
         mAchievementsList[type] = achievement;
-
-        // A queued report of the same achievement is superseded by this one.
-        List<Achievement> queued = PlayerManager.Get.CurrentSaveData.AchievementsReportQueue.Achievements;
-        queued.RemoveAll(delegate(Achievement a) { return a.Name == achievement.Name && a != mReportInFlight; });
         HakitsuManager.Get.ReportAchievement(achievement);
 
         OnAchievementsUpdated();
@@ -525,19 +495,6 @@ public class AchievementsManager : CalletorBehaviour
             }
         }
 
-        Dictionary<AchievementType, float> pendingPercentages = mPendingPercentages;
-        Dictionary<AchievementType, int> pendingSteps = mPendingSteps;
-        mPendingPercentages = new Dictionary<AchievementType, float>();
-        mPendingSteps = new Dictionary<AchievementType, int>();
-        foreach (KeyValuePair<AchievementType, float> pair in pendingPercentages)
-        {
-            SetProgress(pair.Key, pair.Value);
-        }
-        foreach (KeyValuePair<AchievementType, int> pair in pendingSteps)
-        {
-            AddSteps(pair.Key, pair.Value);
-        }
-
         OnAchievementsUpdated();
     }
 
@@ -566,8 +523,6 @@ public class AchievementsManager : CalletorBehaviour
     private void HandleAuthenticationSucceeded(object sender, AuthenticationEventArgs e)
     {
         mAchievementsList.Clear();
-        mPendingSteps.Clear();
-        mPendingPercentages.Clear();
         mReportInFlight = null;
         mLoaded = false;
         mLoading = false;

@@ -292,6 +292,11 @@ public class HakitsuManager : CalletorBehaviour
 			SendGameMessage(GameMessage.SceneInit);
 			mNeedSceneInit = false;
 		}
+		if (mTriggerAskForReview && ReviewManager.Get != null)
+		{
+			mTriggerAskForReview = false;
+			ReviewManager.Get.PopupReview();
+		}
 	}
 
 	

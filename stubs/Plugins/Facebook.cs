@@ -5,7 +5,8 @@ using Prime31;
 
 /// <summary>
 /// Answers graph requests at once with the local identity from the settings FACEBOOK_USER_ID and
-/// FACEBOOK_USER_NAME; without them every request gets an error.
+/// FACEBOOK_USER_NAME; without them every request gets an error. /me/friends lists the ids of the
+/// setting FACEBOOK_FRIEND_IDS (comma-separated).
 /// </summary>
 public class Facebook
 {
@@ -53,8 +54,16 @@ public class Facebook
         }
         if (node == "me/friends")
         {
+            var data = new List<object>();
+            string ids = Environment.GetEnvironmentVariable("FACEBOOK_FRIEND_IDS") ?? string.Empty;
+            foreach (string friendId in ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var friend = new Dictionary<string, object>();
+                friend["id"] = friendId.Trim();
+                data.Add(friend);
+            }
             var friends = new Dictionary<string, object>();
-            friends["data"] = new List<object>();
+            friends["data"] = data;
             return friends;
         }
         error = "Unsupported graph path: " + path;
