@@ -96,7 +96,14 @@ public static class Host
         NewsMenu newsMenu = news.AddComponent<NewsMenu>();
         newsMenu.UiTableGameObject = Child(news, "Table", typeof(UITable));
         newsMenu.DragPanel = Child(news, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel)).GetComponent<UIDraggablePanel>();
-        newsMenu.GridNewsItem = Child(news, "NewsItem");
+        newsMenu.GridNewsItem = Child(news, "NewsItem", typeof(BoxCollider), typeof(UIDragPanelContents), typeof(UINewsItem));
+        UINewsItem item = newsMenu.GridNewsItem.GetComponent<UINewsItem>();
+        item.Icon = Child(item.gameObject, "Icon", typeof(UISprite)).GetComponent<UISprite>();
+        item.LblDate = Child(item.gameObject, "Date", typeof(UILabel)).GetComponent<UILabel>();
+        item.LblTitle = Child(item.gameObject, "Title", typeof(UILabel)).GetComponent<UILabel>();
+        item.LblBodyText = Child(item.gameObject, "BodyText", typeof(UILabel)).GetComponent<UILabel>();
+        item.LineTop = Child(item.gameObject, "LineTop", typeof(UISprite)).GetComponent<UISprite>();
+        item.LineBottom = Child(item.gameObject, "LineBottom", typeof(UISprite)).GetComponent<UISprite>();
         Activate(news);
 
         GameObject newGame = Root("NewGameMenu", typeof(NewGameMenu));
