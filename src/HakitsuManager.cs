@@ -294,6 +294,11 @@ public class HakitsuManager : CalletorBehaviour
 			SendGameMessage(GameMessage.SceneInit);
 			mNeedSceneInit = false;
 		}
+		if (mTriggerAskForReview && ReviewManager.Get != null)
+		{
+			mTriggerAskForReview = false;
+			ReviewManager.Get.PopupReview();
+		}
 	}
 
 	
