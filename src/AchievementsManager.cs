@@ -242,6 +242,19 @@ public class AchievementsManager : CalletorBehaviour
         AddSteps(AchievementType.HACK_25, 1);
     }
 
+    /// <summary>
+    /// A won match; a code-finger win also earns that achievement.
+    /// </summary>
+    public void ReportWin(CodingStyle codingStyle)
+    {
+        if (codingStyle == CodingStyle.CodeFinger)
+        {
+            SetProgress(AchievementType.WIN_CODE_FINGER, 100f);
+        }
+        AddSteps(AchievementType.WIN_5, 1);
+        AddSteps(AchievementType.WIN_20, 1);
+    }
+
     public void ReportStartMatch()
     {
         AddSteps(AchievementType.START_MATCH_1, 1);

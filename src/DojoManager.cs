@@ -408,7 +408,6 @@ public class DojoManager : CalletorBehaviour
     /// <summary>
     /// Whether the local player has reached the goal of the match mode: the opponent's core hacked
     /// to nothing, every other bot destroyed, or one of the player's live bots on the goal tile.
-    /// Bootcamp rounds count any of the three that applies.
     /// </summary>
     public bool CheckForWinCondition()
     {
@@ -422,9 +421,6 @@ public class DojoManager : CalletorBehaviour
                 return IsGoalMet(MatchGoalCondition.DestroyWalkers);
             case MatchModes.ChallengeReachDestination:
                 return IsGoalMet(MatchGoalCondition.ReachLocation);
-            case MatchModes.Bootcamp:
-                return IsGoalMet(MatchGoalCondition.ReachLocation) || IsGoalMet(MatchGoalCondition.CoreDeath)
-                    || IsGoalMet(MatchGoalCondition.DestroyWalkers);
             default:
                 return false;
         }
@@ -537,7 +533,8 @@ public class DojoManager : CalletorBehaviour
                 mStage = new TurnStageReview();
                 break;
             case TurnStage.GameOver:
-                bool giveCredits = !((mResigned && mMatchData.Turn < 6) || (mOpponentResigned && mMatchData.Turn < 7));
+                bool giveCredits = !((mResigned && mMatchData.Turn < HakitsuManager.MinimumTurnsForCodingCredits)
+                    || (mOpponentResigned && mMatchData.Turn < HakitsuManager.MinimumTurnsForCodingCredits + 1));
                 mStage = new TurnStageGameOver(mMatchData, giveCredits);
                 break;
             default:
@@ -684,13 +681,6 @@ public class DojoManager : CalletorBehaviour
         if (coding == null || coding.IsEnding())
         {
             return;
-        }
-
-        // The kept source is rebuilt from the moves, with the line numbers the replay highlights.
-        DojoCodeEditor editor = GetReadyEditor();
-        if (editor != null)
-        {
-            editor.EditorCodeSwearFilter();
         }
 
         coding.HandleExecutePressed();
@@ -902,13 +892,13 @@ public class DojoManager : CalletorBehaviour
     }
 
     /// <summary>
-    /// The editor's parsed moves for one bot (botId is its place in CurrentBots). Only the player's
-    /// own bots take moves.
+    /// The editor's parsed moves for one bot (botId is its place in CurrentBots). Only the bots of
+    /// the player to move take moves, as only their code is editable.
     /// </summary>
     public void UpdateEditedMoveSet(int botId, List<BaseFunction> functions, string sourceCode)
     {
         List<BotState> bots = mMatchData.MatchState.CurrentBots;
-        if (botId < 0 || botId >= bots.Count || bots[botId].Player != mCurrentPlayerId)
+        if (botId < 0 || botId >= bots.Count || bots[botId].Player != mMatchData.CurrentPlayerId)
         {
             return;
         }

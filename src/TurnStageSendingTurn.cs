@@ -283,6 +283,11 @@ public class TurnStageSendingTurn : TurnStageBase
 		{
 			DojoManager.Get.GiveCredits();
 		}
+		if( DojoManager.Get.Won )
+		{
+			LeaderboardsManager.Get.ReportWin( DojoManager.Get.GetCodingStyle(), mMatchData.MatchConfig.ArenaName );
+			AchievementsManager.Get.ReportWin( DojoManager.Get.GetCodingStyle() );
+		}
 		
 		MessageBox.Hide();
 		this.mFinished = true;

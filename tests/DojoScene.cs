@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 // The Dojo scene's objects for a signed-in player, with the inspector values the scene gives them:
 // the kept managers of the first scene, then the Dojo's cameras, managers and UI. BuildDojo takes
@@ -27,7 +29,7 @@ public abstract class DojoTest : SignedInTest
     }
 
     // The managers kept from the first scene that the Dojo uses.
-    protected void StartKeptManagers()
+    private void StartKeptManagers()
     {
         Spawn<MatchModeManager>("MatchModeManager");
         Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
@@ -36,6 +38,43 @@ public abstract class DojoTest : SignedInTest
         Spawn<LoadingScreenHandler>("LoadingScreenHandler");
         HakitsuManager.Get.gameObject.AddComponent<MatchManager>();
         HakitsuManager.Get.gameObject.AddComponent<ChallengeManager>();
+    }
+
+    // The signed-in player (C1) with the kept managers. Call inside a UserInitialiseServer.
+    protected void SignInWithKeptManagers()
+    {
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        StartAndSignIn();
+        StartKeptManagers();
+    }
+
+    // Enters the Dojo with the match in that game mode through the loading scene, builds the scene
+    // and runs it until the player to move codes. On a device, where the stored game mode counts.
+    protected void PlayInDojo(MatchData match, HakitsuManager.GameMode mode)
+    {
+        Environment.SetEnvironmentVariable("GAME_EDITOR", null);
+        HakitsuManager.Get.CurrentGameMode = mode;
+        HakitsuManager.Get.EnterDojo(match);
+        Spawn<LoadLevel>("LoadLevel");
+        EngineLoop.RunFrame();
+        Assert.Equal("Dojo", Application.loadedLevelName);
+        BuildDojo();
+        RunUntil(TurnStage.CodeCustomisation);
+    }
+
+    // A pass-and-play match of the signed-in player (C1) against C2 on the town arena.
+    protected static MatchData NewMatch(CodingStyle style)
+    {
+        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), "C1", "C2", style);
+    }
+
+    protected static void RunUntil(TurnStage stage)
+    {
+        for (int i = 0; i < 2000 && DojoManager.Get.TurnStage != stage; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+        Assert.Equal(stage, DojoManager.Get.TurnStage);
     }
 
     // The Dojo scene: built inactive and switched on at once, as a loaded scene comes up.
@@ -71,7 +110,8 @@ public abstract class DojoTest : SignedInTest
         Ui<DojoHelpPointManager>("DojoHelpPointManager").OpponentCoreHPPoint = Ui<DOJOCoreHelpButton>("HelpPoints/OpponentCore");
         Ui<UIAnchor>("UI Root (2D)/UICamera/Anchor").uiCamera = Ui<Camera>("UI Root (2D)/UICamera");
         Ui<DojoMenuManager>("UI Root (2D)/UICamera/Anchor/Panel/DojoMenuManager");
-        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "lobbyButton", "sendButton", "retryButton", "replayButton" })
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");
+        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "lobbyButton", "retryButton", "replayButton" })
         {
             Ui("UI Root (2D)/UICamera/Anchor/Panel/" + name);
         }
@@ -88,7 +128,7 @@ public abstract class DojoTest : SignedInTest
             Ui<InfoPanelButton>("LeftPanel/Functions/" + type).infoPanelType = type;
         }
         Ui<InfoPanelManager>("InfoPanelManager");
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 2; i++)
         {
             foreach (string part in new[] { "Background", "Checkmark", "Sprite" })
             {
@@ -98,7 +138,7 @@ public abstract class DojoTest : SignedInTest
             Ui<SelectBot>("BotButtons/Bot" + i).botIndex = i;
         }
         BuildKeyboard();
-        BuildCodeEditor();
+        BuildCodeEditor("CodeEditorContainer/CodeEditor", CodeEditor.InterfaceType.DojoCodeEditor);
         GameObject output = Ui("OutputCodeEditor");
         Ui<UISlicedSprite>("OutputCodeEditor/Background");
         Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel");
@@ -108,6 +148,7 @@ public abstract class DojoTest : SignedInTest
         Ui<UILabel>("OutputCodeEditor/RespawnWarning/Label");
         output.AddComponent<OutputCodeEditor>();
         Ui<CodeExecutionPanel>("CodeExecutionPanel").Panel = Ui("CodeExecutionPanel/Panel");
+        Ui<CodeExecutionPanel>("CodeExecutionPanel").MyCodeEditor = BuildCodeEditor("CodeExecutionPanel/Panel/CodeEditor", CodeEditor.InterfaceType.CodeExecution);
         Ui<CodeExecutionPanel>("CodeExecutionPanel").CemCamParent = Ui("CodeExecutionPanel/CemCamParent");
         Ui<SelectedBotTracker>("SelectedBotTracker");
         ContextMenuManager context = Ui<ContextMenuManager>("ContextMenu");
@@ -125,6 +166,7 @@ public abstract class DojoTest : SignedInTest
         winLose.LabelOptionalMessage = Ui<UILabel>("WinLosePopUp/Message");
         winLose.LabelMultiplier = Ui<UILabel>("WinLosePopUp/Multiplier");
         winLose.MultiplierDecal = Ui<UISprite>("WinLosePopUp/Decal");
+        winLose.MultiplierDecal2 = Ui<UISprite>("WinLosePopUp/Decal2");
         DojoGraphicsManager graphics = Ui<DojoGraphicsManager>("DojoGraphicsManager");
         graphics.MarkerXminYmin = Ui("K_SceneSpecifics/ArenaHolder/MarkerXminYmin");
         graphics.MarkerXmaxYmax = Ui("K_SceneSpecifics/ArenaHolder/MarkerXmaxYmax");
@@ -150,12 +192,13 @@ public abstract class DojoTest : SignedInTest
         }
     }
 
-    // The code editor: its first line, which it copies into the others.
-    private void BuildCodeEditor()
+    // A code editor (the player's, or the one that shows the running code): its first line, which
+    // it copies into the others.
+    private CodeEditor BuildCodeEditor(string path, CodeEditor.InterfaceType type)
     {
-        Ui<UIPanel>("CodeEditorContainer/CodeEditor");
-        Ui<UIDraggablePanel>("CodeEditorContainer/CodeEditor");
-        string line = "CodeEditorContainer/CodeEditor/CodePanel/CodeLinesPanel/Line";
+        Ui<UIPanel>(path);
+        Ui<UIDraggablePanel>(path);
+        string line = path + "/CodePanel/CodeLinesPanel/Line";
         UILabel label = Ui<UILabel>(line + "/CodeLine/Label");
         label.font = Ui<UIFont>("Font");
         label.lineWidth = 2000;
@@ -166,31 +209,43 @@ public abstract class DojoTest : SignedInTest
         Ui<KeyboardLabel>(line + "/CodeLine");
         Ui<K_UIInput>(line + "/CodeLine");
         Ui<CodeLine>(line + "/CodeLine");
-        CodeEditor editor = Ui<CodeEditor>("CodeEditorContainer/CodeEditor");
+        CodeEditor editor = Ui<CodeEditor>(path);
         editor.FirstCodeLine = Ui<DuplicateCodeLine>(line);
         editor.NumLines = 14;
+        editor.Interface = type;
+        editor.AutoInitialise = type == CodeEditor.InterfaceType.DojoCodeEditor;
+        return editor;
     }
 
     // Taps a line of the editor, types the text on the keyboard (Shift before a capital, the 123
-    // key between letters and symbols) and presses Enter.
+    // key when the key is on the other layout) and presses Enter.
     protected void TypeLine(int lineNumber, string text)
     {
         CodeEditor.MainCodeEditor.CodeLineList[lineNumber - 1].SendMessage("OnClick");
-        bool symbols = false;
         foreach (char c in text)
         {
-            if (char.IsLetter(c) == symbols)
+            KeyboardKey key = Ui<KeyboardKey>("Keyboard/Key" + (int)char.ToLower(c));
+            if (!key.gameObject.activeSelf)
             {
                 Press(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Number));
-                symbols = !symbols;
             }
             if (char.IsUpper(c))
             {
                 Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Shift).gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
             }
-            Press(Ui<KeyboardKey>("Keyboard/Key" + (int)char.ToLower(c)));
+            Press(key);
         }
         Press(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Enter));
+    }
+
+    // A tap on a button: the kit notes the hit under the touch, then presses and releases.
+    protected static void Tap(Component button)
+    {
+        object hit = new RaycastHit();
+        typeof(RaycastHit).GetField("mCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hit, button.collider);
+        UICamera.lastHit = (RaycastHit)hit;
+        button.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        button.gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
     }
 
     private static void Press(KeyboardKey key)
