@@ -48,13 +48,20 @@ public abstract class DojoTest : SignedInTest
         StartKeptManagers();
     }
 
-    // Enters the Dojo with the match in that game mode through the loading scene, builds the scene
-    // and runs it until the player to move codes. On a device, where the stored game mode counts.
-    protected void PlayInDojo(MatchData match, HakitsuManager.GameMode mode)
+    // Enters the Dojo with the match through the loading scene. On a device, where the stored game
+    // mode counts.
+    protected void PlayInDojo(MatchData match)
     {
         Environment.SetEnvironmentVariable("GAME_EDITOR", null);
-        HakitsuManager.Get.CurrentGameMode = mode;
         HakitsuManager.Get.EnterDojo(match);
+        EnterThroughLoadingScene();
+    }
+
+    // The loading scene's LoadLevel takes the game to the Dojo, whose scene is built and run until
+    // the player to move codes.
+    protected void EnterThroughLoadingScene()
+    {
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
         Spawn<LoadLevel>("LoadLevel");
         EngineLoop.RunFrame();
         Assert.Equal("Dojo", Application.loadedLevelName);
@@ -101,8 +108,10 @@ public abstract class DojoTest : SignedInTest
         Ui<MeshRenderer>("SelectionIcon/Core_Selection_Icon/selection_icon_core");
         TopBar top = Ui<TopBar>("TopBar");
         top.leftButton = Ui("TopBar/Left");
+        Ui<BackButton>("TopBar/Left").menuTo = Menu.MenuType.PreviousMenu;
         top.leftSprite = Ui("TopBar/LeftSprite");
         top.rightButton = Ui("TopBar/Right");
+        Ui<ReviewMatchButton>("TopBar/Right");
         top.rightSprite = Ui("TopBar/RightSprite");
         Ui<HelpPoint>("HelpPoints/PlayerCore").ChildObject = Ui("HelpPoints/PlayerCore/Icon");
         Ui<HelpPoint>("HelpPoints/OpponentCore").ChildObject = Ui("HelpPoints/OpponentCore/Icon");
@@ -111,7 +120,8 @@ public abstract class DojoTest : SignedInTest
         Ui<UIAnchor>("UI Root (2D)/UICamera/Anchor").uiCamera = Ui<Camera>("UI Root (2D)/UICamera");
         Ui<DojoMenuManager>("UI Root (2D)/UICamera/Anchor/Panel/DojoMenuManager");
         Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");
-        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "lobbyButton", "retryButton", "replayButton" })
+        Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton");
+        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "retryButton", "replayButton" })
         {
             Ui("UI Root (2D)/UICamera/Anchor/Panel/" + name);
         }
@@ -147,6 +157,11 @@ public abstract class DojoTest : SignedInTest
         Ui("OutputCodeEditor/CoreInfoPanel");
         Ui<UILabel>("OutputCodeEditor/RespawnWarning/Label");
         output.AddComponent<OutputCodeEditor>();
+        Ui<UILabel>("MessageBox/Label");
+        Ui("MessageBox/background");
+        Ui("MessageBox/backgroundOK");
+        Ui("MessageBox/Sprite (OK)");
+        Ui<MessageBox>("MessageBox");
         Ui<CodeExecutionPanel>("CodeExecutionPanel").Panel = Ui("CodeExecutionPanel/Panel");
         Ui<CodeExecutionPanel>("CodeExecutionPanel").MyCodeEditor = BuildCodeEditor("CodeExecutionPanel/Panel/CodeEditor", CodeEditor.InterfaceType.CodeExecution);
         Ui<CodeExecutionPanel>("CodeExecutionPanel").CemCamParent = Ui("CodeExecutionPanel/CemCamParent");

@@ -12,7 +12,7 @@ public class DojoTests : DojoTest
         using (new UserInitialiseServer())
         {
             SignInWithKeptManagers();
-            PlayInDojo(NewMatch(CodingStyle.FreeCoding), HakitsuManager.GameMode.NetworkPlay);
+            PlayInDojo(NewMatch(CodingStyle.FreeCoding));
             Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
             BotState bot = DojoManager.Get.SelectedBotState;
             Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
@@ -52,7 +52,8 @@ public class DojoTests : DojoTest
             victim.CurrentHealth = 100;
             dead.Alive = false;
             match.MatchState.CurrentCores[1].CurrentHealth = 2;
-            PlayInDojo(match, HakitsuManager.GameMode.PassAndPlay);
+            BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+            PlayInDojo(match);
             Assert.True(dead.Alive);
             Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
 
@@ -73,5 +74,83 @@ public class DojoTests : DojoTest
             RunUntil(TurnStage.GameOver);
             Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
         }
+    }
+
+    // Job 25: the top bar's back button leaves the match through the loading scene for the lobby.
+    [Fact]
+    public void LobbyButtonLeavesForTheLobbyThroughTheLoadingScene()
+    {
+        using (new UserInitialiseServer())
+        {
+            SignInWithKeptManagers();
+            PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+            LeaveForTheMenu(Ui<BackButton>("TopBar/Left"));
+
+            Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
+            Assert.Null(HakitsuManager.Get.CurrentMatchData);
+        }
+    }
+
+    // Jobs 26 and 24: pass-and-play, switched on in the debug page. The first player's turn is
+    // written for the second with the board as it was and the moves; opened again from the lobby
+    // the step replays and the second player codes; once the second has sent, the review button
+    // plays the loaded turn again from the board as it was loaded.
+    [Fact]
+    public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
+    {
+        using (new UserInitialiseServer())
+        {
+            SignInWithKeptManagers();
+            BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+            MatchData match = NewMatch(CodingStyle.FreeCoding);
+            Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
+            PlayInDojo(match);
+            PlayOneStep();
+            RunUntil(TurnStage.Review);
+
+            MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
+            Assert.Equal("C2", saved.CurrentPlayerId);
+            Assert.Equal(1, saved.Turn);
+            Assert.Equal(start, saved.MatchState.CurrentBots[0].GridPosition.ToUnityVector2());
+            Assert.Single(saved.MatchState.CurrentBots[0].GetBotMoves());
+
+            LeaveForTheMenu(Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton"));
+            Spawn<NewGameMenu>("NewGameMenu");
+            Spawn<MenuManager>("MenuManager");
+            Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
+            EnterThroughLoadingScene();
+            Assert.Equal("C2", DojoManager.Get.CurrentPlayerId);
+            Vector2 stepped = start + new Vector2(0, -1);
+            Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+
+            PlayOneStep();
+            RunUntil(TurnStage.Review);
+            Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
+            Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+            RunUntil(TurnStage.OpponentMoves);
+            RunUntil(TurnStage.Review);
+            Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+        }
+    }
+
+    // The first bot steps forward: coded, executed and sent.
+    private void PlayOneStep()
+    {
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, "Move(\"forward\",1);");
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+    }
+
+    // The button, then the loading scene's LoadLevel, to the menu scene.
+    private static void LeaveForTheMenu(Component button)
+    {
+        button.SendMessage("OnClick");
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
+        Spawn<LoadLevel>("LoadLevel");
+        EngineLoop.RunFrame();
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 }

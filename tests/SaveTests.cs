@@ -48,16 +48,7 @@ public class SignedInPlayerTests : SignedInTest
             StartAndSignIn();
             Spawn<MatchManager>("MatchManager");
             uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
-            GameObject dojo = new GameObject("DojoSpecific");
-            Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
-            Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
-            GameObject row = new GameObject("CheatRow");
-            Child(row, "Label").AddComponent<UILabel>();
-            Child(row, "Background").AddComponent<UISlicedSprite>();
-            row.AddComponent<CheatListViewItem>();
-            UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
-            grid.gameObject.AddComponent<UIPanel>();
-            Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+            UIGrid grid = BuildSettingPage().CheatUIGrid;
             SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
             EngineLoop.RunFrame();
 

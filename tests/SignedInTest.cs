@@ -32,6 +32,23 @@ public abstract class SignedInTest : GameTest
         Assert.NotNull(PlayerManager.Get.CurrentSaveData);
     }
 
+    // The debug settings page, started: the game mode and region lists, and the list of cheats.
+    protected static SettingPage BuildSettingPage()
+    {
+        GameObject dojo = new GameObject("DojoSpecific");
+        Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
+        Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
+        GameObject row = new GameObject("CheatRow");
+        Child(row, "Label").AddComponent<UILabel>();
+        Child(row, "Background").AddComponent<UISlicedSprite>();
+        row.AddComponent<CheatListViewItem>();
+        UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
+        grid.gameObject.AddComponent<UIPanel>();
+        SettingPage page = Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.ColorListViewItemSelected = Color.red; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+        EngineLoop.RunFrame();
+        return page;
+    }
+
     // Answers userInitialise for whoever signs in, on this machine.
     protected sealed class UserInitialiseServer : IDisposable
     {
