@@ -40,10 +40,10 @@ public abstract class DojoTest : SignedInTest
         HakitsuManager.Get.gameObject.AddComponent<ChallengeManager>();
     }
 
-    // The signed-in player (C1) with the kept managers. Call inside a UserInitialiseServer.
+    // The signed-in player with the kept managers.
     protected void SignInWithKeptManagers()
     {
-        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        SignUpAda();
         StartAndSignIn();
         StartKeptManagers();
     }
@@ -69,10 +69,10 @@ public abstract class DojoTest : SignedInTest
         RunUntil(TurnStage.CodeCustomisation);
     }
 
-    // A pass-and-play match of the signed-in player (C1) against C2 on the town arena.
+    // A pass-and-play match of the signed-in player against C2 on the town arena.
     protected static MatchData NewMatch(CodingStyle style)
     {
-        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), "C1", "C2", style);
+        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), AuthenticationManager.Get.PlayerId, "C2", style);
     }
 
     protected static void RunUntil(TurnStage stage)

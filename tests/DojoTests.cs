@@ -9,31 +9,28 @@ public class DojoTests : DojoTest
     [Fact]
     public void TypedLinesBecomeMovesOrMarkTheirLine()
     {
-        using (new UserInitialiseServer())
-        {
-            SignInWithKeptManagers();
-            PlayInDojo(NewMatch(CodingStyle.FreeCoding));
-            Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
-            BotState bot = DojoManager.Get.SelectedBotState;
-            Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
+        SignInWithKeptManagers();
+        PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
+        BotState bot = DojoManager.Get.SelectedBotState;
+        Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
 
-            TypeLine(4, "Move(\"forward\",2);");
-            Assert.Equal("Move(\"forward\",2);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
-            Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
+        TypeLine(4, "Move(\"forward\",2);");
+        Assert.Equal("Move(\"forward\",2);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
+        Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
 
-            TypeLine(5, "Move(\"forward\",20);");
-            Assert.True(DojoManager.Get.ActionPointsOverspent());
-            Assert.Equal(new[] { 5 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
-            Assert.Equal(string.Format(TextManager.Get.RequestText("DOJO_CODE_AP_OVER_SPEND"), 5), Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel").text);
-            EngineLoop.RunFrame();
-            Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
+        TypeLine(5, "Move(\"forward\",20);");
+        Assert.True(DojoManager.Get.ActionPointsOverspent());
+        Assert.Equal(new[] { 5 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
+        Assert.Equal(string.Format(TextManager.Get.RequestText("DOJO_CODE_AP_OVER_SPEND"), 5), Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel").text);
+        EngineLoop.RunFrame();
+        Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
 
-            TypeLine(6, "Jump();");
-            EngineLoop.RunFrame();
-            Assert.Equal(new[] { 6 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
-            Assert.Equal("SpriteGradiant_white", CodeEditor.MainCodeEditor.CodeLineList[5].CodeBackground.spriteName);
-            Assert.Equal(2, bot.GetBotMoves().Count);
-        }
+        TypeLine(6, "Jump();");
+        EngineLoop.RunFrame();
+        Assert.Equal(new[] { 6 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
+        Assert.Equal("SpriteGradiant_white", CodeEditor.MainCodeEditor.CodeLineList[5].CodeBackground.spriteName);
+        Assert.Equal(2, bot.GetBotMoves().Count);
     }
 
     // Job 21: a dead bot respawns before coding; on Execute the other bot strikes the bot in front
@@ -42,53 +39,47 @@ public class DojoTests : DojoTest
     [Fact]
     public void ExecutedTurnMovesAttacksHacksAndEndsTheGame()
     {
-        using (new UserInitialiseServer())
-        {
-            SignInWithKeptManagers();
-            MatchData match = NewMatch(CodingStyle.FreeCoding);
-            BotState hacker = match.MatchState.CurrentBots[0], dead = match.MatchState.CurrentBots[1], victim = match.MatchState.CurrentBots[2];
-            hacker.GridPosition = new Vector2Serializable(4, 2);
-            victim.GridPosition = new Vector2Serializable(4, 1);
-            victim.CurrentHealth = 100;
-            dead.Alive = false;
-            match.MatchState.CurrentCores[1].CurrentHealth = 2;
-            BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
-            PlayInDojo(match);
-            Assert.True(dead.Alive);
-            Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
+        SignInWithKeptManagers();
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        BotState hacker = match.MatchState.CurrentBots[0], dead = match.MatchState.CurrentBots[1], victim = match.MatchState.CurrentBots[2];
+        hacker.GridPosition = new Vector2Serializable(4, 2);
+        victim.GridPosition = new Vector2Serializable(4, 1);
+        victim.CurrentHealth = 100;
+        dead.Alive = false;
+        match.MatchState.CurrentCores[1].CurrentHealth = 2;
+        BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PlayInDojo(match);
+        Assert.True(dead.Alive);
+        Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
 
-            Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
-            TypeLine(4, hacker.RightHandWeapon.WeaponFunctions[0].FunctionName + "();");
-            TypeLine(5, "Move(\"forward\",1);");
-            TypeLine(6, "Hack();");
-            TypeLine(7, "Hack();");
-            EngineLoop.RunFrame();
-            Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
-            RunUntil(TurnStage.ConfirmMoves);
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, hacker.RightHandWeapon.WeaponFunctions[0].FunctionName + "();");
+        TypeLine(5, "Move(\"forward\",1);");
+        TypeLine(6, "Hack();");
+        TypeLine(7, "Hack();");
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
 
-            Assert.False(victim.Alive);
-            Assert.Equal(new Vector2(4, 1), hacker.GridPosition.ToUnityVector2());
-            Assert.Equal(0, match.MatchState.CurrentCores[1].CurrentHealth);
-            Assert.True(DojoManager.Get.Won);
-            Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
-            RunUntil(TurnStage.GameOver);
-            Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
-        }
+        Assert.False(victim.Alive);
+        Assert.Equal(new Vector2(4, 1), hacker.GridPosition.ToUnityVector2());
+        Assert.Equal(0, match.MatchState.CurrentCores[1].CurrentHealth);
+        Assert.True(DojoManager.Get.Won);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+        RunUntil(TurnStage.GameOver);
+        Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
     }
 
     // Job 25: the top bar's back button leaves the match through the loading scene for the lobby.
     [Fact]
     public void LobbyButtonLeavesForTheLobbyThroughTheLoadingScene()
     {
-        using (new UserInitialiseServer())
-        {
-            SignInWithKeptManagers();
-            PlayInDojo(NewMatch(CodingStyle.FreeCoding));
-            LeaveForTheMenu(Ui<BackButton>("TopBar/Left"));
+        SignInWithKeptManagers();
+        PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        LeaveForTheMenu(Ui<BackButton>("TopBar/Left"));
 
-            Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
-            Assert.Null(HakitsuManager.Get.CurrentMatchData);
-        }
+        Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
+        Assert.Null(HakitsuManager.Get.CurrentMatchData);
     }
 
     // Jobs 26 and 24: pass-and-play, switched on in the debug page. The first player's turn is
@@ -98,39 +89,36 @@ public class DojoTests : DojoTest
     [Fact]
     public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
     {
-        using (new UserInitialiseServer())
-        {
-            SignInWithKeptManagers();
-            BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
-            MatchData match = NewMatch(CodingStyle.FreeCoding);
-            Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
-            PlayInDojo(match);
-            PlayOneStep();
-            RunUntil(TurnStage.Review);
+        SignInWithKeptManagers();
+        BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
+        PlayInDojo(match);
+        PlayOneStep();
+        RunUntil(TurnStage.Review);
 
-            MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
-            Assert.Equal("C2", saved.CurrentPlayerId);
-            Assert.Equal(1, saved.Turn);
-            Assert.Equal(start, saved.MatchState.CurrentBots[0].GridPosition.ToUnityVector2());
-            Assert.Single(saved.MatchState.CurrentBots[0].GetBotMoves());
+        MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
+        Assert.Equal("C2", saved.CurrentPlayerId);
+        Assert.Equal(1, saved.Turn);
+        Assert.Equal(start, saved.MatchState.CurrentBots[0].GridPosition.ToUnityVector2());
+        Assert.Single(saved.MatchState.CurrentBots[0].GetBotMoves());
 
-            LeaveForTheMenu(Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton"));
-            Spawn<NewGameMenu>("NewGameMenu");
-            Spawn<MenuManager>("MenuManager");
-            Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
-            EnterThroughLoadingScene();
-            Assert.Equal("C2", DojoManager.Get.CurrentPlayerId);
-            Vector2 stepped = start + new Vector2(0, -1);
-            Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+        LeaveForTheMenu(Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton"));
+        Spawn<NewGameMenu>("NewGameMenu");
+        Spawn<MenuManager>("MenuManager");
+        Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
+        EnterThroughLoadingScene();
+        Assert.Equal("C2", DojoManager.Get.CurrentPlayerId);
+        Vector2 stepped = start + new Vector2(0, -1);
+        Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
 
-            PlayOneStep();
-            RunUntil(TurnStage.Review);
-            Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
-            Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
-            RunUntil(TurnStage.OpponentMoves);
-            RunUntil(TurnStage.Review);
-            Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
-        }
+        PlayOneStep();
+        RunUntil(TurnStage.Review);
+        Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
+        Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+        RunUntil(TurnStage.OpponentMoves);
+        RunUntil(TurnStage.Review);
+        Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
     }
 
     // The first bot steps forward: coded, executed and sent.

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,27 +13,24 @@ public class SignedInPlayerTests : SignedInTest
     [Fact]
     public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
     {
-        using (var server = new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
+        GameServer.Account ada = SignUpAda();
+        StartAndSignIn();
 
-            Assert.Contains("mail.test", server.LastBody);
-            string[] files = PlayerFiles();
-            Assert.Equal(2, files.Length);
-            Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
-            string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
-            Assert.Equal(4, bots.Length);
-            EngineLoop.RunFrame();
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+        Assert.Equal(ada.CalletorId, AuthenticationManager.Get.PlayerId);
+        string[] files = PlayerFiles();
+        Assert.Equal(2, files.Length);
+        Assert.All(files, f => Assert.DoesNotContain("Version", File.ReadAllText(f)));
+        string[] bots = PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name).ToArray();
+        Assert.Equal(4, bots.Length);
+        EngineLoop.RunFrame();
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
 
-            ResetScene();
-            StartAndSignIn();
+        ResetScene();
+        StartAndSignIn();
 
-            Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
-            Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.Equal(files, PlayerFiles());
-        }
+        Assert.Equal(bots, PlayerManager.Get.CurrentSaveData.Robots.Select(r => r.Name));
+        Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.Equal(files, PlayerFiles());
     }
 
     // Debug settings page: every public static method of Cheats is a row; tapping a row selects it
@@ -42,30 +38,27 @@ public class SignedInPlayerTests : SignedInTest
     [Fact]
     public void CheatPickedFromTheSettingsListRunsOnTheCheatButton()
     {
-        using (new UserInitialiseServer())
-        {
-            LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-            StartAndSignIn();
-            Spawn<MatchManager>("MatchManager");
-            uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
-            UIGrid grid = BuildSettingPage().CheatUIGrid;
-            SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
-            EngineLoop.RunFrame();
+        SignUpAda();
+        StartAndSignIn();
+        Spawn<MatchManager>("MatchManager");
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+        UIGrid grid = BuildSettingPage().CheatUIGrid;
+        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
+        EngineLoop.RunFrame();
 
-            CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
-            Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-            CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
-            give.SendMessage("OnClick");
-            cheatButton.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+        Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
+        CheatListViewItem give = rows.Single(r => r.GetComponentInChildren<UILabel>().text == "Give1000CC");
+        give.SendMessage("OnClick");
+        cheatButton.SendMessage("OnClick");
+        EngineLoop.RunFrame();
 
-            Assert.Equal(Color.red, give.BackGround.color);
-            Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
-            Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
-            Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
-            string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
-            Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
-        }
+        Assert.Equal(Color.red, give.BackGround.color);
+        Assert.Equal(credits + 1000, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.False(PurchaseManager.Get.TestAllItemsPurchased);
+        Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
+        string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
+        Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
     }
 
     // The save and purchases files, beside the login token.
@@ -73,6 +66,7 @@ public class SignedInPlayerTests : SignedInTest
     {
         return Directory.GetFiles(Application.persistentDataPath, "*.enc").Where(f => !f.EndsWith("LoginToken.enc")).OrderBy(f => f).ToArray();
     }
+
 }
 
 public class VersioningTests : GameTest

@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Tests that need a signed-in player: the persistent managers and a local answer to userInitialise.
+// Tests that need a signed-in player: an account on the web service stand-in, the persistent
+// managers, the sign-in.
 public abstract class SignedInTest : GameTest
 {
     // The persistent managers in boot order, then sign-in with the stored token until the save is
@@ -49,38 +49,11 @@ public abstract class SignedInTest : GameTest
         return page;
     }
 
-    // Answers userInitialise for whoever signs in, on this machine.
-    protected sealed class UserInitialiseServer : IDisposable
+    // An account on the web service stand-in, and the login token the game signs in with.
+    protected GameServer.Account SignUpAda()
     {
-        private readonly HttpListener mListener = new HttpListener();
-        public string LastBody;
-
-        public UserInitialiseServer()
-        {
-            int port = new System.Random().Next(20000, 40000);
-            mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            mListener.Start();
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", "gamecenter.example=127.0.0.1:" + port);
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        private void Answer(IAsyncResult result)
-        {
-            HttpListenerContext context;
-            try { context = mListener.EndGetContext(result); } catch (Exception) { return; }
-            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-            LastBody = body;
-            var response = new UserInitialiseResponse { CalletorId = "C1", Username = "Ada", SecurityToken = "T1" };
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(Serialization.ObjectToString(response));
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-            mListener.BeginGetContext(Answer, null);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
-            mListener.Close();
-        }
+        GameServer.Account ada = StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        return ada;
     }
 }
