@@ -3,12 +3,12 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The Dojo scene's objects for a signed-in player, with the inspector values the scene gives them:
-// the kept managers of the first scene, then the Dojo's cameras, managers and UI. BuildDojo takes
-// the match as HakitsuManager.EnterDojo leaves it and runs the frames up to coding.
-public abstract class DojoTest : SignedInTest
+// The Dojo scene's objects with the inspector values the scene gives them (cameras, managers, UI,
+// keyboard and code editors), built once HakitsuManager.EnterDojo has loaded the level after the
+// start (Host.Boot) and sign-in; then frames up to coding.
+public abstract class DojoTest : GameTest
 {
-    protected GameObject Scene;
+    protected GameObject DojoRoot;
 
     // An object under the scene root by slash path (made on the way), with that component.
     protected T Ui<T>(string path) where T : Component
@@ -19,7 +19,7 @@ public abstract class DojoTest : SignedInTest
 
     protected GameObject Ui(string path)
     {
-        Transform t = Scene.transform;
+        Transform t = DojoRoot.transform;
         foreach (string name in path.Split('/'))
         {
             Transform child = t.FindChild(name);
@@ -28,31 +28,17 @@ public abstract class DojoTest : SignedInTest
         return t.gameObject;
     }
 
-    // The managers kept from the first scene that the Dojo uses.
-    private void StartKeptManagers()
+    // Ada, who has played here before, signed in at the start (Host.Boot).
+    protected void SignIn()
     {
-        Spawn<MatchModeManager>("MatchModeManager");
-        Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
-        Spawn<AchievementsManager>("AchievementsManager");
-        Spawn<LeaderboardsManager>("LeaderboardsManager");
-        Spawn<LoadingScreenHandler>("LoadingScreenHandler");
-        HakitsuManager.Get.gameObject.AddComponent<MatchManager>();
-        HakitsuManager.Get.gameObject.AddComponent<ChallengeManager>();
+        Ada();
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
     }
 
-    // The signed-in player with the kept managers.
-    protected void SignInWithKeptManagers()
-    {
-        SignUpAda();
-        StartAndSignIn();
-        StartKeptManagers();
-    }
-
-    // Enters the Dojo with the match through the loading scene. On a device, where the stored game
-    // mode counts.
+    // Enters the Dojo with the match through the loading scene.
     protected void PlayInDojo(MatchData match)
     {
-        Environment.SetEnvironmentVariable("GAME_EDITOR", null);
         HakitsuManager.Get.EnterDojo(match);
         EnterThroughLoadingScene();
     }
@@ -77,18 +63,14 @@ public abstract class DojoTest : SignedInTest
 
     protected static void RunUntil(TurnStage stage)
     {
-        for (int i = 0; i < 2000 && DojoManager.Get.TurnStage != stage; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-        Assert.Equal(stage, DojoManager.Get.TurnStage);
+        RunUntil(() => DojoManager.Get.TurnStage == stage);
     }
 
     // The Dojo scene: built inactive and switched on at once, as a loaded scene comes up.
     protected void BuildDojo()
     {
-        Scene = new GameObject("DojoScene");
-        Scene.SetActive(false);
+        DojoRoot = new GameObject("DojoScene");
+        DojoRoot.SetActive(false);
         GameObject gameCam = Ui("GameCam");
         gameCam.AddComponent<Camera>();
         gameCam.AddComponent<CameraFade>();
@@ -187,7 +169,7 @@ public abstract class DojoTest : SignedInTest
         graphics.MarkerXmaxYmax = Ui("K_SceneSpecifics/ArenaHolder/MarkerXmaxYmax");
         graphics.MarkerXmaxYmax.transform.localPosition = new Vector3(8f, 0f, 10f);
         graphics.ChallengeGoalMarker = Ui("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
-        Scene.SetActive(true);
+        DojoRoot.SetActive(true);
     }
 
     // The on-screen keyboard: a key per letter, digits and the symbols of a call on the 123 layout,

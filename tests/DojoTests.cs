@@ -9,7 +9,7 @@ public class DojoTests : DojoTest
     [Fact]
     public void TypedLinesBecomeMovesOrMarkTheirLine()
     {
-        SignInWithKeptManagers();
+        SignIn();
         PlayInDojo(NewMatch(CodingStyle.FreeCoding));
         Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
         BotState bot = DojoManager.Get.SelectedBotState;
@@ -39,7 +39,7 @@ public class DojoTests : DojoTest
     [Fact]
     public void ExecutedTurnMovesAttacksHacksAndEndsTheGame()
     {
-        SignInWithKeptManagers();
+        SignIn();
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         BotState hacker = match.MatchState.CurrentBots[0], dead = match.MatchState.CurrentBots[1], victim = match.MatchState.CurrentBots[2];
         hacker.GridPosition = new Vector2Serializable(4, 2);
@@ -47,7 +47,9 @@ public class DojoTests : DojoTest
         victim.CurrentHealth = 100;
         dead.Alive = false;
         match.MatchState.CurrentCores[1].CurrentHealth = 2;
-        BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
         PlayInDojo(match);
         Assert.True(dead.Alive);
         Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
@@ -74,7 +76,7 @@ public class DojoTests : DojoTest
     [Fact]
     public void LobbyButtonLeavesForTheLobbyThroughTheLoadingScene()
     {
-        SignInWithKeptManagers();
+        SignIn();
         PlayInDojo(NewMatch(CodingStyle.FreeCoding));
         LeaveForTheMenu(Ui<BackButton>("TopBar/Left"));
 
@@ -89,8 +91,10 @@ public class DojoTests : DojoTest
     [Fact]
     public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
     {
-        SignInWithKeptManagers();
-        BuildSettingPage().GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        SignIn();
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
         PlayInDojo(match);
