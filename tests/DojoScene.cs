@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -36,15 +37,16 @@ public abstract class DojoTest : GameTest
         RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
     }
 
-    // Enters the Dojo with the match through the loading scene.
+    // Enters the Dojo with the match through the loading scene, and runs it until the player to
+    // move codes.
     protected void PlayInDojo(MatchData match)
     {
         HakitsuManager.Get.EnterDojo(match);
         EnterThroughLoadingScene();
+        RunUntil(TurnStage.CodeCustomisation);
     }
 
-    // The loading scene's LoadLevel takes the game to the Dojo, whose scene is built and run until
-    // the player to move codes.
+    // The loading scene's LoadLevel takes the game to the Dojo, whose scene is built.
     protected void EnterThroughLoadingScene()
     {
         Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
@@ -52,13 +54,13 @@ public abstract class DojoTest : GameTest
         EngineLoop.RunFrame();
         Assert.Equal("Dojo", Application.loadedLevelName);
         BuildDojo();
-        RunUntil(TurnStage.CodeCustomisation);
     }
 
-    // A pass-and-play match of the signed-in player against C2 on the town arena.
-    protected static MatchData NewMatch(CodingStyle style)
+    // A match of the signed-in player against the opponent (C2 by default) on the town arena, both
+    // sides set up at once as for pass-and-play.
+    protected static MatchData NewMatch(CodingStyle style, string opponentId = "C2")
     {
-        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), AuthenticationManager.Get.PlayerId, "C2", style);
+        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), AuthenticationManager.Get.PlayerId, opponentId, style);
     }
 
     protected static void RunUntil(TurnStage stage)
@@ -139,7 +141,8 @@ public abstract class DojoTest : GameTest
         Ui("OutputCodeEditor/CoreInfoPanel");
         Ui<UILabel>("OutputCodeEditor/RespawnWarning/Label");
         output.AddComponent<OutputCodeEditor>();
-        Ui<UILabel>("MessageBox/Label");
+        Ui<UILabel>("MessageBox/Label").transform.localScale = new Vector3(24f, 24f, 1f);
+        Ui<BoxCollider>("MessageBox");
         Ui("MessageBox/background");
         Ui("MessageBox/backgroundOK");
         Ui("MessageBox/Sprite (OK)");
@@ -153,10 +156,14 @@ public abstract class DojoTest : GameTest
         context.MenuPausedNormal = Ui("ContextMenu/PausedNormal");
         context.MenuConfirmResign = Ui("ContextMenu/ConfirmResign");
         context.MenuExecutingNoCode = Ui("ContextMenu/ExecutingNoCode");
+        ContextButton("ContextMenu/Pause", "ButtonBackDojo");
+        ContextButton("ContextMenu/PausedNormal/Resign", "ButtonResign");
+        ContextButton("ContextMenu/ConfirmResign/Confirm", "ButtonConfirmResign");
         Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
         Ui<CodeFingerManager>("CodeFingerManager");
         Ui<MeshRenderer>("BoardGrid/Tile");
         Ui<BoardGridManager>("BoardGrid").OriginalTile = Ui<BoardGridTile>("BoardGrid/Tile");
+        Ui<AudioSource>("WinLosePopUp");
         WinLosePopUpHandler winLose = Ui<WinLosePopUpHandler>("WinLosePopUp");
         winLose.LabelVictory = Ui<UILabel>("WinLosePopUp/Victory");
         winLose.LabelCodingCredit = Ui<UILabel>("WinLosePopUp/Credits");
@@ -170,6 +177,39 @@ public abstract class DojoTest : GameTest
         graphics.MarkerXmaxYmax.transform.localPosition = new Vector3(8f, 0f, 10f);
         graphics.ChallengeGoalMarker = Ui("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
         DojoRoot.SetActive(true);
+    }
+
+    // A context menu button: a tap sends the method to the menu.
+    private void ContextButton(string path, string method)
+    {
+        Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
+    }
+
+    // A network match of the signed-in player against the other account, stored on the web service
+    // stand-in with the player to move.
+    protected void StoreNetworkMatch(MatchData match, GameServer.Account opponent)
+    {
+        match.MatchId = "M1";
+        GameServer.GameMatch stored = new GameServer.GameMatch { MatchId = match.MatchId, Payload = MatchDataVersioning.ToByteArray(match), Status = TurnBasedMatchStatus.InProgress, CurrentParticipant = match.CurrentPlayerId };
+        foreach (string id in new[] { match.CurrentPlayerId, opponent.CalletorId })
+        {
+            stored.Participants.Add(new GameServer.Participant { CalletorId = id, Status = TurnBasedParticipantStatus.Active });
+        }
+        Server.Matches.Add(stored);
+    }
+
+    // The signed-in player's match, listed and opened as a lobby row opens it, into the Dojo.
+    protected void OpenNetworkMatch()
+    {
+        List<MatchDisplayInfo> rows = null;
+        MatchManager.Get.ListMatchesSucceeded += (sender, e) => rows = e.Matches;
+        MatchManager.Get.ListMatches();
+        RunUntil(() => rows != null);
+        LoadMatchOnClick row = Spawn<LoadMatchOnClick>("MatchRow");
+        row.SetMatch(rows[0].Match, rows[0].HaveOpponent, rows[0].MyTurn, rows[0].MatchStatus);
+        row.SendMessage("OnClick");
+        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
+        EnterThroughLoadingScene();
     }
 
     // The on-screen keyboard: a key per letter, digits and the symbols of a call on the 123 layout,

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,7 +99,7 @@ public class DojoTests : DojoTest
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
         PlayInDojo(match);
-        PlayOneStep();
+        PlayOneStep("Move(\"forward\",1);");
         RunUntil(TurnStage.Review);
 
         MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
@@ -112,11 +113,12 @@ public class DojoTests : DojoTest
         Spawn<MenuManager>("MenuManager");
         Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
         EnterThroughLoadingScene();
+        RunUntil(TurnStage.CodeCustomisation);
         Assert.Equal("C2", DojoManager.Get.CurrentPlayerId);
         Vector2 stepped = start + new Vector2(0, -1);
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
 
-        PlayOneStep();
+        PlayOneStep("Move(\"forward\",1);");
         RunUntil(TurnStage.Review);
         Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
         Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
@@ -125,11 +127,11 @@ public class DojoTests : DojoTest
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
     }
 
-    // The first bot steps forward: coded, executed and sent.
-    private void PlayOneStep()
+    // The first bot's line: coded, executed and sent.
+    private void PlayOneStep(string line)
     {
         Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
-        TypeLine(4, "Move(\"forward\",1);");
+        TypeLine(4, line);
         EngineLoop.RunFrame();
         Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
         RunUntil(TurnStage.ConfirmMoves);
@@ -144,5 +146,73 @@ public class DojoTests : DojoTest
         Spawn<LoadLevel>("LoadLevel");
         EngineLoop.RunFrame();
         Assert.Equal("MainMenu", Application.loadedLevelName);
+    }
+
+    // Job 22: a network turn is sent and the web service hands the turn to the opponent.
+    [Fact]
+    public void SentTurnGoesToTheOpponent()
+    {
+        GameServer.Account bob = PlayAgainstBob(match => { });
+        PlayOneStep("Move(\"forward\",1);");
+        RunUntil(TurnStage.Review);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+        Assert.Equal(1, MatchDataVersioning.FromByteArray(stored.Payload).Turn);
+    }
+
+    // Job 22: the last hack wins; the win is sent and reported to the leaderboards, and the loser,
+    // opening the match, acknowledges the end.
+    [Fact]
+    public void WonMatchIsSentReportedAndAcknowledgedByTheLoser()
+    {
+        PlayAgainstBob(match =>
+        {
+            match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
+            match.MatchState.CurrentCores[1].CurrentHealth = 1;
+        });
+        PlayOneStep("Hack();");
+        RunUntil(TurnStage.Disabled);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(TurnBasedMatchOutcome.Won, stored.Participants[0].Outcome);
+        Assert.Equal(1, LeaderboardsManager.Get.GetTotalVictories());
+
+        ResetScene();
+        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+        OpenNetworkMatch();
+        RunUntil(() => stored.Status == TurnBasedMatchStatus.Ended);
+        Assert.Equal(TurnBasedMatchOutcome.Lost, stored.Participants[1].Outcome);
+    }
+
+    // Job 23: resigning from the pause menu, confirmed, sends the resignation.
+    [Fact]
+    public void ResignFromTheContextMenuIsSent()
+    {
+        GameServer.Account bob = PlayAgainstBob(match => { });
+        Ui<SendMessageOnClick>("ContextMenu/Pause").SendMessage("OnClick");
+        Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resign").SendMessage("OnClick");
+        Ui<SendMessageOnClick>("ContextMenu/ConfirmResign/Confirm").SendMessage("OnClick");
+        RunUntil(TurnStage.GameOver);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(TurnBasedMatchOutcome.Resigned, stored.Participants[0].Outcome);
+        Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+    }
+
+    // Ada's network match against Bob, set up, stored on the web service stand-in and opened into
+    // the Dojo for her turn.
+    private GameServer.Account PlayAgainstBob(Action<MatchData> setUp)
+    {
+        SignIn();
+        GameServer.Account bob = Server.CreateAccount("bob@mail.test", Utils.Encrypt("password1"), "Bob");
+        MatchData match = NewMatch(CodingStyle.FreeCoding, bob.CalletorId);
+        setUp(match);
+        StoreNetworkMatch(match, bob);
+        OpenNetworkMatch();
+        RunUntil(TurnStage.CodeCustomisation);
+        return bob;
     }
 }

@@ -46,6 +46,12 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // The web service stand-in StartServer started.
+    protected GameServer Server
+    {
+        get { return mServer; }
+    }
+
     // A fresh web service stand-in on this machine, with the game's host name pointed at it.
     protected GameServer StartServer()
     {
