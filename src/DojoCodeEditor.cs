@@ -398,7 +398,11 @@ public class DojoCodeEditor : ICodeEditor
     {
         mCodeEditor.ClearEditableText();
         CodeEditorSetting.CurrentErrorList.Clear();
-        mCodeEditor.ChangeLabel(mCodeEditor.CurrentLabel);
+        // No line has been tapped yet when CodeFinger reset comes first.
+        if (mCodeEditor.CurrentLabel != null)
+        {
+            mCodeEditor.ChangeLabel(mCodeEditor.CurrentLabel);
+        }
         OnSubmit();
         OutputCodeEditor.Get.HideErrorPanel();
         OutputCodeEditor.Get.ShowCoreInfoPanel(false);

@@ -114,6 +114,9 @@ public abstract class DojoTest : GameTest
         Ui<UISprite>("RightPanel/Content/Execute/Highlight");
         Ui<BoxCollider>("RightPanel/Content/Execute");
         Ui<ExecuteButton>("RightPanel/Content/Execute");
+        Ui<UISprite>("RightPanel/Content/Undo/Background");
+        Ui<UILabel>("RightPanel/Content/Undo/Label");
+        Ui<BoxCollider>("RightPanel/Content/Undo");
         Ui<DojoUndoButton>("RightPanel/Content/Undo");
         foreach (InfoPanelManager.InfoPanelType type in new[] { InfoPanelManager.InfoPanelType.Move, InfoPanelManager.InfoPanelType.Turn })
         {
@@ -133,6 +136,8 @@ public abstract class DojoTest : GameTest
         }
         BuildKeyboard();
         BuildCodeEditor("CodeEditorContainer/CodeEditor", CodeEditor.InterfaceType.DojoCodeEditor);
+        Ui<UISprite>("CodeEditorContainer/Reset/Background");
+        Ui<ResetCodeEditor>("CodeEditorContainer/Reset");
         GameObject output = Ui("OutputCodeEditor");
         Ui<UISlicedSprite>("OutputCodeEditor/Background");
         Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel");

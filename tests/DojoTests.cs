@@ -34,6 +34,43 @@ public class DojoTests : DojoTest
         Assert.Equal(2, bot.GetBotMoves().Count);
     }
 
+    // Job 20: CodeFinger. With Move picked, a tap two tiles ahead adds a step forward; with Turn,
+    // a tap beside the bot adds a turn; undo takes the last off and reset clears the code. In the
+    // editor, where an order ends without waiting for the touch to lift (the stand-in has none).
+    [Fact]
+    public void TileTapsAddMovesUndoRemovesAndResetClears()
+    {
+        SignIn();
+        PlayInDojo(NewMatch(CodingStyle.CodeFinger));
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        BotState bot = DojoManager.Get.SelectedBotState;
+        Vector2 start = bot.GridPosition.ToUnityVector2();
+
+        Ui<InfoPanelButton>("LeftPanel/Functions/Move").SendMessage("OnClick");
+        TapTile(start + new Vector2(0, -2));
+        Ui<InfoPanelButton>("LeftPanel/Functions/Turn").SendMessage("OnClick");
+        TapTile(start + new Vector2(-1, -2));
+        Assert.Equal(new[] { typeof(MoveCode), typeof(TurnCode) }, bot.GetBotMoves().Select(m => m.GetType()));
+        Assert.Equal(start + new Vector2(0, -2), bot.FinalPosition);
+        Assert.Equal("Move(\"forward\", 2);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text.Trim());
+
+        Tap(Ui<DojoUndoButton>("RightPanel/Content/Undo"));
+        Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
+        Ui<ResetCodeEditor>("CodeEditorContainer/Reset").SendMessage("OnClick");
+        Assert.Empty(bot.GetBotMoves());
+        Assert.Equal(string.Empty, CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
+    }
+
+    // A tap on a board tile: the arena's tile event, as its raycast would raise it.
+    private void TapTile(Vector2 tile)
+    {
+        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
+        arena.SelectedPos = tile;
+        arena.SendMessage("OnTileClick");
+        EngineLoop.RunFrame();
+    }
+
     // Job 21: a dead bot respawns before coding; on Execute the other bot strikes the bot in front
     // of it to nothing, steps into its place and hacks the core twice, the last of its lives; sent,
     // the match is over and won.
