@@ -46,6 +46,12 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // The web service stand-in StartServer started.
+    protected GameServer Server
+    {
+        get { return mServer; }
+    }
+
     // A fresh web service stand-in on this machine, with the game's host name pointed at it.
     protected GameServer StartServer()
     {
@@ -197,6 +203,19 @@ public abstract class GameTest : IDisposable
     // selects it and the cheat button, a SendMessageOnClick to the list, runs it.
     protected static void RunCheat(string cheat)
     {
+        UIGrid grid = SettingsPage().CheatUIGrid;
+        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
+        EngineLoop.RunFrame();
+
+        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+        Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
+        rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).SendMessage("OnClick");
+        cheatButton.SendMessage("OnClick");
+    }
+
+    // The debug settings page: the game mode and region lists, and the list of cheats.
+    protected static SettingPage SettingsPage()
+    {
         GameObject dojo = new GameObject("DojoSpecific");
         Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
         Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
@@ -206,13 +225,6 @@ public abstract class GameTest : IDisposable
         row.AddComponent<CheatListViewItem>();
         UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
         grid.gameObject.AddComponent<UIPanel>();
-        Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
-        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
-        EngineLoop.RunFrame();
-
-        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
-        Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-        rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).SendMessage("OnClick");
-        cheatButton.SendMessage("OnClick");
+        return Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
     }
 }

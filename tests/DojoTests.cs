@@ -1,0 +1,255 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DojoTests : DojoTest
+{
+    // Job 19: the second bot's button selects it; a typed call becomes its move, an unknown call
+    // marks its line, and a move past the action points is refused with its line marked.
+    [Fact]
+    public void TypedLinesBecomeMovesOrMarkTheirLine()
+    {
+        SignIn();
+        PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
+        BotState bot = DojoManager.Get.SelectedBotState;
+        Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
+
+        TypeLine(4, "Move(\"forward\",2);");
+        Assert.Equal("Move(\"forward\",2);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
+        Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
+
+        TypeLine(5, "Move(\"forward\",20);");
+        Assert.True(DojoManager.Get.ActionPointsOverspent());
+        Assert.Equal(new[] { 5 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
+        Assert.Equal(string.Format(TextManager.Get.RequestText("DOJO_CODE_AP_OVER_SPEND"), 5), Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel").text);
+        EngineLoop.RunFrame();
+        Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
+
+        TypeLine(6, "Jump();");
+        EngineLoop.RunFrame();
+        Assert.Equal(new[] { 6 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
+        Assert.Equal("SpriteGradiant_white", CodeEditor.MainCodeEditor.CodeLineList[5].CodeBackground.spriteName);
+        Assert.Equal(2, bot.GetBotMoves().Count);
+    }
+
+    // Job 20: CodeFinger. With Move picked, a tap two tiles ahead adds a step forward; with Turn,
+    // a tap beside the bot adds a turn; undo takes the last off and reset clears the code. In the
+    // editor, where an order ends without waiting for the touch to lift (the stand-in has none).
+    [Fact]
+    public void TileTapsAddMovesUndoRemovesAndResetClears()
+    {
+        SignIn();
+        PlayInDojo(NewMatch(CodingStyle.CodeFinger));
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        BotState bot = DojoManager.Get.SelectedBotState;
+        Vector2 start = bot.GridPosition.ToUnityVector2();
+
+        Ui<InfoPanelButton>("LeftPanel/Functions/Move").SendMessage("OnClick");
+        TapTile(start + new Vector2(0, -2));
+        Ui<InfoPanelButton>("LeftPanel/Functions/Turn").SendMessage("OnClick");
+        TapTile(start + new Vector2(-1, -2));
+        Assert.Equal(new[] { typeof(MoveCode), typeof(TurnCode) }, bot.GetBotMoves().Select(m => m.GetType()));
+        Assert.Equal(start + new Vector2(0, -2), bot.FinalPosition);
+        Assert.Equal("Move(\"forward\", 2);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text.Trim());
+
+        Tap(Ui<DojoUndoButton>("RightPanel/Content/Undo"));
+        Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
+        Ui<ResetCodeEditor>("CodeEditorContainer/Reset").SendMessage("OnClick");
+        Assert.Empty(bot.GetBotMoves());
+        Assert.Equal(string.Empty, CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
+    }
+
+    // A tap on a board tile: the arena's tile event, as its raycast would raise it.
+    private void TapTile(Vector2 tile)
+    {
+        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
+        arena.SelectedPos = tile;
+        arena.SendMessage("OnTileClick");
+        EngineLoop.RunFrame();
+    }
+
+    // Job 21: a dead bot respawns before coding; on Execute the other bot strikes the bot in front
+    // of it to nothing, steps into its place and hacks the core twice, the last of its lives; sent,
+    // the match is over and won.
+    [Fact]
+    public void ExecutedTurnMovesAttacksHacksAndEndsTheGame()
+    {
+        SignIn();
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        BotState hacker = match.MatchState.CurrentBots[0], dead = match.MatchState.CurrentBots[1], victim = match.MatchState.CurrentBots[2];
+        hacker.GridPosition = new Vector2Serializable(4, 2);
+        victim.GridPosition = new Vector2Serializable(4, 1);
+        victim.CurrentHealth = 100;
+        dead.Alive = false;
+        match.MatchState.CurrentCores[1].CurrentHealth = 2;
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PlayInDojo(match);
+        Assert.True(dead.Alive);
+        Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
+
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, hacker.RightHandWeapon.WeaponFunctions[0].FunctionName + "();");
+        TypeLine(5, "Move(\"forward\",1);");
+        TypeLine(6, "Hack();");
+        TypeLine(7, "Hack();");
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
+
+        Assert.False(victim.Alive);
+        Assert.Equal(new Vector2(4, 1), hacker.GridPosition.ToUnityVector2());
+        Assert.Equal(0, match.MatchState.CurrentCores[1].CurrentHealth);
+        Assert.True(DojoManager.Get.Won);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+        RunUntil(TurnStage.GameOver);
+        Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
+    }
+
+    // Job 25: the top bar's back button leaves the match through the loading scene for the lobby.
+    [Fact]
+    public void LobbyButtonLeavesForTheLobbyThroughTheLoadingScene()
+    {
+        SignIn();
+        PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        LeaveForTheMenu(Ui<BackButton>("TopBar/Left"));
+
+        Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
+        Assert.Null(HakitsuManager.Get.CurrentMatchData);
+    }
+
+    // Jobs 26 and 24: pass-and-play, switched on in the debug page. The first player's turn is
+    // written for the second with the board as it was and the moves; opened again from the lobby
+    // the step replays and the second player codes; once the second has sent, the review button
+    // plays the loaded turn again from the board as it was loaded.
+    [Fact]
+    public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
+    {
+        SignIn();
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
+        PlayInDojo(match);
+        PlayOneStep("Move(\"forward\",1);");
+        RunUntil(TurnStage.Review);
+
+        MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
+        Assert.Equal("C2", saved.CurrentPlayerId);
+        Assert.Equal(1, saved.Turn);
+        Assert.Equal(start, saved.MatchState.CurrentBots[0].GridPosition.ToUnityVector2());
+        Assert.Single(saved.MatchState.CurrentBots[0].GetBotMoves());
+
+        LeaveForTheMenu(Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton"));
+        Spawn<NewGameMenu>("NewGameMenu");
+        Spawn<MenuManager>("MenuManager");
+        Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
+        EnterThroughLoadingScene();
+        RunUntil(TurnStage.CodeCustomisation);
+        Assert.Equal("C2", DojoManager.Get.CurrentPlayerId);
+        Vector2 stepped = start + new Vector2(0, -1);
+        Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+
+        PlayOneStep("Move(\"forward\",1);");
+        RunUntil(TurnStage.Review);
+        Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
+        Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+        RunUntil(TurnStage.OpponentMoves);
+        RunUntil(TurnStage.Review);
+        Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
+    }
+
+    // The first bot's line: coded, executed and sent.
+    private void PlayOneStep(string line)
+    {
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, line);
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+    }
+
+    // The button, then the loading scene's LoadLevel, to the menu scene.
+    private static void LeaveForTheMenu(Component button)
+    {
+        button.SendMessage("OnClick");
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
+        Spawn<LoadLevel>("LoadLevel");
+        EngineLoop.RunFrame();
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+    }
+
+    // Job 22: a network turn is sent and the web service hands the turn to the opponent.
+    [Fact]
+    public void SentTurnGoesToTheOpponent()
+    {
+        GameServer.Account bob = PlayAgainstBob(match => { });
+        PlayOneStep("Move(\"forward\",1);");
+        RunUntil(TurnStage.Review);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+        Assert.Equal(1, MatchDataVersioning.FromByteArray(stored.Payload).Turn);
+    }
+
+    // Job 22: the last hack wins; the win is sent and reported to the leaderboards, and the loser,
+    // opening the match, acknowledges the end.
+    [Fact]
+    public void WonMatchIsSentReportedAndAcknowledgedByTheLoser()
+    {
+        PlayAgainstBob(match =>
+        {
+            match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
+            match.MatchState.CurrentCores[1].CurrentHealth = 1;
+        });
+        PlayOneStep("Hack();");
+        RunUntil(TurnStage.Disabled);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(TurnBasedMatchOutcome.Won, stored.Participants[0].Outcome);
+        Assert.Equal(1, LeaderboardsManager.Get.GetTotalVictories());
+
+        ResetScene();
+        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+        OpenNetworkMatch();
+        RunUntil(() => stored.Status == TurnBasedMatchStatus.Ended);
+        Assert.Equal(TurnBasedMatchOutcome.Lost, stored.Participants[1].Outcome);
+    }
+
+    // Job 23: resigning from the pause menu, confirmed, sends the resignation.
+    [Fact]
+    public void ResignFromTheContextMenuIsSent()
+    {
+        GameServer.Account bob = PlayAgainstBob(match => { });
+        Ui<SendMessageOnClick>("ContextMenu/Pause").SendMessage("OnClick");
+        Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resign").SendMessage("OnClick");
+        Ui<SendMessageOnClick>("ContextMenu/ConfirmResign/Confirm").SendMessage("OnClick");
+        RunUntil(TurnStage.GameOver);
+
+        GameServer.GameMatch stored = Server.Matches.Single();
+        Assert.Equal(TurnBasedMatchOutcome.Resigned, stored.Participants[0].Outcome);
+        Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+    }
+
+    // Ada's network match against Bob, set up, stored on the web service stand-in and opened into
+    // the Dojo for her turn.
+    private GameServer.Account PlayAgainstBob(Action<MatchData> setUp)
+    {
+        SignIn();
+        GameServer.Account bob = Server.CreateAccount("bob@mail.test", Utils.Encrypt("password1"), "Bob");
+        MatchData match = NewMatch(CodingStyle.FreeCoding, bob.CalletorId);
+        setUp(match);
+        StoreNetworkMatch(match, bob);
+        OpenNetworkMatch();
+        RunUntil(TurnStage.CodeCustomisation);
+        return bob;
+    }
+}
