@@ -6,26 +6,16 @@ using Xunit;
 // The chop shop scene (ChopShop2) over a signed-in player, with the inspector values the scene gives:
 // the slot tabs, rig and load-out check boxes tell their handlers, the grid's cells, the buy/equip
 // button, the stats panel, the two lifts and the back button that sends OnBackButtonClicked.
-public class ChopShopTests : SignedInTest, IDisposable
+public class ChopShopTests : GameTest
 {
-    private readonly UserInitialiseServer mServer = new UserInitialiseServer();
     private GameObject mShop;
-
-    public new void Dispose()
-    {
-        mServer.Dispose();
-        base.Dispose();
-    }
 
     [Fact]
     public void ABotChangedInTheChopShopIsSavedOnLeavingAndShownOnTheNextVisit()
     {
-        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-        StartAndSignIn();
-        Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
+        SignIn();
         Spawn<BotSkinManager>("BotSkinManager");
         Spawn<HelpManager>("HelpManager");
-        Spawn<LoadingScreenHandler>("LoadingScreenHandler");
         EnterChopShop();
 
         Tap("RigSelection/Medium");

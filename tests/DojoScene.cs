@@ -29,14 +29,6 @@ public abstract class DojoTest : GameTest
         return t.gameObject;
     }
 
-    // Ada, who has played here before, signed in at the start (Host.Boot).
-    protected void SignIn()
-    {
-        Ada();
-        Boot();
-        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
-    }
-
     // Enters the Dojo with the match through the loading scene, and runs it until the player to
     // move codes.
     protected void PlayInDojo(MatchData match)

@@ -192,6 +192,14 @@ public abstract class GameTest : IDisposable
         return ada;
     }
 
+    // Ada, who has played here before, signed in at the start (Host.Boot).
+    protected void SignIn()
+    {
+        Ada();
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+    }
+
     // The start and its first frame, on which MenuManager shows the first menu or signs in.
     protected static void Boot()
     {

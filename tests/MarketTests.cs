@@ -7,9 +7,8 @@ using Xunit;
 
 // The market place scene over a signed-in player: the screens and tabs MarketMenuManager finds by
 // name, the weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
-public class MarketPlaceTests : SignedInTest, IDisposable
+public class MarketPlaceTests : GameTest
 {
-    private UserInitialiseServer mServer = new UserInitialiseServer();
     private GameObject mMarket;
     private GameObject mBox;
 
@@ -17,12 +16,6 @@ public class MarketPlaceTests : SignedInTest, IDisposable
     {
         AppStore.TestReset();
         OpenMarket();
-    }
-
-    public new void Dispose()
-    {
-        mServer.Dispose();
-        base.Dispose();
     }
 
     [Fact]
@@ -142,9 +135,7 @@ public class MarketPlaceTests : SignedInTest, IDisposable
 
     private void OpenMarket()
     {
-        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-        StartAndSignIn();
-        Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
+        SignIn();
         Spawn<BotSkinManager>("BotSkinManager");
         GameObject box = mBox = new GameObject("MessageBox");
         box.SetActive(false);
