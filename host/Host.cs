@@ -131,9 +131,20 @@ public static class Host
         achievementsUI.EntriesContainer = Child(achievements, "Entries");
         Activate(achievements);
 
+        // The friends menu: its two tabs, the search screen (a field handing its text to SetID, the
+        // search button, the results table), the friends table and the Facebook/Game Center imports.
         GameObject friends = Root("FriendsMenu", typeof(FriendsMenu), typeof(FriendsMenuManager));
-        Child(friends, "SearchFriendsScreen", typeof(SocialSubMenu));
-        Child(friends, "SelectFriendsScreen", typeof(SocialSubMenu));
+        GameObject search = Child(friends, "SearchFriendsScreen", typeof(SocialSubMenu), typeof(SearchFriendsTable));
+        Field(search, "SearchField", UIField.FieldType.User, friends, "SetID");
+        Button<FriendsButton>(search, "SearchButton").ButtonType = SocialButton.SocialButtonType.SearchFriends;
+        Child(Child(search, "Panel", typeof(UIPanel)), "Table", typeof(UITable));
+        GameObject select = Child(friends, "SelectFriendsScreen", typeof(SocialSubMenu), typeof(SelectFriendsTable));
+        Child(Child(select, "Panel", typeof(UIPanel)), "Table", typeof(UITable));
+        GameObject import = Child(friends, "AddFriends (FB/GC)");
+        Button<FriendsButton>(import, "FacebookButton").ButtonType = SocialButton.SocialButtonType.AddFacebookFriend;
+        Button<FriendsButton>(import, "GameCenterButton").ButtonType = SocialButton.SocialButtonType.AddGameCenterFriend;
+        Button<FriendsMenuButton>(friends, "SearchTab").CurrentFriendsLoginScreenType = FriendsMenuManager.FriendsScreenType.SearchFriends;
+        Button<FriendsMenuButton>(friends, "FriendsTab").CurrentFriendsLoginScreenType = FriendsMenuManager.FriendsScreenType.SelectFriends;
         Activate(friends);
 
         LoginMenu();

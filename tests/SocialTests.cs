@@ -1,20 +1,49 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Friends, Facebook import, leaderboards, achievements, share and review, news (jobs 29-34), from
 // the start against the web service stand-in.
-public class NewsTests : GameTest
+public abstract class SocialTest : GameTest
+{
+    protected GameServer Server;
+    protected GameServer.Account Player;
+
+    // Ada, who has played here before, signed in on the main menu; the other players' accounts
+    // (name@mail.test) are on the server too.
+    protected GameServer.Account[] SignedIn(params string[] others)
+    {
+        Server = StartServer();
+        Player = Server.CreateAccount("ada@mail.test", Utils.Encrypt("password1"), "Ada");
+        GameServer.Account[] accounts = others.Select(n => Server.CreateAccount(n.ToLower() + "@mail.test", Utils.Encrypt("pw"), n)).ToArray();
+        PlayedBefore(() => LoginToken.Create("ada@mail.test", Utils.Encrypt("password1")));
+        Boot();
+        RunUntil(() => Showing("MainMenu"));
+        return accounts;
+    }
+
+    // A menu button as the scene holds them.
+    protected static void Open(Menu.MenuType menu)
+    {
+        Spawn<ButtonMenu>(menu + "Button", b => b.menuTo = menu).SendMessage("OnClick");
+    }
+
+    protected static string[] Rows(string table)
+    {
+        return Scene(table).GetComponentsInChildren<Transform>().Where(t => t.parent == Scene(table).transform).Select(t => t.name).ToArray();
+    }
+}
+
+public class NewsTests : SocialTest
 {
     // Job 34: the main menu's news button lists the items of Text/News_en in the news menu's table.
     [Fact]
     public void NewsButtonListsTheNewsFile()
     {
-        Ada();
-        Boot();
-        RunUntil(() => Showing("MainMenu"));
+        SignedIn();
 
-        Spawn<ButtonMenu>("NewsButton", b => b.menuTo = Menu.MenuType.NewsMenu).SendMessage("OnClick");
+        Open(Menu.MenuType.NewsMenu);
 
         Assert.True(Showing("NewsMenu"));
         UINewsItem[] rows = Scene("NewsMenu/Table").GetComponentsInChildren<UINewsItem>();
@@ -22,3 +51,98 @@ public class NewsTests : GameTest
         Assert.Equal("NewsIconChallenges", rows[1].Icon.spriteName);
     }
 }
+
+public class FriendsTests : SocialTest
+{
+    internal const string Select = "FriendsMenu/SelectFriendsScreen/Panel/Table";
+    private const string Search = "FriendsMenu/SearchFriendsScreen/Panel/Table";
+
+    // Job 29: the friends menu lists friends and requests; a search by name finds a player to ask,
+    // and a search by email then shows the request as made.
+    [Fact]
+    public void FriendsListedAndPlayersFoundByNameOrEmailAreAsked()
+    {
+        GameServer.Account[] others = SignedIn("Bob", "Cy", "Dee");
+        Player.Friends.Add(others[0].CalletorId);
+        others[0].Friends.Add(Player.CalletorId);
+        others[1].Asked.Add(Player.CalletorId);
+
+        Open(Menu.MenuType.FriendsMenu);
+        RunUntil(() => Rows(Select).Length == 2);
+        Assert.Equal(new[] { "AcceptFriendRequestCy", "FriendBob" }, Rows(Select).OrderBy(r => r));
+
+        Tap("FriendsMenu/SearchTab");
+        Type("FriendsMenu/SearchFriendsScreen/SearchField", "Dee");
+        Tap("FriendsMenu/SearchFriendsScreen/SearchButton");
+        RunUntil(() => Rows(Search).SequenceEqual(new[] { "FriendRequest" }));
+        Tap(Search + "/FriendRequest/FriendRequestButton");
+        RunUntil(() => Player.Asked.Contains(others[2].CalletorId));
+
+        EngineLoop.RunFrames(30);
+        Type("FriendsMenu/SearchFriendsScreen/SearchField", "\b\b\bdee@mail.test");
+        Tap("FriendsMenu/SearchFriendsScreen/SearchButton");
+        RunUntil(() => Rows(Search).SequenceEqual(new[] { "FriendAlreadyRequested" }));
+        Assert.Equal(Text("FRIENDS_AREADY_REQUESTED"), Scene(Search + "/FriendAlreadyRequested/FriendRequestButton").GetComponentInChildren<UILabel>().text);
+    }
+
+    // Job 29, the asked player's side: accepting makes both friends, rejecting and blocking (after
+    // the confirmation popup) drop the request from both players' lists.
+    [Fact]
+    public void RequestsAreAcceptedRejectedOrBlocked()
+    {
+        GameServer.Account[] others = SignedIn("Bob", "Cy", "Dee");
+        foreach (GameServer.Account other in others)
+        {
+            other.Asked.Add(Player.CalletorId);
+        }
+        Open(Menu.MenuType.FriendsMenu);
+        RunUntil(() => Rows(Select).Length == 3);
+
+        Tap(Select + "/AcceptFriendRequestBob/AcceptFriendButton");
+        RunUntil(() => Rows(Select).OrderBy(r => r).SequenceEqual(new[] { "AcceptFriendRequestCy", "AcceptFriendRequestDee", "FriendBob" }));
+        Assert.Contains(Player.CalletorId, others[0].Friends);
+        Assert.Contains(others[0].CalletorId, Player.Friends);
+
+        foreach (string row in new[] { "AcceptFriendRequestCy/RejectFriendButton", "AcceptFriendRequestDee/BlockFriendButton" })
+        {
+            Tap(Select + "/" + row);
+            Assert.True(Showing("RetryCancelPopUp"));
+            Spawn<SendFailedButton>("RetryButton", b => b.sendFailedType = SendFailedButton.SendFailedType.retry).SendMessage("OnClick");
+        }
+        RunUntil(() => Rows(Select).SequenceEqual(new[] { "FriendBob" }));
+        Assert.Empty(others[1].Asked.Concat(others[2].Asked).Concat(Player.Friends.Where(f => f != others[0].CalletorId)));
+        Assert.Contains(others[2].CalletorId, Player.Blocked);
+    }
+}
+
+public class FacebookImportTests : SocialTest
+{
+    // Job 30: a Facebook player's import button finds the accounts of their Facebook friends and
+    // makes them friends, listed in the friends menu.
+    [Fact]
+    public void FacebookFriendsWithAccountsAreImportedAndListed()
+    {
+        Environment.SetEnvironmentVariable("FACEBOOK_USER_ID", "fb-1");
+        Environment.SetEnvironmentVariable("FACEBOOK_USER_NAME", "Ada Lovelace");
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIEND_IDS", "fb-2, fb-3,fb-9");
+        Server = StartServer();
+        PlayedBefore(() => LoginToken.CreateFromFacebook(new FacebookUserData { Id = "fb-1", Name = "Ada Lovelace" }));
+        Player = Server.Accounts.Single();
+        foreach (string name in new[] { "Bob", "Cy", "Dee" })
+        {
+            Server.CreateAccount(name + "@mail.test", "pw", name).FacebookId = name == "Dee" ? null : "fb-" + (name.Length);
+        }
+        Boot();
+        RunUntil(() => Showing("MainMenu"));
+
+        Open(Menu.MenuType.FriendsMenu);
+        Assert.True(CalletorBehaviour.FindChild(Scene("FriendsMenu"), "AddFriends (FB/GC)").activeSelf);
+        CalletorBehaviour.FindChild(Scene("FriendsMenu"), "FacebookButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        RunUntil(() => Rows(FriendsTests.Select).Length == 2);
+
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIEND_IDS", null);
+        Assert.Equal(new[] { "FriendBob", "FriendCy" }, Rows(FriendsTests.Select).OrderBy(r => r));
+        Assert.Equal(2, Player.Friends.Count);
+    }
+}
+
