@@ -114,8 +114,20 @@ public static class Host
         board.EntriesParent = Child(board.EntriesPanel.gameObject, "Entries");
         board.UserPosParent = Child(leaderboards, "UserPos");
         board.Title = Child(leaderboards, "Title", typeof(UILabel)).GetComponent<UILabel>();
-        board.Pips = new[] { Child(leaderboards, "PipSelected", typeof(UISprite)).GetComponent<UISprite>(), Child(leaderboards, "Pip", typeof(UISprite)).GetComponent<UISprite>() };
+        // A pip per board, the first one selected; the arrow, time-range and friends-only buttons.
+        board.Pips = new UISprite[10];
+        for (int i = 0; i < board.Pips.Length; i++)
+        {
+            board.Pips[i] = Child(leaderboards, "Pip" + i, typeof(UISprite)).GetComponent<UISprite>();
+            board.Pips[i].spriteName = i == 0 ? "PipSelected" : "Pip";
+        }
+        foreach (string button in new[] { "ButtonPageLeft", "ButtonPageRight", "ButtonTableDay", "ButtonTableMonth", "ButtonTableHistory" })
+        {
+            Send(Button<SendMessageOnClick>(leaderboards, button), leaderboards, button);
+        }
         board.FriendsCheckbox = Child(leaderboards, "FriendsOnly", typeof(UICheckbox)).GetComponent<UICheckbox>();
+        board.FriendsCheckbox.eventReceiver = leaderboards;
+        board.FriendsCheckbox.functionName = "ButtonFriendsOnly";
         Activate(leaderboards);
 
         GameObject achievements = Root("Achievements");

@@ -146,3 +146,51 @@ public class FacebookImportTests : SocialTest
     }
 }
 
+
+public class LeaderboardTests : SocialTest
+{
+    // Job 31: the lobby shows the player's wins; the leaderboards menu ranks each player's best
+    // reported score, ten a page, over all time, a month, a day or among friends.
+    [Fact]
+    public void BoardsRankReportedScoresByTimeRangeFriendsAndPage()
+    {
+        GameServer.Account[] others = SignedIn(Enumerable.Range(0, 11).Select(i => "P" + i).ToArray());
+        for (int i = 0; i < others.Length; i++)
+        {
+            Server.Scores.Add(new GameServer.Score { CalletorId = others[i].CalletorId, Leaderboard = "TOTAL_WINS", Value = (2 * i + 1).ToString() });
+        }
+        Server.Scores[10].Time = DateTime.UtcNow.AddDays(-2);
+        Server.Scores[9].Time = DateTime.UtcNow.AddDays(-40);
+        Server.Scores.Add(new GameServer.Score { CalletorId = Player.CalletorId, Leaderboard = "TOTAL_WINS", Value = "3" });
+        Player.Friends.Add(others[0].CalletorId);
+
+        Open(Menu.MenuType.LobbyMenu);
+        RunUntil(() => Scene("LobbyMenu/VictoriesLabel").GetComponent<UILabel>().text == "3");
+        RunCheat("AddScoreToTotalWins");
+        Open(Menu.MenuType.Leaderboards);
+        RunUntil(() => Board().Length == 10 && Board()[7] == "8 ADA 4");
+        Assert.Equal("TOTAL WINS", Scene("Leaderboards/Title").GetComponent<UILabel>().text);
+        Assert.Equal("1 P8 17", Board()[0]);
+
+        Tap("Leaderboards/ButtonTableHistory");
+        RunUntil(() => Board()[9] == "10 ADA 4");
+        Assert.Equal(new[] { "1 P10 21", "2 P9 19", "3 P8 17" }, Board().Take(3));
+        GameObject panel = Scene("Leaderboards/EntriesPanel");
+        panel.transform.localPosition = new Vector3(0f, 800f, 0f);
+        EngineLoop.RunFrame();
+        panel.transform.localPosition = new Vector3(0f, 300f, 0f);
+        RunUntil(() => Board().SequenceEqual(new[] { "11 P1 3", "12 P0 1" }));
+
+        Tap("Leaderboards/ButtonTableMonth");
+        RunUntil(() => Board().Length == 10 && Board()[1] == "2 P8 17");
+        Tap("Leaderboards/ButtonTableHistory");
+        Tap("Leaderboards/FriendsOnly");
+        RunUntil(() => Board().SequenceEqual(new[] { "1 ADA 4", "2 P0 1" }));
+    }
+
+    private static string[] Board()
+    {
+        return Scene("Leaderboards/EntriesPanel/Entries").GetComponentsInChildren<LeaderboardEntry>()
+            .Select(e => e.Position.text + " " + e.UserName.text + " " + e.Score.text).ToArray();
+    }
+}
