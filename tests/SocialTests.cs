@@ -194,3 +194,52 @@ public class LeaderboardTests : SocialTest
             .Select(e => e.Position.text + " " + e.UserName.text + " " + e.Score.text).ToArray();
     }
 }
+
+public class AchievementTests : SocialTest
+{
+    // Job 32: starting a match reports the start achievements, which are sent and then listed in
+    // the achievements menu with their progress, points and totals.
+    [Fact]
+    public void StartedMatchIsReportedAndListedWithItsProgress()
+    {
+        SignedIn();
+        Open(Menu.MenuType.LobbyMenu);
+        Tap("LobbyMenu/CreateGameButton");
+        Tap("NewGameMenu/StartButton");
+        RunUntil(() => Player.Achievements.Count == 2);
+        Assert.Equal(new[] { "START_MATCH_1 100", "START_MATCH_10 10" }, Player.Achievements.Select(a => a.Name + " " + a.PercentageComplete).OrderBy(a => a));
+
+        Open(Menu.MenuType.Achievements);
+        AchievementsEntry[] entries = Scene("Achievements/Entries").GetComponentsInChildren<AchievementsEntry>();
+        Assert.Equal(15, entries.Length);
+        Assert.Equal(new[] { "Tap to win", "Five up" }, entries.Take(2).Select(e => e.Title.text));
+        Assert.Equal(new[] { 1f, 0.1f }, new[] { entries[3], entries[4] }.Select(e => e.Progress.fillAmount));
+        Assert.Equal("Start 10 matches.", entries[4].Description.text);
+        Assert.Equal("1/15", Scene("Achievements/Total").GetComponent<UILabel>().text);
+        Assert.Equal("10", Scene("Achievements/Points").GetComponent<UILabel>().text);
+    }
+}
+
+public class DojoAchievementTests : DojoTest
+{
+    // Job 32 in the Dojo: a valid line typed and a hack of the core are reported to the server.
+    [Fact]
+    public void AValidLineAndAHackAreReported()
+    {
+        GameServer.Account ada = Ada();
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
+        PlayInDojo(match);
+
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, "Hack();");
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(() => ada.Achievements.Count == 4);
+
+        Assert.Equal(new[] { "CODE_LINES_FREE_CODING_100 1", "CODE_LINES_FREE_CODING_1000 0.1", "HACK_1 100", "HACK_25 4" },
+            ada.Achievements.Select(a => a.Name + " " + a.PercentageComplete.ToString(System.Globalization.CultureInfo.InvariantCulture)).OrderBy(a => a));
+    }
+}
