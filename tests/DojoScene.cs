@@ -55,6 +55,25 @@ public abstract class DojoTest : GameTest
         RunUntil(TurnStage.CodeCustomisation);
     }
 
+    // Pass-and-play switched on in the debug settings page.
+    protected static void PassAndPlay()
+    {
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+    }
+
+    // The first bot steps forward: coded, executed and sent.
+    protected void PlayOneStep()
+    {
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, "Move(\"forward\",1);");
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+    }
+
     // A pass-and-play match of the signed-in player against C2 on the town arena.
     protected static MatchData NewMatch(CodingStyle style)
     {

@@ -47,9 +47,7 @@ public class DojoTests : DojoTest
         victim.CurrentHealth = 100;
         dead.Alive = false;
         match.MatchState.CurrentCores[1].CurrentHealth = 2;
-        SettingPage debugPage = SettingsPage();
-        EngineLoop.RunFrame();
-        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PassAndPlay();
         PlayInDojo(match);
         Assert.True(dead.Alive);
         Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
@@ -92,9 +90,7 @@ public class DojoTests : DojoTest
     public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
     {
         SignIn();
-        SettingPage debugPage = SettingsPage();
-        EngineLoop.RunFrame();
-        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PassAndPlay();
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
         PlayInDojo(match);
@@ -123,17 +119,6 @@ public class DojoTests : DojoTest
         RunUntil(TurnStage.OpponentMoves);
         RunUntil(TurnStage.Review);
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
-    }
-
-    // The first bot steps forward: coded, executed and sent.
-    private void PlayOneStep()
-    {
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
-        TypeLine(4, "Move(\"forward\",1);");
-        EngineLoop.RunFrame();
-        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
-        RunUntil(TurnStage.ConfirmMoves);
-        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
     }
 
     // The button, then the loading scene's LoadLevel, to the menu scene.

@@ -243,3 +243,38 @@ public class DojoAchievementTests : DojoTest
             ada.Achievements.Select(a => a.Name + " " + a.PercentageComplete.ToString(System.Globalization.CultureInfo.InvariantCulture)).OrderBy(a => a));
     }
 }
+
+public class ReviewTests : DojoTest
+{
+    // Job 33: sending the turn that makes it the third asks for a review once; the pop-up's problem
+    // answer leads to the feedback mail.
+    [Fact]
+    public void ThirdTurnSentPopsUpTheReviewWhoseProblemAnswerMailsFeedback()
+    {
+        SignIn();
+        PassAndPlay();
+        MatchData match = NewMatch(CodingStyle.FreeCoding);
+        match.Turn = 2;
+        PlayInDojo(match);
+        foreach (string popup in new[] { "ReviewPopup", "PositiveReview", "NegativeReview" })
+        {
+            Ui("Review/" + popup);
+        }
+        GameObject review = Ui<ReviewManager>("Review").gameObject;
+        EngineLoop.RunFrame();
+        Assert.False(Ui("Review/ReviewPopup").activeSelf);
+
+        PlayOneStep();
+        RunUntil(() => Ui("Review/ReviewPopup").activeSelf);
+        Assert.True(PlayerManager.Get.CurrentSaveData.FirstAskForReview);
+
+        EtceteraAndroid.Mail = null;
+        foreach (string answer in new[] { "OnProblem", "OnEmail" })
+        {
+            Spawn<SendMessageOnClick>(answer, b => b.Message = new Message { MethodName = answer, MessageRecipient = review }).OnClick();
+        }
+        Assert.True(Ui("Review/NegativeReview").activeSelf);
+        Assert.Equal("support@gamestudio.example", EtceteraAndroid.Mail[0]);
+        Assert.Contains("Version: " + HakitsuManager.VersionNumber, EtceteraAndroid.Mail[2]);
+    }
+}

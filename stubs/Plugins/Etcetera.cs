@@ -5,10 +5,14 @@ using UnityEngine;
 
 /// <summary>
 /// Off a device there is no camera, album, store page or mail app: the photo prompts answer with the
-/// image file named by GAME_PHOTO_FILE, and are cancelled without it; nothing else is shown.
+/// image file named by GAME_PHOTO_FILE, and are cancelled without it; nothing else is shown (the mail
+/// composer's contents are kept).
 /// </summary>
 public static class EtceteraAndroid
 {
+    // The mail composer last asked for (address, subject, text), for a test to read.
+    public static string[] Mail;
+
     public static void askForReviewNow(string title, string message, bool isAmazonAppStore)
     {
     }
@@ -19,6 +23,7 @@ public static class EtceteraAndroid
 
     public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML)
     {
+        Mail = new[] { toAddress, subject, text };
     }
 
     /// <summary>
