@@ -114,8 +114,20 @@ public static class Host
         board.EntriesParent = Child(board.EntriesPanel.gameObject, "Entries");
         board.UserPosParent = Child(leaderboards, "UserPos");
         board.Title = Child(leaderboards, "Title", typeof(UILabel)).GetComponent<UILabel>();
-        board.Pips = new[] { Child(leaderboards, "PipSelected", typeof(UISprite)).GetComponent<UISprite>(), Child(leaderboards, "Pip", typeof(UISprite)).GetComponent<UISprite>() };
+        // A pip per board, the first one selected; the arrow, time-range and friends-only buttons.
+        board.Pips = new UISprite[10];
+        for (int i = 0; i < board.Pips.Length; i++)
+        {
+            board.Pips[i] = Child(leaderboards, "Pip" + i, typeof(UISprite)).GetComponent<UISprite>();
+            board.Pips[i].spriteName = i == 0 ? "PipSelected" : "Pip";
+        }
+        foreach (string button in new[] { "ButtonPageLeft", "ButtonPageRight", "ButtonTableDay", "ButtonTableMonth", "ButtonTableHistory" })
+        {
+            Send(Button<SendMessageOnClick>(leaderboards, button), leaderboards, button);
+        }
         board.FriendsCheckbox = Child(leaderboards, "FriendsOnly", typeof(UICheckbox)).GetComponent<UICheckbox>();
+        board.FriendsCheckbox.eventReceiver = leaderboards;
+        board.FriendsCheckbox.functionName = "ButtonFriendsOnly";
         Activate(leaderboards);
 
         GameObject achievements = Root("Achievements");
@@ -125,9 +137,20 @@ public static class Host
         achievementsUI.EntriesContainer = Child(achievements, "Entries");
         Activate(achievements);
 
+        // The friends menu: its two tabs, the search screen (a field handing its text to SetID, the
+        // search button, the results table), the friends table and the Facebook/Game Center imports.
         GameObject friends = Root("FriendsMenu", typeof(FriendsMenu), typeof(FriendsMenuManager));
-        Child(friends, "SearchFriendsScreen", typeof(SocialSubMenu));
-        Child(friends, "SelectFriendsScreen", typeof(SocialSubMenu));
+        GameObject search = Child(friends, "SearchFriendsScreen", typeof(SocialSubMenu), typeof(SearchFriendsTable));
+        Field(search, "SearchField", UIField.FieldType.User, friends, "SetID");
+        Button<FriendsButton>(search, "SearchButton").ButtonType = SocialButton.SocialButtonType.SearchFriends;
+        Child(Child(search, "Panel", typeof(UIPanel)), "Table", typeof(UITable));
+        GameObject select = Child(friends, "SelectFriendsScreen", typeof(SocialSubMenu), typeof(SelectFriendsTable));
+        Child(Child(select, "Panel", typeof(UIPanel)), "Table", typeof(UITable));
+        GameObject import = Child(friends, "AddFriends (FB/GC)");
+        Button<FriendsButton>(import, "FacebookButton").ButtonType = SocialButton.SocialButtonType.AddFacebookFriend;
+        Button<FriendsButton>(import, "GameCenterButton").ButtonType = SocialButton.SocialButtonType.AddGameCenterFriend;
+        Button<FriendsMenuButton>(friends, "SearchTab").CurrentFriendsLoginScreenType = FriendsMenuManager.FriendsScreenType.SearchFriends;
+        Button<FriendsMenuButton>(friends, "FriendsTab").CurrentFriendsLoginScreenType = FriendsMenuManager.FriendsScreenType.SelectFriends;
         Activate(friends);
 
         LoginMenu();

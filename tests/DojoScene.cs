@@ -48,6 +48,25 @@ public abstract class DojoTest : GameTest
         BuildDojo();
     }
 
+    // Pass-and-play switched on in the debug settings page.
+    protected static void PassAndPlay()
+    {
+        SettingPage debugPage = SettingsPage();
+        EngineLoop.RunFrame();
+        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+    }
+
+    // The first bot's line: coded, executed and sent.
+    protected void PlayOneStep(string line = "Move(\"forward\",1);")
+    {
+        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        TypeLine(4, line);
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(TurnStage.ConfirmMoves);
+        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+    }
+
     // A match of the signed-in player against the opponent (C2 by default) on the town arena, both
     // sides set up at once as for pass-and-play.
     protected static MatchData NewMatch(CodingStyle style, string opponentId = "C2")

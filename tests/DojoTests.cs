@@ -85,9 +85,7 @@ public class DojoTests : DojoTest
         victim.CurrentHealth = 100;
         dead.Alive = false;
         match.MatchState.CurrentCores[1].CurrentHealth = 2;
-        SettingPage debugPage = SettingsPage();
-        EngineLoop.RunFrame();
-        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PassAndPlay();
         PlayInDojo(match);
         Assert.True(dead.Alive);
         Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
@@ -130,13 +128,11 @@ public class DojoTests : DojoTest
     public void PassAndPlayTurnIsSavedForTheOtherPlayerReloadsAndReplays()
     {
         SignIn();
-        SettingPage debugPage = SettingsPage();
-        EngineLoop.RunFrame();
-        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        PassAndPlay();
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         Vector2 start = match.MatchState.CurrentBots[0].GridPosition.ToUnityVector2();
         PlayInDojo(match);
-        PlayOneStep("Move(\"forward\",1);");
+        PlayOneStep();
         RunUntil(TurnStage.Review);
 
         MatchData saved = Serialization.FromFile<MatchData>(HakitsuManager.Get.PassAndPlayFilename);
@@ -155,24 +151,13 @@ public class DojoTests : DojoTest
         Vector2 stepped = start + new Vector2(0, -1);
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
 
-        PlayOneStep("Move(\"forward\",1);");
+        PlayOneStep();
         RunUntil(TurnStage.Review);
         Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
         Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
         RunUntil(TurnStage.OpponentMoves);
         RunUntil(TurnStage.Review);
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
-    }
-
-    // The first bot's line: coded, executed and sent.
-    private void PlayOneStep(string line)
-    {
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
-        TypeLine(4, line);
-        EngineLoop.RunFrame();
-        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
-        RunUntil(TurnStage.ConfirmMoves);
-        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
     }
 
     // The button, then the loading scene's LoadLevel, to the menu scene.
@@ -190,7 +175,7 @@ public class DojoTests : DojoTest
     public void SentTurnGoesToTheOpponent()
     {
         GameServer.Account bob = PlayAgainstBob(match => { });
-        PlayOneStep("Move(\"forward\",1);");
+        PlayOneStep();
         RunUntil(TurnStage.Review);
 
         GameServer.GameMatch stored = Server.Matches.Single();
