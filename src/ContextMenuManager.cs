@@ -407,6 +407,8 @@ public class ContextMenuManager : MonoBehaviour
 
     public void HelpButton()
     {
+        CloseMenu();
+        HelpManager.Get.ShowHelpPointsRelatedToCurrentScreen();
     }
 
     public void ButtonReplayTutorialArenaSelect()

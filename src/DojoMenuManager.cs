@@ -198,6 +198,10 @@ public class DojoMenuManager : CalletorBehaviour
         {
             ContextMenuManager.Get().OpenMenu(ContextMenuManager.ContextState.PostChallenge);
         }
+        else
+        {
+            ChallengeManager.Get.LoadNextChallenge();
+        }
 
 	}
     

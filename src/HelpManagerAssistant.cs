@@ -12,6 +12,7 @@ public class HelpManagerAssistant : CalletorBehaviour
 	{
 		if(HelpManager.Get != null)
 		{
+			HelpManager.Get.HideActiveHelpPoints();
 			HelpManager.Get.CurrentActiveHelpScreen = HelpMenuType;
 		}
 	}
