@@ -87,7 +87,7 @@ public static class Host
     static void Menus()
     {
         foreach (Type menu in new[] { typeof(MainMenu), typeof(SplashScreenMenu), typeof(OptionsMenu), typeof(LobbyMenu), typeof(ChopShopMenu),
-            typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer), typeof(ChallengesMenu), typeof(DifficultyMenu) })
+            typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer) })
         {
             Activate(Root(menu.Name, menu));
         }
@@ -131,6 +131,64 @@ public static class Host
 
         LoginMenu();
         AccountMenu();
+        ChallengeMenus();
+    }
+
+    // HelpManager, the header's help button (it shows the help points of the screen on show), the
+    // coding styles (DifficultyMenu) and the challenge groups with their challenges (ChallengesMenu).
+    static void ChallengeMenus()
+    {
+        GameObject help = Root("HelpManager", typeof(HelpManager));
+        Activate(help);
+        Objects["HelpButton"].AddComponent<BoxCollider>();
+        Objects["HelpButton"].AddComponent<SendMessageOnClick>().Message = new Message { MethodName = "ShowHelpPointsRelatedToCurrentScreen", MessageRecipient = help };
+
+        GameObject styles = Root("DifficultyMenu", typeof(DifficultyMenu));
+        styles.AddComponent<HelpManagerAssistant>().HelpMenuType = HelpManager.HelpScreens.CodingLevel;
+        foreach (CodingStyle style in new[] { CodingStyle.CodeFinger, CodingStyle.AutoCompleteBoost, CodingStyle.AutoComplete, CodingStyle.FreeCoding })
+        {
+            DifficultyLevel level = Child(styles, style.ToString(), typeof(UISprite), typeof(BoxCollider), typeof(DifficultyLevel)).GetComponent<DifficultyLevel>();
+            level.CodingStyle = style;
+            level.LockSprite = Child(level.gameObject, "Lock", typeof(UISprite)).GetComponent<UISprite>();
+        }
+        HelpPoint(styles, "HP_CODING_LEVEL_01", HelpManager.HelpScreens.CodingLevel);
+        Activate(styles);
+
+        GameObject challenges = Root("ChallengesMenu", typeof(ChallengesMenu));
+        challenges.AddComponent<HelpManagerAssistant>().HelpMenuType = HelpManager.HelpScreens.Challenge;
+        GameObject scroll = Child(challenges, "ScrollPanel", typeof(ScrollPanelManager));
+        GameObject contents = Child(Child(scroll, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel)), "DragPanelContents");
+        string[] sets = { "bootcamp", "combat", "stealth" };
+        for (int set = 0; set < sets.Length; set++)
+        {
+            Child(challenges, "DotGameObject" + set, typeof(UISprite));
+            GameObject group = Child(contents, sets[set]);
+            ScrollPanelContainer container = group.AddComponent<ScrollPanelContainer>();
+            container.ContainerId = set;
+            container.ShortName = sets[set];
+            container.transform.localPosition = new Vector3(1000f * set, 0f, 0f);
+            for (int item = 1; item <= (set == 0 ? 1 : 10); item++)
+            {
+                GameObject tile = Child(group, "Challenge" + item, typeof(BoxCollider), typeof(ScrollPanelItem));
+                tile.GetComponent<ScrollPanelItem>().ItemId = item;
+                for (int star = 1; star <= 3; star++)
+                {
+                    Child(tile, "ChallengeData" + star, typeof(UISprite));
+                }
+                Child(tile, "PadlockIcon");
+                Child(tile, "ChallengeNumberLabel", typeof(UILabel));
+            }
+        }
+        HelpPoint(challenges, "HP_CHALLENGES_01", HelpManager.HelpScreens.Challenge);
+        Activate(challenges);
+    }
+
+    static void HelpPoint(GameObject screen, string id, HelpManager.HelpScreens type)
+    {
+        HelpPoint point = Child(screen, id, typeof(BoxCollider), typeof(HelpPoint)).GetComponent<HelpPoint>();
+        point.UniqueId = id;
+        point.ScreenType = type;
+        point.ChildObject = Child(point.gameObject, "Icon", typeof(UISprite));
     }
 
     // LoginMenu with its sub-screens; the fields hand their text to LoginScreenHandler.
