@@ -8,7 +8,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class SignedInPlayerTests : GameTest
+public class SignedInPlayerTests : SignedInTest
 {
     [Fact]
     public void SignInWritesEncryptedSaveAndPurchasesThatReadBack()
@@ -68,30 +68,6 @@ public class SignedInPlayerTests : GameTest
         Player player = Serialization.FromFile<Players>(Path.Combine(Application.persistentDataPath, "Players.xml")).PlayerList[0];
         string purchasesFile = Path.Combine(Application.persistentDataPath, player.PurchasesFilename);
         Assert.Equal(credits + 1000, PurchasesVersioning.FromFile(purchasesFile, true).CurrentCodingCredits);
-    }
-
-    // The persistent managers in boot order, then sign-in with the stored token until the save is
-    // loaded. In the editor, so that a new player is not sent straight into the first bootcamp challenge.
-    private void StartAndSignIn()
-    {
-        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
-        Spawn<HakitsuManager>("HakitsuManager");
-        Spawn<TextManager>("TextManager");
-        Spawn<WebTestHarness>("WebTestHarness");
-        Spawn<WeaponManager>("WeaponManager");
-        Spawn<NotificationsManager>("NotificationsManager");
-        Spawn<AuthenticationManager>("AuthenticationManager");
-        Spawn<IapManager>("IapManager");
-        Spawn<PurchaseManager>("PurchaseManager");
-        Spawn<PlayerManager>("PlayerManager");
-        EngineLoop.RunFrame();
-        AuthenticationManager.Get.Authenticate();
-        for (int i = 0; i < 500 && PlayerManager.Get.CurrentSaveData == null; i++)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(2);
-        }
-        Assert.NotNull(PlayerManager.Get.CurrentSaveData);
     }
 
     // The save and purchases files, beside the login token.
