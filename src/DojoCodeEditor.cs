@@ -398,6 +398,11 @@ public class DojoCodeEditor : ICodeEditor
     {
         mCodeEditor.ClearEditableText();
         CodeEditorSetting.CurrentErrorList.Clear();
+        // A challenge being loaded has no bot selected yet: its text is cleared, nothing more.
+        if (DojoManager.Get.SelectedBotState == null)
+        {
+            return;
+        }
         mCodeEditor.ChangeLabel(mCodeEditor.CurrentLabel);
         OnSubmit();
         OutputCodeEditor.Get.HideErrorPanel();

@@ -22,3 +22,121 @@ public class HelpPointTests : GameTest
         Assert.Equal(Text("HELP_CODING_LEVEL"), Message());
     }
 }
+
+// The challenge jobs in the Dojo: the booted first scene signs in, a challenge loads the Dojo scene
+// (through the loading scene), which comes up with its challenge menus and message box.
+public class ChallengeDojoTests : DojoTest
+{
+    private void SignIn(bool device)
+    {
+        StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
+        Func<LoginToken> token = () => LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        if (device)
+        {
+            token();
+        }
+        else
+        {
+            PlayedBefore(token);
+            Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        }
+        Host.Boot();
+        RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
+    }
+
+    private void ComeIntoDojo()
+    {
+        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
+        Spawn<LoadLevel>("LoadLevel");
+        RunUntil(() => Application.loadedLevelName == "Dojo");
+        BuildDojo();
+        GameObject box = Ui("MessageBox");
+        box.SetActive(false);
+        box.AddComponent<BoxCollider>();
+        foreach (string part in new[] { "Label", "background", "backgroundOK", "Sprite (OK)" })
+        {
+            Ui<UILabel>("MessageBox/" + part);
+        }
+        box.AddComponent<MessageBox>();
+        box.SetActive(true);
+        ContextMenuManager context = Ui<ContextMenuManager>("ContextMenu");
+        context.MenuPreChallenge = Ui("ContextMenu/PreChallenge");
+        context.LabelChallengeGoal = Ui<UILabel>("ContextMenu/PreChallenge/Goal");
+        context.LabelChallengeTitle = Ui<UILabel>("ContextMenu/PreChallenge/Title");
+        context.SpriteCodeStyle = Ui<UISprite>("ContextMenu/PreChallenge/CodeStyle");
+        Button("ContextMenu/PreChallenge/OK", "ButtonOK");
+        context.MenuPostChallenge = Ui("ContextMenu/PostChallenge");
+        context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
+        context.LabelChallengeComplete = Ui<UILabel>("ContextMenu/PostChallenge/Complete");
+        context.CodingCreditsEarned = Ui<UILabel>("ContextMenu/PostChallenge/Credits");
+        context.Stars = new[] { Ui<UISprite>("ContextMenu/PostChallenge/Star1"), Ui<UISprite>("ContextMenu/PostChallenge/Star2"), Ui<UISprite>("ContextMenu/PostChallenge/Star3") };
+        Button("ContextMenu/PostChallenge/1-Retry", "ButtonRetry");
+        Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
+        Button("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
+        Button("ContextMenu/PostChallenge/3-Menu", "ButtonMenu");
+        Button("ContextMenu/PausedNormal/Help", "HelpButton");
+    }
+
+    // A button the scene points at one of ContextMenuManager's button methods.
+    private void Button(string path, string method)
+    {
+        Ui<BoxCollider>(path);
+        Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
+    }
+
+    private void Press(string path)
+    {
+        Ui(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+    }
+
+    // Job 28: a new player's first sign-in on a device goes into bootcamp round 1; each round's
+    // steps show in turn and guide the orders, and a round played moves on to the next.
+    [Fact]
+    public void NewPlayersFirstSignInOnADevicePlaysTheThreeBootcampRoundsWithTheirSteps()
+    {
+        SignIn(true);
+        ComeIntoDojo();
+        // The stand-in has no touch screen: the board taps take the editor's mouse path.
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
+        RunUntil(() => Ui<UILabel>("ContextMenu/PreChallenge/Title").text == Text("ChallengeConfig_bootcamp_00_title_pre"));
+        Press("ContextMenu/PreChallenge/OK");
+        PlayRound(0, "Move 3 5");
+        PlayRound(1, "Turn 4 8", "Move 5 8");
+        PlayRound(2, "Move 3 6", "Turn 2 6", "Move 1 6");
+
+        Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
+        Assert.Equal(Text("CHALLENGE_COMPLETE"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
+        Assert.Equal(3, HakitsuManager.Get.GetStarRating("bootcamp", 0, CodingStyle.CodeFinger));
+    }
+
+    // Taps the intro away, then for each order ("Move x y" onto the tile, "Turn x y" toward it) the
+    // function the step names and its green tile, then Execute.
+    private void PlayRound(int round, params string[] orders)
+    {
+        RunUntil(() => MessageBox.IsVisible() && Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_0" + round + "_INTRO"));
+        Assert.Equal(round, DojoManager.Get.GetChallengeConfig().Number);
+        Press("MessageBox");
+        foreach (string order in orders)
+        {
+            string[] o = order.Split(' ');
+            bool turn = o[0] == "Turn";
+            RunUntil(() => Ui<UILabel>("MessageBox/Label").text == Text(turn ? "BOOTCAMP_TAP_TURN" : "BOOTCAMP_TAP_MOVE"));
+            Press("LeftPanel/Functions/" + o[0]);
+            Assert.Equal(Text(turn ? "BOOTCAMP_TAP_TILE_TURN" : "BOOTCAMP_TAP_TILE_MOVE"), Ui<UILabel>("MessageBox/Label").text);
+            TapTile(int.Parse(o[1]), int.Parse(o[2]));
+            EngineLoop.RunFrame();
+        }
+        Assert.Equal(Text("BOOTCAMP_TAP_EXECUTE"), Ui<UILabel>("MessageBox/Label").text);
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(() => DojoManager.Get.GetChallengeConfig().Number != round || Ui("ContextMenu/PostChallenge").activeSelf);
+    }
+
+    // The engine found the board tile under the tap.
+    private void TapTile(int x, int y)
+    {
+        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
+        arena.SelectedPos = new Vector2(x, y);
+        arena.SendMessage("OnTileClick");
+    }
+
+}
