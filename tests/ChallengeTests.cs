@@ -50,6 +50,7 @@ public class ChallengeDojoTests : DojoTest
         Spawn<LoadLevel>("LoadLevel");
         RunUntil(() => Application.loadedLevelName == "Dojo");
         BuildDojo();
+        Ui<MeshRenderer>("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
         GameObject box = Ui("MessageBox");
         box.SetActive(false);
         box.AddComponent<BoxCollider>();
@@ -107,6 +108,69 @@ public class ChallengeDojoTests : DojoTest
         Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
         Assert.Equal(Text("CHALLENGE_COMPLETE"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
         Assert.Equal(3, HakitsuManager.Get.GetStarRating("bootcamp", 0, CodingStyle.CodeFinger));
+    }
+
+    // Job 27: with a coding style picked and an open challenge picked, the challenge is won with the
+    // stars its action points left give, paying credits and unlocking the next one; Next plays that
+    // one, where a short order loses; Retry plays it again, where an order past its action points
+    // can't run.
+    [Fact]
+    public void ChallengeWonWithStarsUnlocksTheNextWhichIsLostRetriedAndOverspent()
+    {
+        SignIn(false);
+        MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
+        Tap("DifficultyMenu/CodeFinger");
+        string combat = "ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/combat/";
+        Assert.True(Showing("ChallengesMenu"));
+        Assert.False(GameTest.Scene(combat + "Challenge1/PadlockIcon").activeSelf);
+        Assert.True(GameTest.Scene(combat + "Challenge2/PadlockIcon").activeSelf);
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+
+        Tap(combat + "Challenge1");
+        ComeIntoDojo();
+        StartChallenge("combat", 0);
+        Order("Move", 3, 6);
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(() => Ui("ContextMenu/PostChallenge").activeSelf);
+
+        Assert.Equal(Text("CHALLENGE_COMPLETE"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
+        Assert.All(new[] { "Star1", "Star2", "Star3" }, star => Assert.Equal("StarCompleteLarge", Ui<UISprite>("ContextMenu/PostChallenge/" + star).spriteName));
+        Assert.Equal(credits + 50, PurchaseManager.Get.GetCurrentCodingCredits());
+        Assert.Equal(3, HakitsuManager.Get.GetStarRating("combat", 0, CodingStyle.CodeFinger));
+        Assert.True(Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext").enabled);
+
+        Press("ContextMenu/PostChallenge/2-Next/BackgroundNext");
+        StartChallenge("combat", 1);
+        Order("Move", 3, 7);
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(() => Ui("ContextMenu/PostChallenge").activeSelf);
+
+        Assert.Equal(Text("CHALLENGE_FAILED"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
+        Assert.False(Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext").enabled);
+        Assert.Equal(0, HakitsuManager.Get.GetStarRating("combat", 1, CodingStyle.CodeFinger));
+        Press("ContextMenu/PostChallenge/1-Retry");
+        StartChallenge("combat", 1);
+        Order("Move", 3, 3);
+        EngineLoop.RunFrame();
+        Assert.True(DojoManager.Get.ActionPointsOverspent());
+        Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
+    }
+
+    // The briefing of that challenge shows; OK starts the coding.
+    private void StartChallenge(string set, int number)
+    {
+        RunUntil(() => Ui("ContextMenu/PreChallenge").activeSelf && DojoManager.Get.TurnStage == TurnStage.ShowChallengeGoal
+            && Ui<UILabel>("ContextMenu/PreChallenge/Title").text == Text(ChallengeConfig.MakeFileName(set, number) + "_title_pre"));
+        Press("ContextMenu/PreChallenge/OK");
+        RunUntil(TurnStage.CodeCustomisation);
+    }
+
+    // A CodeFinger order: the function's button, then the board tile; a frame passes.
+    private void Order(string function, int x, int y)
+    {
+        Press("LeftPanel/Functions/" + function);
+        TapTile(x, y);
+        EngineLoop.RunFrame();
     }
 
     // Taps the intro away, then for each order ("Move x y" onto the tile, "Turn x y" toward it) the
