@@ -99,8 +99,7 @@ public class ChallengeDojoTests : DojoTest
         ComeIntoDojo();
         // The stand-in has no touch screen: the board taps take the editor's mouse path.
         Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
-        RunUntil(() => Ui<UILabel>("ContextMenu/PreChallenge/Title").text == Text("ChallengeConfig_bootcamp_00_title_pre"));
-        Press("ContextMenu/PreChallenge/OK");
+        StartChallenge("bootcamp", 0);
         PlayRound(0, "Move 3 5");
         PlayRound(1, "Turn 4 8", "Move 5 8");
         PlayRound(2, "Move 3 6", "Turn 2 6", "Move 1 6");
@@ -156,13 +155,49 @@ public class ChallengeDojoTests : DojoTest
         Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
     }
 
-    // The briefing of that challenge shows; OK starts the coding.
+    // The bootcamp played in a typed coding style ("b" rounds, typed lines as their steps ask)
+    // raises the coding rank to that style, which opens the next style's challenges.
+    [Fact]
+    public void BootcampPlayedInATypedStyleRaisesTheCodingRank()
+    {
+        SignIn(false);
+        MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
+        Assert.False(GameTest.Scene("DifficultyMenu/AutoComplete").collider.enabled);
+        Tap("DifficultyMenu/AutoCompleteBoost");
+        Tap("ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/bootcamp/Challenge1");
+        ComeIntoDojo();
+        StartChallenge("bootcamp", 0);
+        TypeRound(0, "Move(\"forward\",3);");
+        TypeRound(1, "Turn(\"left\",1);", "Move(\"forward\",2);");
+        TypeRound(2, "Move(\"forward\",2);", "Turn(\"right\",1);", "Move(\"forward\",2);");
+
+        Assert.Equal(CodingStyle.AutoCompleteBoost, PlayerManager.Get.CurrentSaveData.CodingRank);
+        Assert.Equal(string.Format(Text("CHALLENGE_BOOTCAMP_POST"), HakitsuManager.GetCodingStyleName(CodingStyle.AutoComplete)), Ui<UILabel>("ContextMenu/PostChallenge/Credits").text);
+    }
+
+    // Taps the intro away and types each line the steps ask for on the lines from 4, then Execute.
+    private void TypeRound(int round, params string[] lines)
+    {
+        RunUntil(() => MessageBox.IsVisible() && Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_0" + round + "_INTRO"));
+        Press("MessageBox");
+        RunUntil(TurnStage.CodeCustomisation);
+        for (int i = 0; i < lines.Length; i++)
+        {
+            TypeLine(4 + i, lines[i]);
+            EngineLoop.RunFrame();
+        }
+        Assert.Equal(Text("BOOTCAMP_TAP_EXECUTE"), Ui<UILabel>("MessageBox/Label").text);
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        RunUntil(() => DojoManager.Get.GetChallengeConfig().Number != round || Ui("ContextMenu/PostChallenge").activeSelf);
+    }
+
+    // The briefing of that challenge shows; OK starts the steps or the coding.
     private void StartChallenge(string set, int number)
     {
         RunUntil(() => Ui("ContextMenu/PreChallenge").activeSelf && DojoManager.Get.TurnStage == TurnStage.ShowChallengeGoal
             && Ui<UILabel>("ContextMenu/PreChallenge/Title").text == Text(ChallengeConfig.MakeFileName(set, number) + "_title_pre"));
         Press("ContextMenu/PreChallenge/OK");
-        RunUntil(TurnStage.CodeCustomisation);
+        RunUntil(() => DojoManager.Get.TurnStage == TurnStage.CodeCustomisation || DojoManager.Get.TurnStage == TurnStage.Tutorial);
     }
 
     // A CodeFinger order: the function's button, then the board tile; a frame passes.
