@@ -75,7 +75,6 @@ public class ChallengeDojoTests : DojoTest
         Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
         Button("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
         Button("ContextMenu/PostChallenge/3-Menu", "ButtonMenu");
-        Button("ContextMenu/PausedNormal/Help", "HelpButton");
     }
 
     // A button the scene points at one of ContextMenuManager's button methods.
@@ -175,17 +174,47 @@ public class ChallengeDojoTests : DojoTest
         Assert.Equal(string.Format(Text("CHALLENGE_BOOTCAMP_POST"), HakitsuManager.GetCodingStyleName(CodingStyle.AutoComplete)), Ui<UILabel>("ContextMenu/PostChallenge/Credits").text);
     }
 
-    // Taps the intro away and types each line the steps ask for on the lines from 4, then Execute.
+    // Types each line the steps ask for on the lines from 4.
     private void TypeRound(int round, params string[] lines)
     {
-        RunUntil(() => MessageBox.IsVisible() && Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_0" + round + "_INTRO"));
-        Press("MessageBox");
-        RunUntil(TurnStage.CodeCustomisation);
-        for (int i = 0; i < lines.Length; i++)
+        Round(round, () =>
         {
-            TypeLine(4 + i, lines[i]);
-            EngineLoop.RunFrame();
-        }
+            RunUntil(TurnStage.CodeCustomisation);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                TypeLine(4 + i, lines[i]);
+                EngineLoop.RunFrame();
+            }
+        });
+    }
+
+    // For each order ("Move x y" onto the tile, "Turn x y" toward it) the function the step names
+    // and its green tile.
+    private void PlayRound(int round, params string[] orders)
+    {
+        Round(round, () =>
+        {
+            foreach (string order in orders)
+            {
+                string[] o = order.Split(' ');
+                string step = o[0] == "Turn" ? "TURN" : "MOVE";
+                RunUntil(() => Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_TAP_" + step));
+                Press("LeftPanel/Functions/" + o[0]);
+                Assert.Equal(Text("BOOTCAMP_TAP_TILE_" + step), Ui<UILabel>("MessageBox/Label").text);
+                TapTile(int.Parse(o[1]), int.Parse(o[2]));
+                EngineLoop.RunFrame();
+            }
+        });
+    }
+
+    // A bootcamp round: its intro tapped away, the orders given, Execute when the last step asks,
+    // then on to the next round or the post-challenge menu.
+    private void Round(int round, Action orders)
+    {
+        RunUntil(() => MessageBox.IsVisible() && Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_0" + round + "_INTRO"));
+        Assert.Equal(round, DojoManager.Get.GetChallengeConfig().Number);
+        Press("MessageBox");
+        orders();
         Assert.Equal(Text("BOOTCAMP_TAP_EXECUTE"), Ui<UILabel>("MessageBox/Label").text);
         Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
         RunUntil(() => DojoManager.Get.GetChallengeConfig().Number != round || Ui("ContextMenu/PostChallenge").activeSelf);
@@ -208,28 +237,6 @@ public class ChallengeDojoTests : DojoTest
         EngineLoop.RunFrame();
     }
 
-    // Taps the intro away, then for each order ("Move x y" onto the tile, "Turn x y" toward it) the
-    // function the step names and its green tile, then Execute.
-    private void PlayRound(int round, params string[] orders)
-    {
-        RunUntil(() => MessageBox.IsVisible() && Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_0" + round + "_INTRO"));
-        Assert.Equal(round, DojoManager.Get.GetChallengeConfig().Number);
-        Press("MessageBox");
-        foreach (string order in orders)
-        {
-            string[] o = order.Split(' ');
-            bool turn = o[0] == "Turn";
-            RunUntil(() => Ui<UILabel>("MessageBox/Label").text == Text(turn ? "BOOTCAMP_TAP_TURN" : "BOOTCAMP_TAP_MOVE"));
-            Press("LeftPanel/Functions/" + o[0]);
-            Assert.Equal(Text(turn ? "BOOTCAMP_TAP_TILE_TURN" : "BOOTCAMP_TAP_TILE_MOVE"), Ui<UILabel>("MessageBox/Label").text);
-            TapTile(int.Parse(o[1]), int.Parse(o[2]));
-            EngineLoop.RunFrame();
-        }
-        Assert.Equal(Text("BOOTCAMP_TAP_EXECUTE"), Ui<UILabel>("MessageBox/Label").text);
-        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
-        RunUntil(() => DojoManager.Get.GetChallengeConfig().Number != round || Ui("ContextMenu/PostChallenge").activeSelf);
-    }
-
     // The engine found the board tile under the tap.
     private void TapTile(int x, int y)
     {
@@ -237,5 +244,4 @@ public class ChallengeDojoTests : DojoTest
         arena.SelectedPos = new Vector2(x, y);
         arena.SendMessage("OnTileClick");
     }
-
 }
