@@ -8,8 +8,7 @@ public class HelpPointTests : GameTest
     [Fact]
     public void HelpButtonShowsTheScreensHelpPointsAndATappedPointShowsItsMessage()
     {
-        Host.Boot();
-        EngineLoop.RunFrame();
+        Boot();
         MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
         EngineLoop.RunFrame();
         GameObject icon = Scene("DifficultyMenu/HP_CODING_LEVEL_01/Icon");
@@ -27,61 +26,28 @@ public class HelpPointTests : GameTest
 // (through the loading scene), which comes up with its challenge menus and message box.
 public class ChallengeDojoTests : DojoTest
 {
-    private void SignIn(bool device)
-    {
-        StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
-        Func<LoginToken> token = () => LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-        if (device)
-        {
-            token();
-        }
-        else
-        {
-            PlayedBefore(token);
-            Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
-        }
-        Host.Boot();
-        RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
-    }
-
+    // Through the loading scene into the Dojo, whose briefing and post-challenge menus hold what the
+    // challenge shows; the stand-in has no touch screen, so board taps take the editor's mouse path.
     private void ComeIntoDojo()
     {
         RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
-        Spawn<LoadLevel>("LoadLevel");
-        RunUntil(() => Application.loadedLevelName == "Dojo");
-        BuildDojo();
+        EnterThroughLoadingScene();
+        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         Ui<MeshRenderer>("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
-        GameObject box = Ui("MessageBox");
-        box.SetActive(false);
-        box.AddComponent<BoxCollider>();
-        foreach (string part in new[] { "Label", "background", "backgroundOK", "Sprite (OK)" })
-        {
-            Ui<UILabel>("MessageBox/" + part);
-        }
-        box.AddComponent<MessageBox>();
-        box.SetActive(true);
         ContextMenuManager context = Ui<ContextMenuManager>("ContextMenu");
         context.MenuPreChallenge = Ui("ContextMenu/PreChallenge");
         context.LabelChallengeGoal = Ui<UILabel>("ContextMenu/PreChallenge/Goal");
         context.LabelChallengeTitle = Ui<UILabel>("ContextMenu/PreChallenge/Title");
         context.SpriteCodeStyle = Ui<UISprite>("ContextMenu/PreChallenge/CodeStyle");
-        Button("ContextMenu/PreChallenge/OK", "ButtonOK");
+        ContextButton("ContextMenu/PreChallenge/OK", "ButtonOK");
         context.MenuPostChallenge = Ui("ContextMenu/PostChallenge");
-        context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
         context.LabelChallengeComplete = Ui<UILabel>("ContextMenu/PostChallenge/Complete");
         context.CodingCreditsEarned = Ui<UILabel>("ContextMenu/PostChallenge/Credits");
         context.Stars = new[] { Ui<UISprite>("ContextMenu/PostChallenge/Star1"), Ui<UISprite>("ContextMenu/PostChallenge/Star2"), Ui<UISprite>("ContextMenu/PostChallenge/Star3") };
-        Button("ContextMenu/PostChallenge/1-Retry", "ButtonRetry");
+        ContextButton("ContextMenu/PostChallenge/1-Retry", "ButtonRetry");
         Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
-        Button("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
-        Button("ContextMenu/PostChallenge/3-Menu", "ButtonMenu");
-    }
-
-    // A button the scene points at one of ContextMenuManager's button methods.
-    private void Button(string path, string method)
-    {
-        Ui<BoxCollider>(path);
-        Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
+        Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext");
+        ContextButton("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
     }
 
     private void Press(string path)
@@ -94,10 +60,10 @@ public class ChallengeDojoTests : DojoTest
     [Fact]
     public void NewPlayersFirstSignInOnADevicePlaysTheThreeBootcampRoundsWithTheirSteps()
     {
-        SignIn(true);
+        StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
+        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        Boot();
         ComeIntoDojo();
-        // The stand-in has no touch screen: the board taps take the editor's mouse path.
-        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         StartChallenge("bootcamp", 0);
         PlayRound(0, "Move 3 5");
         PlayRound(1, "Turn 4 8", "Move 5 8");
@@ -115,7 +81,7 @@ public class ChallengeDojoTests : DojoTest
     [Fact]
     public void ChallengeWonWithStarsUnlocksTheNextWhichIsLostRetriedAndOverspent()
     {
-        SignIn(false);
+        SignIn();
         MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
         Tap("DifficultyMenu/CodeFinger");
         string combat = "ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/combat/";
@@ -159,7 +125,7 @@ public class ChallengeDojoTests : DojoTest
     [Fact]
     public void BootcampPlayedInATypedStyleRaisesTheCodingRank()
     {
-        SignIn(false);
+        SignIn();
         MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
         Assert.False(GameTest.Scene("DifficultyMenu/AutoComplete").collider.enabled);
         Tap("DifficultyMenu/AutoCompleteBoost");

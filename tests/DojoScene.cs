@@ -1,14 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The Dojo scene's objects for a signed-in player, with the inspector values the scene gives them:
-// the kept managers of the first scene, then the Dojo's cameras, managers and UI. BuildDojo takes
-// the match as HakitsuManager.EnterDojo leaves it and runs the frames up to coding.
-public abstract class DojoTest : SignedInTest
+// The Dojo scene's objects with the inspector values the scene gives them (cameras, managers, UI,
+// keyboard and code editors), built once HakitsuManager.EnterDojo has loaded the level after the
+// start (Host.Boot) and sign-in; then frames up to coding.
+public abstract class DojoTest : GameTest
 {
-    protected GameObject Scene;
+    protected GameObject DojoRoot;
 
     // An object under the scene root by slash path (made on the way), with that component.
     protected T Ui<T>(string path) where T : Component
@@ -19,7 +20,7 @@ public abstract class DojoTest : SignedInTest
 
     protected GameObject Ui(string path)
     {
-        Transform t = Scene.transform;
+        Transform t = DojoRoot.transform;
         foreach (string name in path.Split('/'))
         {
             Transform child = t.FindChild(name);
@@ -28,60 +29,50 @@ public abstract class DojoTest : SignedInTest
         return t.gameObject;
     }
 
-    // The managers kept from the first scene that the Dojo uses.
-    private void StartKeptManagers()
+    // Ada, who has played here before, signed in at the start (Host.Boot).
+    protected void SignIn()
     {
-        Spawn<MatchModeManager>("MatchModeManager");
-        Spawn<BotPool>("BotPool", p => Child(p.gameObject, "PooledBots"));
-        Spawn<AchievementsManager>("AchievementsManager");
-        Spawn<LeaderboardsManager>("LeaderboardsManager");
-        Spawn<LoadingScreenHandler>("LoadingScreenHandler");
-        HakitsuManager.Get.gameObject.AddComponent<MatchManager>();
-        HakitsuManager.Get.gameObject.AddComponent<ChallengeManager>();
+        Ada();
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
     }
 
-    // The signed-in player (C1) with the kept managers. Call inside a UserInitialiseServer.
-    protected void SignInWithKeptManagers()
+    // Enters the Dojo with the match through the loading scene, and runs it until the player to
+    // move codes.
+    protected void PlayInDojo(MatchData match)
     {
-        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
-        StartAndSignIn();
-        StartKeptManagers();
-    }
-
-    // Enters the Dojo with the match in that game mode through the loading scene, builds the scene
-    // and runs it until the player to move codes. On a device, where the stored game mode counts.
-    protected void PlayInDojo(MatchData match, HakitsuManager.GameMode mode)
-    {
-        Environment.SetEnvironmentVariable("GAME_EDITOR", null);
-        HakitsuManager.Get.CurrentGameMode = mode;
         HakitsuManager.Get.EnterDojo(match);
+        EnterThroughLoadingScene();
+        RunUntil(TurnStage.CodeCustomisation);
+    }
+
+    // The loading scene's LoadLevel takes the game to the Dojo, whose scene is built.
+    protected void EnterThroughLoadingScene()
+    {
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
         Spawn<LoadLevel>("LoadLevel");
         EngineLoop.RunFrame();
         Assert.Equal("Dojo", Application.loadedLevelName);
         BuildDojo();
-        RunUntil(TurnStage.CodeCustomisation);
     }
 
-    // A pass-and-play match of the signed-in player (C1) against C2 on the town arena.
-    protected static MatchData NewMatch(CodingStyle style)
+    // A match of the signed-in player against the opponent (C2 by default) on the town arena, both
+    // sides set up at once as for pass-and-play.
+    protected static MatchData NewMatch(CodingStyle style, string opponentId = "C2")
     {
-        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), "C1", "C2", style);
+        return MatchData.CreatePassAndPlayMatchData(new NewGameMenu.MatchSetup(0, 1, "town_arena", MatchModes.HackTheCore, style), AuthenticationManager.Get.PlayerId, opponentId, style);
     }
 
     protected static void RunUntil(TurnStage stage)
     {
-        for (int i = 0; i < 2000 && DojoManager.Get.TurnStage != stage; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-        Assert.Equal(stage, DojoManager.Get.TurnStage);
+        RunUntil(() => DojoManager.Get.TurnStage == stage);
     }
 
     // The Dojo scene: built inactive and switched on at once, as a loaded scene comes up.
     protected void BuildDojo()
     {
-        Scene = new GameObject("DojoScene");
-        Scene.SetActive(false);
+        DojoRoot = new GameObject("DojoScene");
+        DojoRoot.SetActive(false);
         GameObject gameCam = Ui("GameCam");
         gameCam.AddComponent<Camera>();
         gameCam.AddComponent<CameraFade>();
@@ -101,8 +92,10 @@ public abstract class DojoTest : SignedInTest
         Ui<MeshRenderer>("SelectionIcon/Core_Selection_Icon/selection_icon_core");
         TopBar top = Ui<TopBar>("TopBar");
         top.leftButton = Ui("TopBar/Left");
+        Ui<BackButton>("TopBar/Left").menuTo = Menu.MenuType.PreviousMenu;
         top.leftSprite = Ui("TopBar/LeftSprite");
         top.rightButton = Ui("TopBar/Right");
+        Ui<ReviewMatchButton>("TopBar/Right");
         top.rightSprite = Ui("TopBar/RightSprite");
         Ui<HelpPoint>("HelpPoints/PlayerCore").ChildObject = Ui("HelpPoints/PlayerCore/Icon");
         Ui<HelpPoint>("HelpPoints/OpponentCore").ChildObject = Ui("HelpPoints/OpponentCore/Icon");
@@ -111,7 +104,8 @@ public abstract class DojoTest : SignedInTest
         Ui<UIAnchor>("UI Root (2D)/UICamera/Anchor").uiCamera = Ui<Camera>("UI Root (2D)/UICamera");
         Ui<DojoMenuManager>("UI Root (2D)/UICamera/Anchor/Panel/DojoMenuManager");
         Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");
-        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "lobbyButton", "retryButton", "replayButton" })
+        Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton");
+        foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "retryButton", "replayButton" })
         {
             Ui("UI Root (2D)/UICamera/Anchor/Panel/" + name);
         }
@@ -147,6 +141,12 @@ public abstract class DojoTest : SignedInTest
         Ui("OutputCodeEditor/CoreInfoPanel");
         Ui<UILabel>("OutputCodeEditor/RespawnWarning/Label");
         output.AddComponent<OutputCodeEditor>();
+        Ui<UILabel>("MessageBox/Label").transform.localScale = new Vector3(24f, 24f, 1f);
+        Ui<BoxCollider>("MessageBox");
+        Ui("MessageBox/background");
+        Ui("MessageBox/backgroundOK");
+        Ui("MessageBox/Sprite (OK)");
+        Ui<MessageBox>("MessageBox");
         Ui<CodeExecutionPanel>("CodeExecutionPanel").Panel = Ui("CodeExecutionPanel/Panel");
         Ui<CodeExecutionPanel>("CodeExecutionPanel").MyCodeEditor = BuildCodeEditor("CodeExecutionPanel/Panel/CodeEditor", CodeEditor.InterfaceType.CodeExecution);
         Ui<CodeExecutionPanel>("CodeExecutionPanel").CemCamParent = Ui("CodeExecutionPanel/CemCamParent");
@@ -156,10 +156,14 @@ public abstract class DojoTest : SignedInTest
         context.MenuPausedNormal = Ui("ContextMenu/PausedNormal");
         context.MenuConfirmResign = Ui("ContextMenu/ConfirmResign");
         context.MenuExecutingNoCode = Ui("ContextMenu/ExecutingNoCode");
+        ContextButton("ContextMenu/Pause", "ButtonBackDojo");
+        ContextButton("ContextMenu/PausedNormal/Resign", "ButtonResign");
+        ContextButton("ContextMenu/ConfirmResign/Confirm", "ButtonConfirmResign");
         Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
         Ui<CodeFingerManager>("CodeFingerManager");
         Ui<MeshRenderer>("BoardGrid/Tile");
         Ui<BoardGridManager>("BoardGrid").OriginalTile = Ui<BoardGridTile>("BoardGrid/Tile");
+        Ui<AudioSource>("WinLosePopUp");
         WinLosePopUpHandler winLose = Ui<WinLosePopUpHandler>("WinLosePopUp");
         winLose.LabelVictory = Ui<UILabel>("WinLosePopUp/Victory");
         winLose.LabelCodingCredit = Ui<UILabel>("WinLosePopUp/Credits");
@@ -172,7 +176,40 @@ public abstract class DojoTest : SignedInTest
         graphics.MarkerXmaxYmax = Ui("K_SceneSpecifics/ArenaHolder/MarkerXmaxYmax");
         graphics.MarkerXmaxYmax.transform.localPosition = new Vector3(8f, 0f, 10f);
         graphics.ChallengeGoalMarker = Ui("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
-        Scene.SetActive(true);
+        DojoRoot.SetActive(true);
+    }
+
+    // A context menu button: a tap sends the method to the menu.
+    protected void ContextButton(string path, string method)
+    {
+        Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
+    }
+
+    // A network match of the signed-in player against the other account, stored on the web service
+    // stand-in with the player to move.
+    protected void StoreNetworkMatch(MatchData match, GameServer.Account opponent)
+    {
+        match.MatchId = "M1";
+        GameServer.GameMatch stored = new GameServer.GameMatch { MatchId = match.MatchId, Payload = MatchDataVersioning.ToByteArray(match), Status = TurnBasedMatchStatus.InProgress, CurrentParticipant = match.CurrentPlayerId };
+        foreach (string id in new[] { match.CurrentPlayerId, opponent.CalletorId })
+        {
+            stored.Participants.Add(new GameServer.Participant { CalletorId = id, Status = TurnBasedParticipantStatus.Active });
+        }
+        Server.Matches.Add(stored);
+    }
+
+    // The signed-in player's match, listed and opened as a lobby row opens it, into the Dojo.
+    protected void OpenNetworkMatch()
+    {
+        List<MatchDisplayInfo> rows = null;
+        MatchManager.Get.ListMatchesSucceeded += (sender, e) => rows = e.Matches;
+        MatchManager.Get.ListMatches();
+        RunUntil(() => rows != null);
+        LoadMatchOnClick row = Spawn<LoadMatchOnClick>("MatchRow");
+        row.SetMatch(rows[0].Match, rows[0].HaveOpponent, rows[0].MyTurn, rows[0].MatchStatus);
+        row.SendMessage("OnClick");
+        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
+        EnterThroughLoadingScene();
     }
 
     // The on-screen keyboard: a key per letter, digits and the symbols of a call on the 123 layout,
