@@ -5,6 +5,8 @@ using Xunit;
 // Jobs 27 and 28: challenges, the bootcamp and help points.
 public class HelpPointTests : GameTest
 {
+    // Job 28: the header's help button shows the help points of the screen on show; a tapped point
+    // shows its message; a screen coming up hides the points.
     [Fact]
     public void HelpButtonShowsTheScreensHelpPointsAndATappedPointShowsItsMessage()
     {
@@ -19,6 +21,10 @@ public class HelpPointTests : GameTest
         Assert.True(icon.activeSelf);
         Tap("DifficultyMenu/HP_CODING_LEVEL_01");
         Assert.Equal(Text("HELP_CODING_LEVEL"), Message());
+        Assert.True(icon.activeSelf);
+
+        MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
+        Assert.False(icon.activeSelf);
     }
 }
 
