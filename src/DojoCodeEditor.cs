@@ -403,7 +403,11 @@ public class DojoCodeEditor : ICodeEditor
         {
             return;
         }
-        mCodeEditor.ChangeLabel(mCodeEditor.CurrentLabel);
+        // No line has been tapped yet when CodeFinger reset comes first.
+        if (mCodeEditor.CurrentLabel != null)
+        {
+            mCodeEditor.ChangeLabel(mCodeEditor.CurrentLabel);
+        }
         OnSubmit();
         OutputCodeEditor.Get.HideErrorPanel();
         OutputCodeEditor.Get.ShowCoreInfoPanel(false);

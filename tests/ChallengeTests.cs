@@ -173,8 +173,7 @@ public class ChallengeDojoTests : DojoTest
                 RunUntil(() => Ui<UILabel>("MessageBox/Label").text == Text("BOOTCAMP_TAP_" + step));
                 Press("LeftPanel/Functions/" + o[0]);
                 Assert.Equal(Text("BOOTCAMP_TAP_TILE_" + step), Ui<UILabel>("MessageBox/Label").text);
-                TapTile(int.Parse(o[1]), int.Parse(o[2]));
-                EngineLoop.RunFrame();
+                TapTile(new Vector2(int.Parse(o[1]), int.Parse(o[2])));
             }
         });
     }
@@ -205,15 +204,6 @@ public class ChallengeDojoTests : DojoTest
     private void Order(string function, int x, int y)
     {
         Press("LeftPanel/Functions/" + function);
-        TapTile(x, y);
-        EngineLoop.RunFrame();
-    }
-
-    // The engine found the board tile under the tap.
-    private void TapTile(int x, int y)
-    {
-        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
-        arena.SelectedPos = new Vector2(x, y);
-        arena.SendMessage("OnTileClick");
+        TapTile(new Vector2(x, y));
     }
 }
