@@ -196,7 +196,7 @@ public abstract class DojoTest : GameTest
     }
 
     // A context menu button: a tap sends the method to the menu.
-    private void ContextButton(string path, string method)
+    protected void ContextButton(string path, string method)
     {
         Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
     }
@@ -289,6 +289,15 @@ public abstract class DojoTest : GameTest
             Press(key);
         }
         Press(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Enter));
+    }
+
+    // A tap on a board tile: the arena's tile event, as its raycast would raise it.
+    protected void TapTile(Vector2 tile)
+    {
+        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
+        arena.SelectedPos = tile;
+        arena.SendMessage("OnTileClick");
+        EngineLoop.RunFrame();
     }
 
     // A tap on a button: the kit notes the hit under the touch, then presses and releases.

@@ -62,15 +62,6 @@ public class DojoTests : DojoTest
         Assert.Equal(string.Empty, CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
     }
 
-    // A tap on a board tile: the arena's tile event, as its raycast would raise it.
-    private void TapTile(Vector2 tile)
-    {
-        ArenaClick arena = Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
-        arena.SelectedPos = tile;
-        arena.SendMessage("OnTileClick");
-        EngineLoop.RunFrame();
-    }
-
     // Job 21: a dead bot respawns before coding; on Execute the other bot strikes the bot in front
     // of it to nothing, steps into its place and hacks the core twice, the last of its lives; sent,
     // the match is over and won.
