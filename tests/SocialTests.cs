@@ -167,6 +167,7 @@ public class LeaderboardTests : SocialTest
         Open(Menu.MenuType.LobbyMenu);
         RunUntil(() => Scene("LobbyMenu/VictoriesLabel").GetComponent<UILabel>().text == "3");
         RunCheat("AddScoreToTotalWins");
+        RunUntil(() => Server.Scores.Any(s => s.CalletorId == Player.CalletorId && s.Leaderboard == "TOTAL_WINS" && s.Value == "4"));
         Open(Menu.MenuType.Leaderboards);
         RunUntil(() => Board().Length == 10 && Board()[7] == "8 ADA 4");
         Assert.Equal("TOTAL WINS", Scene("Leaderboards/Title").GetComponent<UILabel>().text);
