@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -277,5 +278,27 @@ public class ReviewTests : DojoTest
         Assert.True(Ui("Review/NegativeReview").activeSelf);
         Assert.Equal("support@gamestudio.example", EtceteraAndroid.Mail[0]);
         Assert.Contains("Version: " + HakitsuManager.VersionNumber, EtceteraAndroid.Mail[2]);
+    }
+}
+
+public class ShareTests : ChopShopTest
+{
+    // Job 33: the chop shop's share button writes the screenshot camera's picture, half the screen's
+    // size, to fb.png and asks Facebook's share dialog to post it with the bot's name.
+    [Fact]
+    public void ShareButtonWritesTheScreenshotAndAsksTheShareDialog()
+    {
+        SignIn();
+        EnterChopShop();
+        Prime31.FacebookCombo.ShareDialog = null;
+
+        Find("ShareButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+
+        string file = Path.Combine(Application.persistentDataPath, "fb.png");
+        Texture2D photo = new Texture2D();
+        Assert.True(photo.LoadImage(File.ReadAllBytes(file)));
+        Assert.Equal(new[] { 640, 360 }, new[] { photo.width, photo.height });
+        Assert.Equal(Application.persistentDataPath + "/fb.png", Prime31.FacebookCombo.ShareDialog["picture"]);
+        Assert.Contains(GUIChopShopBotSlotHandler.Get.GetActiveBotConfigsName(), (string)Prime31.FacebookCombo.ShareDialog["caption"]);
     }
 }

@@ -122,11 +122,12 @@ namespace Prime31
                 FacebookManager.OnLoginFailed(new P31Error("Facebook login failed: FACEBOOK_USER_ID and FACEBOOK_USER_NAME are not set"));
         }
 
-        /// <summary>
-        /// There is no device dialog to show, so nothing is shared.
-        /// </summary>
+        // The share dialog last asked for (caption, picture), for a test to read; nothing is shared.
+        public static Dictionary<string, object> ShareDialog;
+
         public static void showFacebookShareDialog(Dictionary<string, object> parameters)
         {
+            ShareDialog = parameters;
         }
 
         internal static bool TryGetIdentity(out string id, out string name)

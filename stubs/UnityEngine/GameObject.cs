@@ -11,6 +11,7 @@ namespace UnityEngine
         internal bool mActiveSelf = true;
         internal bool mInScene;
         internal bool mKeepOnLoad;
+        private bool mChanging;
 
         public GameObject() : this("New Game Object")
         {
@@ -77,9 +78,16 @@ namespace UnityEngine
             {
                 return;
             }
+            // As the engine does, a call from this object's own OnEnable/OnDisable is refused.
+            if (mChanging)
+            {
+                Debug.LogError("GameObject is already being activated or deactivated.");
+                return;
+            }
             bool was = Live;
             mActiveSelf = value;
             bool now = Live;
+            mChanging = true;
             if (!was && now)
             {
                 EngineLoop.Activate(this);
@@ -88,6 +96,7 @@ namespace UnityEngine
             {
                 EngineLoop.Deactivate(this);
             }
+            mChanging = false;
         }
 
         // Searches the active objects of the scene by name, or by a slash path "A/B/C" (a leading
