@@ -286,7 +286,7 @@ public static class Host
         Activate(challenges);
     }
 
-    static void HelpPoint(GameObject screen, string id, HelpManager.HelpScreens type)
+    public static void HelpPoint(GameObject screen, string id, HelpManager.HelpScreens type)
     {
         HelpPoint point = Child(screen, id, typeof(BoxCollider), typeof(HelpPoint)).GetComponent<HelpPoint>();
         point.UniqueId = id;

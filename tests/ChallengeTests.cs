@@ -54,6 +54,9 @@ public class ChallengeDojoTests : DojoTest
         Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
         Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext");
         ContextButton("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
+        context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
+        ContextButton("ContextMenu/PausedChallenge/Help", "HelpButton");
+        ContextButton("ContextMenu/PausedChallenge/Menu", "ButtonMenu");
     }
 
     private void Press(string path)
@@ -83,9 +86,10 @@ public class ChallengeDojoTests : DojoTest
     // Job 27: with a coding style picked and an open challenge picked, the challenge is won with the
     // stars its action points left give, paying credits and unlocking the next one; Next plays that
     // one, where a short order loses; Retry plays it again, where an order past its action points
-    // can't run.
+    // can't run. The pause menu's help shows the Dojo's help points, the briefing's among them
+    // (job 28); its Menu leaves through the loading scene for the challenges menu (job 25).
     [Fact]
-    public void ChallengeWonWithStarsUnlocksTheNextWhichIsLostRetriedAndOverspent()
+    public void ChallengeWonWithStarsUnlocksTheNextWhichIsLostRetriedOverspentAndLeft()
     {
         SignIn();
         MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
@@ -124,6 +128,15 @@ public class ChallengeDojoTests : DojoTest
         EngineLoop.RunFrame();
         Assert.True(DojoManager.Get.ActionPointsOverspent());
         Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
+
+        Press("ContextMenu/Pause");
+        Press("ContextMenu/PausedChallenge/Help");
+        Assert.True(Ui("HelpPoints/HP_DOJO_01/Icon").activeSelf && Ui("HelpPoints/HP_DOJO_15/Icon").activeSelf);
+        Press("ContextMenu/Pause");
+        LeaveForTheMenu(Ui<SendMessageOnClick>("ContextMenu/PausedChallenge/Menu"));
+        // The menu scene's objects come up on the menu HakitsuManager kept.
+        Boot();
+        Assert.True(Showing("ChallengesMenu"));
     }
 
     // The bootcamp played in a typed coding style ("b" rounds, typed lines as their steps ask)

@@ -48,6 +48,16 @@ public abstract class DojoTest : GameTest
         BuildDojo();
     }
 
+    // The button, then the loading scene's LoadLevel, to the menu scene.
+    protected static void LeaveForTheMenu(Component button)
+    {
+        button.SendMessage("OnClick");
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
+        Spawn<LoadLevel>("LoadLevel");
+        EngineLoop.RunFrame();
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+    }
+
     // Pass-and-play switched on in the debug settings page.
     protected static void PassAndPlay()
     {
@@ -108,10 +118,17 @@ public abstract class DojoTest : GameTest
         top.rightButton = Ui("TopBar/Right");
         Ui<ReviewMatchButton>("TopBar/Right");
         top.rightSprite = Ui("TopBar/RightSprite");
+        // The help data names no point for the cores: their ids stay empty, as an unset field is.
+        Ui<HelpPoint>("HelpPoints/PlayerCore").UniqueId = Ui<HelpPoint>("HelpPoints/OpponentCore").UniqueId = string.Empty;
         Ui<HelpPoint>("HelpPoints/PlayerCore").ChildObject = Ui("HelpPoints/PlayerCore/Icon");
         Ui<HelpPoint>("HelpPoints/OpponentCore").ChildObject = Ui("HelpPoints/OpponentCore/Icon");
         Ui<DojoHelpPointManager>("DojoHelpPointManager").PlayerCoreHPPoint = Ui<DOJOCoreHelpButton>("HelpPoints/PlayerCore");
         Ui<DojoHelpPointManager>("DojoHelpPointManager").OpponentCoreHPPoint = Ui<DOJOCoreHelpButton>("HelpPoints/OpponentCore");
+        // The scene's HelpManager, which makes the Dojo the screen on show, and two of its points.
+        Ui<HelpManager>("HelpManager");
+        Ui<HelpManagerAssistant>("HelpManager").HelpMenuType = HelpManager.HelpScreens.DojoArena;
+        Host.HelpPoint(Ui("HelpPoints"), "HP_DOJO_01", HelpManager.HelpScreens.DojoArena);
+        Host.HelpPoint(Ui("HelpPoints"), "HP_DOJO_15", HelpManager.HelpScreens.DojoArena);
         Ui<UIAnchor>("UI Root (2D)/UICamera/Anchor").uiCamera = Ui<Camera>("UI Root (2D)/UICamera");
         Ui<DojoMenuManager>("UI Root (2D)/UICamera/Anchor/Panel/DojoMenuManager");
         Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");

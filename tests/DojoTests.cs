@@ -151,16 +151,6 @@ public class DojoTests : DojoTest
         Assert.Equal(stepped, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
     }
 
-    // The button, then the loading scene's LoadLevel, to the menu scene.
-    private static void LeaveForTheMenu(Component button)
-    {
-        button.SendMessage("OnClick");
-        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
-        Spawn<LoadLevel>("LoadLevel");
-        EngineLoop.RunFrame();
-        Assert.Equal("MainMenu", Application.loadedLevelName);
-    }
-
     // Job 22: a network turn is sent and the web service hands the turn to the opponent.
     [Fact]
     public void SentTurnGoesToTheOpponent()
