@@ -69,8 +69,7 @@ public static class EtceteraAndroid
     /// </summary>
     public static void promptToTakePhoto(string name)
     {
-        string photo = Environment.GetEnvironmentVariable("GAME_PHOTO_FILE");
-        EtceteraAnswer.Later(string.IsNullOrEmpty(photo) ? EtceteraAndroidManager.OnPhotoChooserCancelled : () => EtceteraAndroidManager.OnPhotoChooserSucceeded(photo));
+        AnswerWithPhoto(EtceteraAndroidManager.OnPhotoChooserSucceeded, EtceteraAndroidManager.OnPhotoChooserCancelled);
     }
 
     /// <summary>
@@ -78,8 +77,13 @@ public static class EtceteraAndroid
     /// </summary>
     public static void promptForPictureFromAlbum(string name)
     {
+        AnswerWithPhoto(EtceteraAndroidManager.OnAlbumChooserSucceeded, EtceteraAndroidManager.OnAlbumChooserCancelled);
+    }
+
+    private static void AnswerWithPhoto(Action<string> chosen, Action cancelled)
+    {
         string photo = Environment.GetEnvironmentVariable("GAME_PHOTO_FILE");
-        EtceteraAnswer.Later(string.IsNullOrEmpty(photo) ? EtceteraAndroidManager.OnAlbumChooserCancelled : () => EtceteraAndroidManager.OnAlbumChooserSucceeded(photo));
+        EtceteraAnswer.Later(string.IsNullOrEmpty(photo) ? cancelled : () => chosen(photo));
     }
 }
 
