@@ -1,13 +1,15 @@
-// The start: the engine's part for the game's first scene (MainMenu). Boot creates the objects the
-// scene holds, with the inspector values the code reads; Main runs frames until stopped.
+// The start: the engine's part. Boot lists the levels and registers each one's scene builder (the
+// objects the scene holds, with the inspector values the code reads), then loads the first; Main
+// runs frames until stopped, taking typed lines as the device's input.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-public static class Host
+public static partial class Host
 {
     // The scene's root objects by name, also while hidden, where GameObject.Find no longer sees them.
     public static readonly Dictionary<string, GameObject> Objects = new Dictionary<string, GameObject>();
@@ -18,29 +20,140 @@ public static class Host
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         bool stopped = false;
         Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped = true; };
+        // The device's input: typed lines, taken between frames.
+        ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+        Thread reader = new Thread(() =>
+        {
+            for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
+            {
+                typed.Enqueue(line);
+            }
+        });
+        reader.IsBackground = true;
+        reader.Start();
         Boot();
-        string shown = string.Empty;
+        string shown = string.Empty, level = string.Empty, message = null, screen = string.Empty;
         while (!stopped)
         {
-            EngineLoop.RunFrame();
-            // There is no screen: the menu on show is printed when it changes.
-            string menus = string.Join(", ", Objects.Values.Where(o => o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name));
-            if (menus != shown && menus != string.Empty)
+            string line;
+            while (typed.TryDequeue(out line))
             {
-                Console.WriteLine("Host: showing " + menus);
+                try
+                {
+                    Command(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Host: " + e.Message);
+                }
             }
-            shown = menus;
+            EngineLoop.RunFrame();
+            // There is no screen: the level, the menu on show, the message box and the start
+            // screen's texts are printed when they change.
+            level = Print("level", Application.loadedLevelName, level);
+            shown = Print("showing", string.Join(", ", Objects.Values.Where(o => o != null && o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name)), shown);
+            message = Print("message", Objects.ContainsKey("MessageBox") && Objects["MessageBox"] != null && Objects["MessageBox"].activeSelf ? Find("MessageBox/Label").GetComponent<UILabel>().text : null, message);
+            screen = Print("screen", string.Join(" | ", GUI.Shown), screen);
             Thread.Sleep(16);
         }
     }
 
+    static string Print(string what, string now, string before)
+    {
+        if (now != before && !string.IsNullOrEmpty(now))
+        {
+            Console.WriteLine("Host: " + what + " " + now);
+        }
+        return now;
+    }
+
+    // A typed line: "tap <object path>", "type <field path> <text>" (then Enter), "tile <x> <y>"
+    // or "show <object path>" (prints the texts of the labels under it).
+    public static void Command(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 2);
+        string rest = words.Length > 1 ? words[1] : string.Empty;
+        switch (words[0])
+        {
+            case "tap":
+                Tap(rest);
+                break;
+            case "type":
+                string[] field = rest.Split(new[] { ' ' }, 2);
+                Type(field[0], field.Length > 1 ? field[1] : string.Empty);
+                break;
+            case "tile":
+                string[] xy = rest.Split(' ');
+                TapTile(int.Parse(xy[0]), int.Parse(xy[1]));
+                break;
+            case "show":
+                Console.WriteLine(string.Join(Environment.NewLine, Find(rest).GetComponentsInChildren<UILabel>().Select(l => l.text)));
+                break;
+            default:
+                Console.WriteLine("Host: tap <object path> | type <field path> <text> | tile <x> <y> | show <object path>");
+                break;
+        }
+    }
+
+    // An object of the scene by path from its root, e.g. "LoginMenu/Login/Email".
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        GameObject root = Objects[parts[0]];
+        return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
+    }
+
+    // A tap on the object, taken by the UI kit.
+    public static void Tap(string path)
+    {
+        UICamera.Tap(Find(path));
+    }
+
+    // Types into the text field's input and presses Enter, which hands the text to the scene's receiver.
+    public static void Type(string field, string text)
+    {
+        GameObject go = Find(field);
+        GameObject input = go.GetComponent<UIInput>() != null ? go : go.transform.Find("Input").gameObject;
+        input.SendMessage("OnInput", text + "\n", SendMessageOptions.RequireReceiver);
+    }
+
+    // A tap on a board tile: a touch, and the arena's tile event, as its raycast would raise it.
+    public static void TapTile(int x, int y)
+    {
+        ArenaClick arena = Find("DojoScene/K_SceneSpecifics/ArenaHolder").GetComponent<ArenaClick>();
+        Input.Tap(new Vector2(x, y));
+        arena.SelectedPos = new Vector2(x, y);
+        arena.SendMessage("OnTileClick");
+    }
+
+    // The start: the levels as the build lists them, each with its scene's builder; the first is
+    // the Android start screen, which loads MainMenu once the expansion file is there.
     public static void Boot()
     {
         Objects.Clear();
-        Application.LoadLevel("MainMenu");
+        EngineLoop.LevelNames.Clear();
+        EngineLoop.LevelNames.AddRange(new[] { "OBBLoader", "MainMenu", "SlimLoadingScene", "Dojo", "ChopShop2", "MarketPlace" });
+        EngineLoop.LevelBuilders["OBBLoader"] = () => Activate(Root("OBBLoader", typeof(OBBLoader)));
+        EngineLoop.LevelBuilders["MainMenu"] = MenuScene;
+        EngineLoop.LevelBuilders["SlimLoadingScene"] = () => Activate(Root("LoadLevel", typeof(LoadLevel)));
+        Application.LoadLevel("OBBLoader");
+    }
 
+    // A root that DontDestroyOnLoad kept from an earlier load of the scene.
+    static bool Kept(string name)
+    {
+        GameObject go;
+        return Objects.TryGetValue(name, out go) && go != null;
+    }
+
+    // The menu scene, at the start and on every return, beside what DontDestroyOnLoad kept.
+    static void MenuScene()
+    {
         // The kept root: MatchManager and ChallengeManager live on it through the Dojo load.
-        Activate(Root("HakitsuManager", typeof(HakitsuManager), typeof(MatchManager), typeof(ChallengeManager)));
+        if (!Kept("HakitsuManager"))
+        {
+            Activate(Root("HakitsuManager", typeof(HakitsuManager), typeof(MatchManager), typeof(ChallengeManager)));
+        }
         // Persistent managers, AuthenticationManager before PlayerManager's OnEnable.
         foreach (Type manager in new[] { typeof(TextManager), typeof(WebTestHarness), typeof(TutorialManager), typeof(NotificationsManager),
             typeof(AuthenticationManager), typeof(IapManager), typeof(PurchaseManager), typeof(PlayerManager), typeof(RewardsManager),
@@ -48,18 +161,26 @@ public static class Host
             typeof(EtcManager), typeof(AdMobComboManager), typeof(MatchModeManager), typeof(WeaponManager), typeof(UserSearchManager),
             typeof(AuthListener), typeof(LoadingScreenHandler), typeof(GcPlayerLoader), typeof(HakitsuNewsHandler) })
         {
-            Activate(Root(manager.Name, manager));
+            if (!Kept(manager.Name))
+            {
+                Activate(Root(manager.Name, manager));
+            }
         }
-        GameObject pool = Root("BotPool", typeof(BotPool));
-        Child(pool, "PooledBots");
-        Activate(pool);
+        if (!Kept("BotPool"))
+        {
+            GameObject pool = Root("BotPool", typeof(BotPool));
+            Child(pool, "PooledBots");
+            Activate(pool);
+        }
 
         Activate(Root("UICamera", typeof(Camera), typeof(AudioSource), typeof(UICamera)));
         Activate(Root("QuestionMarkAnchorTopRight"));
         Activate(Root("HelpButton"));
         GameObject topBar = Root("TopBar");
         TopBar bar = topBar.AddComponent<TopBar>();
-        bar.leftButton = Child(topBar, "LeftButton");
+        ButtonMenu back = Button<ButtonMenu>(topBar, "LeftButton");
+        back.menuTo = Menu.MenuType.PreviousMenu;
+        bar.leftButton = back.gameObject;
         bar.leftSprite = Child(topBar, "LeftSprite");
         bar.rightButton = Child(topBar, "RightButton");
         bar.rightSprite = Child(topBar, "RightSprite");
@@ -75,6 +196,11 @@ public static class Host
             GameObject popUp = Root(name);
             Child(popUp, "Label", typeof(UILabel));
             popUp.AddComponent<PopUpLabel>();
+            if (name != "LoadingPopUp")
+            {
+                Button<SendFailedButton>(popUp, "RetryButton").sendFailedType = SendFailedButton.SendFailedType.retry;
+                Button<SendFailedButton>(popUp, "CancelButton").sendFailedType = SendFailedButton.SendFailedType.send;
+            }
             Activate(popUp);
         }
         Activate(Root("PopUpManager", typeof(PopUpManager)));
@@ -86,11 +212,21 @@ public static class Host
     // The menus of Hackitsu_GameConfig that have a Menu class, each with what it looks up.
     static void Menus()
     {
-        foreach (Type menu in new[] { typeof(MainMenu), typeof(SplashScreenMenu), typeof(OptionsMenu), typeof(ChopShopMenu),
-            typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer) })
+        foreach (Type menu in new[] { typeof(SplashScreenMenu), typeof(ChopShopMenu), typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer) })
         {
             Activate(Root(menu.Name, menu));
         }
+
+        // The main menu: a button to each menu a player reaches from it.
+        GameObject mainMenu = Root("MainMenu", typeof(MainMenu));
+        foreach (Menu.MenuType menu in new[] { Menu.MenuType.LobbyMenu, Menu.MenuType.NewGameMenu, Menu.MenuType.DifficultyMenu, Menu.MenuType.FriendsMenu,
+            Menu.MenuType.Leaderboards, Menu.MenuType.Achievements, Menu.MenuType.AccountMenu, Menu.MenuType.NewsMenu, Menu.MenuType.OptionsMenu,
+            Menu.MenuType.ChopShopMenu, Menu.MenuType.MarketPlaceMenu })
+        {
+            Button<ButtonMenu>(mainMenu, menu + "Button").menuTo = menu;
+        }
+        Activate(mainMenu);
+        OptionsMenu();
 
         GameObject news = Root("NewsMenu");
         NewsMenu newsMenu = news.AddComponent<NewsMenu>();
@@ -157,6 +293,27 @@ public static class Host
         AccountMenu();
         LobbyMenu();
         ChallengeMenus();
+    }
+
+    // OptionsMenu holds the debug settings page: the game mode and region lists its Awake finds, the
+    // player's ids, the list of cheats (a row each, from the CheatRow prefab) and the button that
+    // runs the cheat picked.
+    static void OptionsMenu()
+    {
+        GameObject options = Root("OptionsMenu", typeof(OptionsMenu));
+        GameObject page = Child(options, "SettingPage");
+        GameObject dojo = Child(page, "DojoSpecific");
+        Child(Child(dojo, "GameMode"), "Popup List", typeof(UIPopupList));
+        Child(Child(dojo, "Regions"), "Popup List", typeof(UIPopupList));
+        SettingPage settings = page.AddComponent<SettingPage>();
+        settings.CheatItemPrefab = (GameObject)Resources.Load("CheatRow");
+        settings.CheatUIGrid = Child(page, "CheatGrid", typeof(UIPanel), typeof(UIGrid), typeof(CheatListView)).GetComponent<UIGrid>();
+        settings.PlayerId = Child(dojo, "PlayerId", typeof(UIInput)).GetComponent<UIInput>();
+        settings.CalletorId = Child(dojo, "CalletorId", typeof(UIInput)).GetComponent<UIInput>();
+        SendMessageOnClick cheatButton = Button<SendMessageOnClick>(page, "CheatButton");
+        Send(cheatButton, settings.CheatUIGrid.gameObject, "InvokeCheat");
+        settings.CheatButton = cheatButton.gameObject;
+        Activate(options);
     }
 
     // NewGameMenu (and the skin manager its bot views use): the two bot slots with the picker of the four saved bots, the four bot views,

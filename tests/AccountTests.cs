@@ -150,6 +150,8 @@ public class SignInTests : GameTest
 
         Boot();
         Assert.False(Scene("LoginMenu/Login/GameCenterButton").activeSelf);
+        // A tester opens the debug settings page from the login screen.
+        MenuManager.Get.ChangeMenuTo(Menu.MenuType.OptionsMenu);
         RunCheat("TestGameCenterLogin");
         RunUntil(() => Showing("MainMenu"));
 

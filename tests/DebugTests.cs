@@ -64,7 +64,7 @@ public class DebugTests : GameTest
         Console.SetOut(output);
         try
         {
-            Host.Boot();
+            Boot();
             DebugUtils.LogMessage("plain {0}", tag);
             DebugUtils.LogMessage(MessageFilter.Combat, "combat {0}", tag);
             DebugUtils.LogMessage(MessageFilter.Network, "network {0}", tag);

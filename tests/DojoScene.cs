@@ -42,7 +42,6 @@ public abstract class DojoTest : GameTest
     protected void EnterThroughLoadingScene()
     {
         Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
-        Spawn<LoadLevel>("LoadLevel");
         EngineLoop.RunFrame();
         Assert.Equal("Dojo", Application.loadedLevelName);
         BuildDojo();
@@ -53,17 +52,15 @@ public abstract class DojoTest : GameTest
     {
         button.SendMessage("OnClick");
         Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
-        Spawn<LoadLevel>("LoadLevel");
         EngineLoop.RunFrame();
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
-    // Pass-and-play switched on in the debug settings page.
+    // Pass-and-play picked in the debug settings page, from the main menu's options button.
     protected static void PassAndPlay()
     {
-        SettingPage debugPage = SettingsPage();
-        EngineLoop.RunFrame();
-        debugPage.GameModeSelection.selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        Tap("MainMenu/OptionsMenuButton");
+        Scene("OptionsMenu/SettingPage/DojoSpecific/GameMode/Popup List").GetComponent<UIPopupList>().selection = HakitsuManager.GameMode.PassAndPlay.ToString();
     }
 
     // The first bot's line: coded, executed and sent.

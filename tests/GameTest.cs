@@ -28,6 +28,10 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(TempFolder);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(TempFolder, "data"));
         Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(RepoRoot, "Resources"));
+        // The device's expansion folder, with the main expansion file the start screen waits for.
+        Directory.CreateDirectory(Path.Combine(TempFolder, "obb"));
+        File.WriteAllText(Path.Combine(TempFolder, "obb", "main.1.obb"), "expansion");
+        Environment.SetEnvironmentVariable("GAME_EXPANSION_FOLDER", Path.Combine(TempFolder, "obb"));
         foreach (string setting in new[] { "GAME_EDITOR", "GAME_PHOTO_FILE", "FACEBOOK_USER_ID", "FACEBOOK_USER_NAME", "GAMECENTER_PLAYER_ID", "GAMECENTER_ALIAS" })
         {
             Environment.SetEnvironmentVariable(setting, null);
@@ -135,23 +139,20 @@ public abstract class GameTest : IDisposable
         Assert.True(done());
     }
 
-    // An object of the booted scene by path from its root, e.g. "LoginMenu/Login/Email".
+    // An object of the scene by path from its root, e.g. "LoginMenu/Login/Email".
     protected static GameObject Scene(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        GameObject root = Host.Objects[parts[0]];
-        return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
+        return Host.Find(path);
     }
 
     protected static void Tap(string path)
     {
-        Scene(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(path);
     }
 
-    // Types into the field's input and presses Enter, which hands the text to the scene's receiver.
     protected static void Type(string field, string text)
     {
-        Scene(field + "/Input").SendMessage("OnInput", text + "\n", SendMessageOptions.RequireReceiver);
+        Host.Type(field, text);
     }
 
     protected static bool Showing(string menu)
@@ -176,7 +177,7 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         token();
-        Host.Boot();
+        Boot();
         RunUntil(() => PlayerManager.Get.CurrentSaveData != null);
         HakitsuManager.Get.SaveStarRating("bootcamp", 0, CodingStyle.CodeFinger, 1);
         EngineLoop.RunFrame();
@@ -200,39 +201,27 @@ public abstract class GameTest : IDisposable
         RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
     }
 
-    // The start and its first frame, on which MenuManager shows the first menu or signs in.
+    // The start: the start screen finds the expansion file and loads the menu scene, whose first
+    // frame MenuManager shows the first menu or signs in on.
     protected static void Boot()
     {
         Host.Boot();
+        RunUntil(() => Application.loadedLevelName == "MainMenu");
         EngineLoop.RunFrame();
     }
 
-    // The debug settings page lists every public static method of Cheats as a row; tapping a row
-    // selects it and the cheat button, a SendMessageOnClick to the list, runs it.
+    // The debug settings page under OptionsMenu, from the main menu's button: a row for every
+    // public static method of Cheats; tapping a row selects it and the cheat button runs it.
     protected static void RunCheat(string cheat)
     {
-        UIGrid grid = SettingsPage().CheatUIGrid;
-        SendMessageOnClick cheatButton = Spawn<SendMessageOnClick>("CheatButton", b => b.Message = new Message { MethodName = "InvokeCheat", MessageRecipient = grid.gameObject });
-        EngineLoop.RunFrame();
-
-        CheatListViewItem[] rows = grid.GetComponentsInChildren<CheatListViewItem>();
+        if (!Showing("OptionsMenu"))
+        {
+            MenuManager.Get.ChangeMenuTo(Menu.MenuType.MainMenu);
+            Tap("MainMenu/OptionsMenuButton");
+        }
+        CheatListViewItem[] rows = Scene("OptionsMenu/SettingPage/CheatGrid").GetComponentsInChildren<CheatListViewItem>();
         Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-        rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).SendMessage("OnClick");
-        cheatButton.SendMessage("OnClick");
-    }
-
-    // The debug settings page: the game mode and region lists, and the list of cheats.
-    protected static SettingPage SettingsPage()
-    {
-        GameObject dojo = new GameObject("DojoSpecific");
-        Child(Child(dojo, "GameMode"), "Popup List").AddComponent<UIPopupList>();
-        Child(Child(dojo, "Regions"), "Popup List").AddComponent<UIPopupList>();
-        GameObject row = new GameObject("CheatRow");
-        Child(row, "Label").AddComponent<UILabel>();
-        Child(row, "Background").AddComponent<UISlicedSprite>();
-        row.AddComponent<CheatListViewItem>();
-        UIGrid grid = Spawn<UIGrid>("CheatGrid", g => g.gameObject.AddComponent<CheatListView>());
-        grid.gameObject.AddComponent<UIPanel>();
-        return Spawn<SettingPage>("SettingPage", p => { p.CheatItemPrefab = row; p.CheatUIGrid = grid; p.PlayerId = Child(dojo, "PlayerId").AddComponent<UIInput>(); p.CalletorId = Child(dojo, "CalletorId").AddComponent<UIInput>(); });
+        UICamera.Tap(rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).gameObject);
+        Tap("OptionsMenu/SettingPage/CheatButton");
     }
 }

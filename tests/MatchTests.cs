@@ -317,7 +317,7 @@ public class MatchTests : GameTest
         {
             LoginToken.Create(email, Utils.Encrypt("pw"));
         }
-        Host.Boot();
+        Boot();
         RunUntil(() => AuthenticationManager.Get.IsAuthenticated() && HakitsuManager.Get.CurrentMenu == Menu.MenuType.MainMenu);
     }
 

@@ -77,7 +77,7 @@ public class PopUpManagerTests : GameTest
     [Fact]
     public void PopUpsStartHiddenShowWithTextAndRelayTaps()
     {
-        Host.Boot();
+        Boot();
         PopUpManager manager = PopUpManager.Get;
         GameObject loading = Scene("LoadingPopUp"), sendFailed = Scene("SendFailedPopUp"), retryCancel = Scene("RetryCancelPopUp");
         Assert.False(loading.activeSelf || sendFailed.activeSelf || retryCancel.activeSelf);
@@ -90,8 +90,8 @@ public class PopUpManagerTests : GameTest
         List<string> events = new List<string>();
         manager.SendRetry += (s, e) => events.Add("retry");
         manager.SendCancel += (s, e) => events.Add("cancel");
-        Spawn<SendFailedButton>("SendButton", b => b.sendFailedType = SendFailedButton.SendFailedType.send).SendMessage("OnClick");
-        Spawn<SendFailedButton>("RetryButton", b => b.sendFailedType = SendFailedButton.SendFailedType.retry).SendMessage("OnClick");
+        Tap("SendFailedPopUp/CancelButton");
+        Tap("SendFailedPopUp/RetryButton");
         Assert.Equal(new[] { "cancel", "retry" }, events);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the NGUI-style UI kit: UICamera, holding the touch and hit the engine last reported.
+// Stand-in for the NGUI-style UI kit: UICamera, holding the touch and hit the engine last reported,
+// and taking a tap as the kit does.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -12,4 +13,14 @@ public class UICamera : MonoBehaviour
     public static MouseOrTouch currentTouch;
 
     public static RaycastHit lastHit;
+
+    // A tap on the object: the kit notes the hit under it, then sends the press, the release and
+    // the click.
+    public static void Tap(GameObject go)
+    {
+        lastHit = go.collider != null ? new RaycastHit(go.collider) : new RaycastHit();
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
 }

@@ -4,11 +4,12 @@ using System.IO;
 public static class GooglePlayDownloader
 {
     /// <summary>
-    /// Off a device there is no external storage, so there is no expansion-file folder.
+    /// The device's expansion-file folder, from the setting GAME_EXPANSION_FOLDER; null (no
+    /// external storage) without it.
     /// </summary>
     public static string GetExpansionFilePath()
     {
-        return null;
+        return System.Environment.GetEnvironmentVariable("GAME_EXPANSION_FOLDER");
     }
 
     /// <summary>
@@ -23,7 +24,7 @@ public static class GooglePlayDownloader
     }
 
     /// <summary>
-    /// There is no store to download from, so nothing is fetched.
+    /// There is no store to download from here, so nothing is fetched.
     /// </summary>
     public static void FetchOBB()
     {

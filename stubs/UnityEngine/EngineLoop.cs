@@ -12,6 +12,10 @@ namespace UnityEngine
         // name that is not here is appended.
         public static List<string> LevelNames = new List<string>();
 
+        // The scene of each level by name: called when that level loads, after the old scene's
+        // objects are gone and before OnLevelWasLoaded (the host registers them).
+        public static readonly Dictionary<string, Action> LevelBuilders = new Dictionary<string, Action>();
+
         internal const float FrameTime = 1f / 60f;
         internal static bool sInFrame;
         internal static int sFrame;
@@ -44,13 +48,14 @@ namespace UnityEngine
         }
 
         // One frame: Start (before a behaviour's first Update), Update, coroutines, Invoke timers,
-        // LateUpdate, FixedUpdate, end-of-frame coroutines, destroys, a pending level load; then
+        // LateUpdate, OnGUI, FixedUpdate, end-of-frame coroutines, destroys, a pending level load; then
         // Time moves on by 1/60 s.
         public static void RunFrame()
         {
             sInFrame = true;
             try
             {
+                Input.NextFrame(sFrame);
                 foreach (MonoBehaviour mb in Running())
                 {
                     if (!mb.mStarted && mb.mEnabledSent && !mb.mDestroyed)
@@ -63,6 +68,8 @@ namespace UnityEngine
                 StepCoroutines();
                 RunInvokes();
                 SendToRunning("LateUpdate");
+                GUI.Shown.Clear();
+                SendToRunning("OnGUI");
                 SendToRunning("FixedUpdate");
                 StepEndOfFrameCoroutines();
                 RunDestroys();
@@ -526,8 +533,8 @@ namespace UnityEngine
             DoLoadLevel(name, index);
         }
 
-        // Every root object not kept by DontDestroyOnLoad goes; the survivors are the new scene and
-        // get OnLevelWasLoaded(index).
+        // Every root object not kept by DontDestroyOnLoad goes; the level's builder makes its scene;
+        // the survivors and the new scene get OnLevelWasLoaded(index).
         private static void DoLoadLevel(string name, int index)
         {
             foreach (GameObject go in SceneObjects())
@@ -540,6 +547,11 @@ namespace UnityEngine
             sLoadedLevel = index;
             sLoadedLevelName = name;
             sLevelLoadTime = sNow;
+            Action builder;
+            if (LevelBuilders.TryGetValue(name, out builder))
+            {
+                builder();
+            }
             foreach (GameObject go in SceneObjects())
             {
                 if (!go.Live)

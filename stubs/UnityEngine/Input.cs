@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Input, Touch and Screen. There is no input device: nothing is
-// pressed and there are no touches; the screen has a fixed size.
+// Stand-in for the Unity engine: Input, Touch and Screen. There is no input device: the mouse is
+// never pressed, and the touches are those the host gives (a tap begins, then ends on the next
+// frame); the screen has a fixed size.
 using System;
 
 namespace UnityEngine
@@ -16,9 +17,9 @@ namespace UnityEngine
     public struct Touch
     {
         private int mFingerId;
-        private Vector2 mPosition;
+        internal Vector2 mPosition;
         private Vector2 mDeltaPosition;
-        private TouchPhase mPhase;
+        internal TouchPhase mPhase;
 
         public int fingerId
         {
@@ -43,7 +44,31 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly Touch[] sTouches = new Touch[0];
+        private static Touch[] sTouches = new Touch[0];
+        private static int sTapFrame;
+
+        // A finger touches the screen here: the touch begins in this frame and ends in the next.
+        public static void Tap(Vector2 position)
+        {
+            Touch touch = new Touch();
+            touch.mPosition = position;
+            touch.mPhase = TouchPhase.Began;
+            sTouches = new[] { touch };
+            sTapFrame = EngineLoop.sFrame;
+        }
+
+        // At the start of each frame: a touch that began in an earlier frame ends, an ended one goes.
+        internal static void NextFrame(int frame)
+        {
+            if (sTouches.Length > 0 && sTouches[0].mPhase == TouchPhase.Began && frame > sTapFrame)
+            {
+                sTouches[0].mPhase = TouchPhase.Ended;
+            }
+            else if (sTouches.Length > 0 && sTouches[0].mPhase == TouchPhase.Ended)
+            {
+                sTouches = new Touch[0];
+            }
+        }
 
         public static Vector3 mousePosition
         {

@@ -9,6 +9,13 @@ namespace UnityEngine
         private Collider mCollider;
         private Vector3 mPoint;
 
+        // A hit on the collider (the UI kit's stand-in notes the one under a tap).
+        public RaycastHit(Collider collider)
+        {
+            mCollider = collider;
+            mPoint = collider.transform.position;
+        }
+
         public Collider collider
         {
             get { return mCollider; }

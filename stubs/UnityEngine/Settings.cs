@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: RenderSettings, LightmapSettings, QualitySettings, SystemInfo and
 // the immediate-mode GUI. They hold plain values; nothing is drawn.
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
@@ -82,13 +83,18 @@ namespace UnityEngine
 
     public static class GUI
     {
+        // The texts of the labels and buttons drawn in the last OnGUI pass.
+        public static readonly List<string> Shown = new List<string>();
+
         public static void Label(Rect position, string text)
         {
+            Shown.Add(text);
         }
 
-        // Nothing is shown, so nothing is clicked.
+        // Nothing is drawn on a screen, so nothing is clicked.
         public static bool Button(Rect position, string text)
         {
+            Shown.Add(text);
             return false;
         }
     }
