@@ -531,14 +531,15 @@ public class AchievementsManager : CalletorBehaviour
     }
 
     /// <summary>
-    /// A (possibly different) player signed in: what is known belongs to the previous one.
+    /// A (possibly different) player signed in: what is known belongs to the previous one, so the
+    /// new player's achievements are loaded.
     /// </summary>
     private void HandleAuthenticationSucceeded(object sender, AuthenticationEventArgs e)
     {
         mAchievementsList.Clear();
         mReportInFlight = null;
         mLoaded = false;
-        mLoading = false;
+        Load();
     }
 
     #endregion

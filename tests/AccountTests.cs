@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -170,11 +171,28 @@ public class SignInTests : GameTest
         Boot();
         Tap("LoginMenu/Login/ForgotPasswordButton");
         Type("LoginMenu/RetrievePassword/ResetEmail", email);
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
         Tap("LoginMenu/RetrievePassword/ResetPasswordButton");
         GameObject validation = Scene("LoginMenu/RetrievePassword/ResetEmail/ValidationText");
         RunUntil(() => Message() != null || validation.activeSelf);
+        Console.SetOut(console);
 
         Assert.Equal(Text(message), besideField ? validation.GetComponent<UILabel>().text : Message());
+        // Then the old password is refused, and the new one the server stand-in printed signs Ada in.
+        LoginMenuManager.Get.ChangeLoginMenuTo(LoginMenuManager.LoginScreenType.Login);
+        Type("LoginMenu/Login/Password", "password1");
+        Tap("LoginMenu/Login/LoginButton");
+        RunUntil(() => Message() == Text("LOGIN_USER_PAIR_NOT_FOUND"));
+        var mail = Regex.Match(output.ToString(), "mail to ada@mail.test: (\\w+)");
+        Assert.Equal(!besideField, mail.Success);
+        if (mail.Success)
+        {
+            Type("LoginMenu/Login/Password", new string('\b', "password1".Length) + mail.Groups[1].Value);
+            Tap("LoginMenu/Login/LoginButton");
+            RunUntil(() => AuthenticationManager.Get.IsAuthenticated());
+        }
     }
 
     private static void CreateAccount(string email, string nick)

@@ -219,6 +219,19 @@ public class AchievementTests : SocialTest
         Assert.Equal("Start 10 matches.", entries[4].Description.text);
         Assert.Equal("1/15", Scene("Achievements/Total").GetComponent<UILabel>().text);
         Assert.Equal("10", Scene("Achievements/Points").GetComponent<UILabel>().text);
+
+        // In the next run they are loaded at sign-in: the menu's totals are right on its first
+        // opening and a match started counts on from the first run's progress.
+        ResetScene();
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded && AchievementsManager.Get.AchievementsList.Count == 2);
+        Open(Menu.MenuType.Achievements);
+        Assert.Equal("1/15", Scene("Achievements/Total").GetComponent<UILabel>().text);
+        Assert.Equal("10", Scene("Achievements/Points").GetComponent<UILabel>().text);
+        Open(Menu.MenuType.LobbyMenu);
+        Tap("LobbyMenu/CreateGameButton");
+        Tap("NewGameMenu/StartButton");
+        RunUntil(() => Player.Achievements.Any(a => a.Name == "START_MATCH_10" && a.PercentageComplete == 20));
     }
 }
 

@@ -63,7 +63,7 @@ public sealed partial class GameServer
             // Accounts
             { "passwordCreate", c => { c.Token = NewToken(CreateAccount(c["email"], c["pw"], c["name"])); return new PasswordCreateResponse(); } },
             { "userInitialise", UserInitialise },
-            { "passwordReset", c => { Need(a => Same(a.Email, c["email"]), WebError.NoUserWithThisEmail); return new PasswordResetResponse(); } },
+            { "passwordReset", PasswordReset },
             { "passwordChange", c => { CheckPassword(c, "oldPassword"); c.Caller.Password = c["newPassword"]; return new PasswordChangeResponse(); } },
             { "emailChange", EmailChange },
             { "photoSet", PhotoSet },
@@ -145,6 +145,16 @@ public sealed partial class GameServer
         }
         c.Token = NewToken(account);
         return new UserInitialiseResponse { CalletorId = account.CalletorId, Username = account.Username, PhotoUrl = account.PhotoUrl };
+    }
+
+    // Sets a new random password; the mail that would carry it goes to standard output.
+    private WebResponse PasswordReset(Call c)
+    {
+        Account account = Need(a => Same(a.Email, c["email"]), WebError.NoUserWithThisEmail);
+        string password = Guid.NewGuid().ToString("N").Substring(0, 8);
+        account.Password = Utils.Encrypt(password);
+        Console.WriteLine("Password reset mail to " + account.Email + ": " + password);
+        return new PasswordResetResponse();
     }
 
     private WebResponse EmailChange(Call c)
