@@ -50,8 +50,12 @@ public static partial class Host
             EngineLoop.RunFrame();
             // There is no screen: the level, the menu on show, the message box and the start
             // screen's texts are printed when they change.
+            // A level that has just loaded shows its menus until MenuManager's first frame.
+            if (Application.loadedLevelName == level)
+            {
+                shown = Print("showing", string.Join(", ", Objects.Values.Where(o => o != null && o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name)), shown);
+            }
             level = Print("level", Application.loadedLevelName, level);
-            shown = Print("showing", string.Join(", ", Objects.Values.Where(o => o != null && o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name)), shown);
             message = Print("message", Objects.ContainsKey("MessageBox") && Objects["MessageBox"] != null && Objects["MessageBox"].activeSelf ? Find("MessageBox/Label").GetComponent<UILabel>().text : null, message);
             screen = Print("screen", string.Join(" | ", GUI.Shown), screen);
             Thread.Sleep(16);
@@ -60,7 +64,7 @@ public static partial class Host
 
     static string Print(string what, string now, string before)
     {
-        if (now != before && !string.IsNullOrEmpty(now))
+        if (now != before && !string.IsNullOrWhiteSpace(now))
         {
             Console.WriteLine("Host: " + what + " " + now);
         }
@@ -451,7 +455,8 @@ public static partial class Host
         point.ChildObject = Child(point.gameObject, "Icon", typeof(UISprite));
     }
 
-    // LoginMenu with its sub-screens; the fields hand their text to LoginScreenHandler.
+    // LoginMenu with its sub-screens; the fields hand their text to LoginScreenHandler; the
+    // create-account and reset screens go back to the login screen.
     static void LoginMenu()
     {
         GameObject login = Root("LoginMenu", typeof(LoginMenu), typeof(LoginScreenHandler), typeof(LoginMenuManager));
@@ -471,14 +476,18 @@ public static partial class Host
         Field(screen, "Nick", UIField.FieldType.User, login, "SetNick");
         Field(screen, "CreatePassword", UIField.FieldType.Password, login, "SetPassword");
         Button<LoginButton>(screen, "CreateUserButton").ButtonType = SocialButton.SocialButtonType.CreateUser;
+        Button<LoginMenuButton>(screen, "BackButton").CurrentLoginLoginScreenType = LoginMenuManager.LoginScreenType.Login;
 
         screen = Child(login, "SelectAvatar", typeof(SocialSubMenu));
         Child(screen, "Avatar", typeof(UITexture));
         Button<LoginButton>(screen, "AvatarButton").ButtonType = SocialButton.SocialButtonType.Avatar;
+        // Continue: signs in with the email and password the new account was made with.
+        Button<LoginButton>(screen, "ContinueButton").ButtonType = SocialButton.SocialButtonType.Login;
 
         screen = Child(login, "RetrievePassword", typeof(SocialSubMenu));
         Field(screen, "ResetEmail", UIField.FieldType.Email, login, "SetEmail");
         Button<LoginButton>(screen, "ResetPasswordButton").ButtonType = SocialButton.SocialButtonType.ResetPassword;
+        Button<LoginMenuButton>(screen, "BackButton").CurrentLoginLoginScreenType = LoginMenuManager.LoginScreenType.Login;
         Activate(login);
     }
 

@@ -183,7 +183,7 @@ public class SignInTests : GameTest
 
         Assert.Equal(Text(message), besideField ? validation.GetComponent<UILabel>().text : Message());
         // Then the old password is refused, and the new one the server stand-in printed signs Ada in.
-        LoginMenuManager.Get.ChangeLoginMenuTo(LoginMenuManager.LoginScreenType.Login);
+        Tap("LoginMenu/RetrievePassword/BackButton");
         Type("LoginMenu/Login/Password", "password1");
         Tap("LoginMenu/Login/LoginButton");
         RunUntil(() => Message() == Text("LOGIN_USER_PAIR_NOT_FOUND"));

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -71,5 +72,21 @@ public class TutorialManagerTests : GameTest
         Assert.True(first != null);
         Assert.True(second == null);
         Assert.Same(first, TutorialManager.Get);
+    }
+}
+
+public class StartScreenTests : GameTest
+{
+    // The Android start screen: without the main expansion file it shows its download button and
+    // stays (with it, every test's start goes on to the menu scene).
+    [Fact]
+    public void StartScreenWithoutTheExpansionFileShowsItsDownloadButton()
+    {
+        File.Delete(Path.Combine(TempFolder, "obb", "main.1.obb"));
+        Host.Boot();
+        EngineLoop.RunFrames(60);
+
+        Assert.Equal("OBBLoader", Application.loadedLevelName);
+        Assert.Contains("Start Download !", GUI.Shown);
     }
 }
