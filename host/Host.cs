@@ -136,6 +136,8 @@ public static partial class Host
         EngineLoop.LevelBuilders["OBBLoader"] = () => Activate(Root("OBBLoader", typeof(OBBLoader)));
         EngineLoop.LevelBuilders["MainMenu"] = MenuScene;
         EngineLoop.LevelBuilders["SlimLoadingScene"] = () => Activate(Root("LoadLevel", typeof(LoadLevel)));
+        EngineLoop.LevelBuilders["ChopShop2"] = ChopShopScene;
+        EngineLoop.LevelBuilders["MarketPlace"] = MarketScene;
         Application.LoadLevel("OBBLoader");
     }
 

@@ -1,141 +1,18 @@
-using System.Linq;
 using UnityEngine;
 
-// The chop shop scene (ChopShop2) over a signed-in player, with the inspector values the scene gives:
-// the slot tabs, rig and load-out check boxes tell their handlers, the grid's cells, the buy/equip
-// button, the stats panel, the two lifts, the screenshot camera, the share button and the back button
-// that sends OnBackButtonClicked.
+// The chop shop (ChopShop2) as a signed-in player enters it: the main menu's button, then the
+// loading scene; its objects by path from the shop's root.
 public abstract class ChopShopTest : GameTest
 {
-    private GameObject mShop;
-
     protected void EnterChopShop()
     {
-        Application.LoadLevel("ChopShop2");
-        Spawn<GUIChopShopEventManager>("GUIChopShopEventManager");
-        mShop = new GameObject("ChopShop");
-        mShop.SetActive(false);
-
-        GameObject tabs = Child(mShop, "SideTabs");
-        UICheckbox[] slots = Enumerable.Range(1, 4).Select(n => Check(tabs, "SideTab" + n, "OnSideTab" + n + "Checked", n == 1)).ToArray();
-        GUIChopShopBotSideTabHandler side = tabs.AddComponent<GUIChopShopBotSideTabHandler>();
-        side.SideTab1 = slots[0];
-        side.SideTab2 = slots[1];
-        side.SideTab3 = slots[2];
-        side.SideTab4 = slots[3];
-        side.BotPadLock = Child(tabs, "BotPadLock");
-        side.CreditLabel = Child(tabs, "Credits").AddComponent<UILabel>();
-        side.UnlockRequirement = Child(tabs, "Unlock").AddComponent<UILabel>();
-
-        GameObject rigs = Child(mShop, "RigSelection");
-        GUIChopShopRigSelection rig = rigs.AddComponent<GUIChopShopRigSelection>();
-        rig.ChkBoxHeavy = Check(rigs, "Heavy", "OnClickHeavy");
-        rig.ChkBoxMedium = Check(rigs, "Medium", "OnClickMedium");
-
-        GameObject names = Child(mShop, "NameSelect");
-        GUIChopShopBotNameSelect nameSelect = names.AddComponent<GUIChopShopBotNameSelect>();
-        nameSelect.LblFirstName = Child(names, "First").AddComponent<UILabel>();
-        nameSelect.LblSurname = Child(names, "Last").AddComponent<UILabel>();
-        nameSelect.BtnRight = Child(names, "Right").AddComponent<UIButton>();
-        nameSelect.BtnLeft = Child(names, "Left").AddComponent<UIButton>();
-
-        GameObject handler = Child(mShop, "SlotHandler");
-        GameObject back = Child(mShop, "BackButton");
-        GUIChopShopBotSlotHandler slotHandler = handler.AddComponent<GUIChopShopBotSlotHandler>();
-        slotHandler.SideTabHandler = side;
-        slotHandler.RigSelection = rig;
-        slotHandler.NameSelection = nameSelect;
-        slotHandler.BackButtonCollider = back.AddComponent<BoxCollider>();
-        slotHandler.TopBarBackButton = back.AddComponent<UISprite>();
-        back.AddComponent<SendMessageOnClick>().Message = new Message { MethodName = "OnBackButtonClicked", MessageRecipient = handler };
-        Child(mShop, "ShareButton").AddComponent<TakeScreenShot>();
-
-        GameObject loadOut = Child(mShop, "LoadOut");
-        GameObject types = Child(loadOut, "Types");
-        GUILoadOutTypeSelection typeSelection = types.AddComponent<GUILoadOutTypeSelection>();
-        typeSelection.ChkBoxBundles = Check(types, "Bundles", "OnClickBundles");
-        typeSelection.ChkBoxColor = Check(types, "Colors", "OnClickColors");
-        typeSelection.ChkBoxMelee = Check(types, "Melee", "OnClickMelee");
-        typeSelection.ChkBoxParts = Check(types, "Parts", "OnClickParts");
-        typeSelection.ChkBoxRanged = Check(types, "Ranged", "OnClickRanged");
-        GameObject grid = Child(loadOut, "Grid");
-        Child(grid, "Panel").AddComponent<UIDraggablePanel>();
-        GameObject set = Child(grid, "Set0");
-        for (int i = 0; i < 40; i++)
-        {
-            GameObject cell = Child(set, "Cell" + i);
-            cell.AddComponent<UICheckbox>();
-            cell.AddComponent<GUILoadOutGridItem>().Icon = Child(cell, "Icon").AddComponent<UISprite>();
-        }
-        set.AddComponent<LoadOutGridSet>();
-        GameObject buy = Child(loadOut, "BtnBuy");
-        Child(buy, "CreditIcon").AddComponent<UISprite>();
-        Child(buy, "LblAmount").AddComponent<UILabel>();
-        buy.AddComponent<UIButton>();
-        GameObject stats = Child(loadOut, "Stats");
-        GUILoadOutStatsDisplay display = stats.AddComponent<GUILoadOutStatsDisplay>();
-        display.LblItemName = Child(stats, "Name").AddComponent<UILabel>();
-        display.LblItemDescription = Child(stats, "Description").AddComponent<UILabel>();
-        display.LblUnlockRequirements = Child(stats, "Unlock").AddComponent<UILabel>();
-        display.ItemIcon = Child(stats, "Icon").AddComponent<UISprite>();
-        Child(stats, "Sprite (ImageItemBackground)").AddComponent<UISprite>();
-        display.PadLockIcon = Child(stats, "PadLock").AddComponent<UISprite>();
-        GUISliderStats[] sliders = Enumerable.Range(0, 5).Select(i =>
-        {
-            GameObject slider = Child(stats, "Slider" + i);
-            Child(slider, "Foreground").AddComponent<UISprite>();
-            Child(slider, "StatsLabel").AddComponent<UILabel>();
-            slider.AddComponent<UISlider>();
-            return slider.AddComponent<GUISliderStats>();
-        }).ToArray();
-        display.DamageSlider = sliders[0];
-        display.RangeSlider = sliders[1];
-        display.DropOffSlider = sliders[2];
-        display.APSlider = sliders[3];
-        display.SplashSlider = sliders[4];
-        GUILoadOutSectionHandler section = loadOut.AddComponent<GUILoadOutSectionHandler>();
-        section.LoadOutGrid = grid.AddComponent<GUILoadOutGrid>();
-        section.BtnBuySelectedItem = buy.AddComponent<BtnBuyOrEquip>();
-        section.StatsDisplay = display;
-        section.TypeSelectionButtons = typeSelection;
-
-        GameObject scene3D = Child(mShop, "Scene3D");
-        ChopShop3DSceneHandler handler3D = scene3D.AddComponent<ChopShop3DSceneHandler>();
-        handler3D.BotRoot = Child(scene3D, "BotRoot");
-        Child(scene3D, "ScreenshotCamera").AddComponent<Camera>().enabled = false;
-        handler3D.BotEffectingLigts = new Light[0];
-        handler3D.Lifts = Enumerable.Range(0, 2).Select(i =>
-        {
-            GameObject lift = Child(scene3D, "Lift" + i);
-            lift.AddComponent<Animation>();
-            ChopShopLift chopShopLift = lift.AddComponent<ChopShopLift>();
-            chopShopLift.LiftId = i;
-            return chopShopLift;
-        }).ToArray();
-        GameObject managers = Child(mShop, "Managers");
-        managers.AddComponent<AudioSource>();
-        ChopShopSFXHandler sfx = managers.AddComponent<ChopShopSFXHandler>();
-        sfx.LiftSound = sfx.EnterTheChopShop = sfx.LockedCLicked = sfx.SwitchItem = new IndexedAudio();
-        managers.AddComponent<ChopShopPurchaseManager>();
-        managers.AddComponent<GUIChopShopManager>();
-        mShop.SetActive(true);
-        EngineLoop.RunFrame();
-        Spawn<UIChopShopDataManager>("UIChopShopDataManager");
+        Host.Tap("MainMenu/ChopShopMenuButton");
+        RunUntil(() => Application.loadedLevelName == "ChopShop2");
         EngineLoop.RunFrames(2);
-    }
-
-    private static UICheckbox Check(GameObject parent, string name, string functionName, bool startsChecked = false)
-    {
-        UICheckbox box = Child(parent, name).AddComponent<UICheckbox>();
-        box.radioButtonRoot = parent.transform;
-        box.eventReceiver = parent;
-        box.functionName = functionName;
-        box.startsChecked = startsChecked;
-        return box;
     }
 
     protected GameObject Find(string path)
     {
-        return mShop.transform.Find(path).gameObject;
+        return Host.Find("ChopShop/" + path);
     }
 }

@@ -9,8 +9,6 @@ public class ChopShopTests : ChopShopTest
     public void ABotChangedInTheChopShopIsSavedOnLeavingAndShownOnTheNextVisit()
     {
         SignIn();
-        Spawn<BotSkinManager>("BotSkinManager");
-        Spawn<HelpManager>("HelpManager");
         EnterChopShop();
 
         Tap("RigSelection/Medium");
@@ -39,6 +37,7 @@ public class ChopShopTests : ChopShopTest
         Assert.Equal("LASER_STANDARD", saved.WeaponAttached.PurchaseId);
         Assert.Equal(name, saved.Name.ToUpper());
 
+        RunUntil(() => Application.loadedLevelName == "MainMenu");
         EnterChopShop();
         Assert.True(Find("RigSelection/Medium").GetComponent<UICheckbox>().isChecked);
         Assert.Contains(Find("Scene3D").GetComponentsInChildren<BotVisualsConfig>(), b => b.name.StartsWith("Medium"));
@@ -48,7 +47,7 @@ public class ChopShopTests : ChopShopTest
     // A tap; a lift that rises sends its animation's end event.
     private void Tap(string path)
     {
-        Find(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap("ChopShop/" + path);
         EngineLoop.RunFrames(2);
         if (!Find("BackButton").GetComponent<BoxCollider>().enabled)
         {

@@ -5,13 +5,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The market place scene over a signed-in player: the screens and tabs MarketMenuManager finds by
-// name, the weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
+// The market place as a signed-in player enters it, from the main menu's button.
 public class MarketPlaceTests : GameTest
 {
-    private GameObject mMarket;
-    private GameObject mBox;
-
     public MarketPlaceTests()
     {
         AppStore.TestReset();
@@ -46,9 +42,6 @@ public class MarketPlaceTests : GameTest
         PlayerManager.Get.CurrentPurchases.Items.RemoveAll(i => i.KPurchaseId == "BUNDLE_MEDIUM_RIG");
         Tap("WeaponryTabSpriteContainer");
         Assert.Equal(6, Rows().Count);
-
-        Spawn<ButtonMenu>("MarketPlaceButton", b => b.menuTo = Menu.MenuType.MarketPlaceMenu).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-        Assert.Equal("MarketPlace", Application.loadedLevelName);
     }
 
     [Fact]
@@ -68,7 +61,7 @@ public class MarketPlaceTests : GameTest
 
         Assert.Equal(250u, PurchaseManager.Get.GetCurrentCodingCredits());
         Assert.Equal(15u, PurchaseManager.Get.GetCurrentBytes());
-        Assert.Equal("You do not have enough coding credits.", Label(mBox, "Label").text);
+        Assert.Equal("You do not have enough coding credits.", Message());
         Purchases saved = SavedPurchases();
         Assert.Equal(250u, saved.CurrentCodingCredits);
         Assert.Equal(15u, saved.CurrentBytes);
@@ -87,7 +80,7 @@ public class MarketPlaceTests : GameTest
 
         Tap("CodeCreditsTabSpriteContainer");
         Tap("InfiltratorButton");
-        Assert.Equal("The store could not be reached. Please try again later.", Label(mBox, "Label").text);
+        Assert.Equal("The store could not be reached. Please try again later.", Message());
 
         AppStore.TestAnswerProductData(new Dictionary<string, string> { { "Infiltrator", "1.99" } });
         Tap("CodeCreditsTabSpriteContainer");
@@ -136,90 +129,8 @@ public class MarketPlaceTests : GameTest
     private void OpenMarket()
     {
         SignIn();
-        Spawn<BotSkinManager>("BotSkinManager");
-        GameObject box = mBox = new GameObject("MessageBox");
-        box.SetActive(false);
-        Child(box, "Label").AddComponent<UILabel>();
-        Child(box, "background");
-        Child(box, "backgroundOK");
-        Child(box, "Sprite (OK)");
-        box.AddComponent<BoxCollider>();
-        box.AddComponent<MessageBox>();
-        box.SetActive(true);
-
-        mMarket = new GameObject("MarketPlace");
-        mMarket.SetActive(false);
-        Child(mMarket, "HomeScreen");
-        GameObject convert = Child(mMarket, "ConvertBytesToCCPopUp");
-        foreach (string name in new[] { "PlusIconButtonBox", "PlusIconButtonSprite", "MinusIconButtonBox", "MinusIconButtonSprite" })
-        {
-            Child(convert, name).AddComponent<UISprite>();
-        }
-        Child(convert, "AmountOfBytesLabel").AddComponent<UILabel>();
-        Child(convert, "AmountOfCCLabel").AddComponent<UILabel>();
-        convert.AddComponent<ConvertBytesToCCManager>();
-        Child(convert, "PlusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
-        Child(convert, "MinusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
-        Child(convert, "ConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
-
-        GameObject view = Child(mMarket, "WeaponItemDescriptionScreen");
-        foreach (string name in new[] { "ItemNameLabel", "ItemCostCreditsLabel", "ItemFunction1Label" })
-        {
-            Child(view, name).AddComponent<UILabel>();
-        }
-        GameObject currency = Child(view, "ItemCostCreditsSprite");
-        currency.AddComponent<UISprite>();
-        currency.AddComponent<PurchaseCurrencyIcon>();
-        GameObject buy = Child(view, "PurchaseButton");
-        buy.AddComponent<UISprite>();
-        buy.AddComponent<BoxCollider>();
-        buy.AddComponent<PurchaseButton>();
-        GameObject panel = Child(view, "WeaponViewPanel");
-        panel.AddComponent<UIDraggablePanel>();
-        Child(panel, "WeaponViewGrid").AddComponent<UIDragPanelContents>();
-        for (int i = 0; i < 3; i++)
-        {
-            Child(view, "DotWeaponryGameObject" + i).AddComponent<UISprite>();
-        }
-        view.AddComponent<MarketItemInfo>();
-        view.AddComponent<MarketPlaceBrowser>();
-        view.AddComponent<ScrollPanelItemViewManager>();
-
-        GameObject bundle = Child(mMarket, "CodeWalkerItemDescriptionScreen");
-        foreach (string name in new[] { "ItemDescriptionCodeWalkerText", "ItemDescriptionSuitText", "ItemDescriptionPaintText", "Item3dView" })
-        {
-            Child(bundle, name);
-        }
-        Child(bundle, "ItemCostCreditsLabel").AddComponent<UILabel>();
-        currency = Child(bundle, "ItemCostCreditsSprite");
-        currency.AddComponent<UISprite>();
-        currency.AddComponent<PurchaseCurrencyIcon>();
-        buy = Child(bundle, "PurchaseButton");
-        buy.AddComponent<UISprite>();
-        buy.AddComponent<BoxCollider>();
-        buy.AddComponent<PurchaseButton>();
-        bundle.AddComponent<MarketItemInfo>();
-        Child(mMarket, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();
-        GameObject walkers = Child(mMarket, "CodewalkersScreen");
-        Child(walkers, "CodeWalkersGrid");
-        walkers.AddComponent<MarketPlaceBrowser>();
-        GameObject bytes = Child(mMarket, "CodeCreditsScreen");
-        GameObject pack = Child(bytes, "InfiltratorButton");
-        Child(pack, "PriceLabel").AddComponent<UILabel>();
-        pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
-        Child(bytes, "RestoreButton").AddComponent<RestorePurchases>();
-        Child(bytes, "OpenConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
-
-        string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };
-        MarketMenuManager.MarketScreenType[] screens = { MarketMenuManager.MarketScreenType.WEAPONRY, MarketMenuManager.MarketScreenType.CODEWALKERS, MarketMenuManager.MarketScreenType.CODECREDITS };
-        for (int i = 0; i < tabs.Length; i++)
-        {
-            GameObject tab = Child(mMarket, tabs[i]);
-            tab.AddComponent<UISlicedSprite>();
-            tab.AddComponent<MarketTabButton>().screenType = screens[i];
-        }
-        mMarket.AddComponent<MarketMenuManager>();
-        mMarket.SetActive(true);
+        Host.Tap("MainMenu/MarketPlaceMenuButton");
+        RunUntil(() => Application.loadedLevelName == "MarketPlace");
         EngineLoop.RunFrame();
     }
 
@@ -244,14 +155,14 @@ public class MarketPlaceTests : GameTest
 
     private void Tap(string name)
     {
-        Screen(name).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        UICamera.Tap(Screen(name));
         EngineLoop.RunFrames(2);
     }
 
     private GameObject Screen(string name)
     {
-        Transform path = mMarket.transform.Find(name);
-        return path != null ? path.gameObject : CalletorBehaviour.FindChild(mMarket, name);
+        Transform path = Scene("MarketPlace").transform.Find(name);
+        return path != null ? path.gameObject : CalletorBehaviour.FindChild(Scene("MarketPlace"), name);
     }
 
     private static UILabel Label(GameObject parent, string name)

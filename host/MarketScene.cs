@@ -1,0 +1,68 @@
+// The market place scene (MarketPlace): the screens and tabs MarketMenuManager finds by name, the
+// weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
+using UnityEngine;
+
+public static partial class Host
+{
+    static void MarketScene()
+    {
+        Activate(Root("BotSkinManager", typeof(BotSkinManager)));
+        GameObject box = Root("MessageBox", typeof(BoxCollider), typeof(MessageBox));
+        Child(box, "Label", typeof(UILabel));
+        Child(box, "background");
+        Child(box, "backgroundOK");
+        Child(box, "Sprite (OK)");
+        Activate(box);
+
+        GameObject market = Root("MarketPlace", typeof(MarketMenuManager));
+        Child(market, "HomeScreen");
+        GameObject convert = Child(market, "ConvertBytesToCCPopUp", typeof(ConvertBytesToCCManager));
+        foreach (string name in new[] { "PlusIconButtonBox", "PlusIconButtonSprite", "MinusIconButtonBox", "MinusIconButtonSprite" })
+        {
+            Child(convert, name).AddComponent<UISprite>();
+        }
+        Child(convert, "AmountOfBytesLabel").AddComponent<UILabel>();
+        Child(convert, "AmountOfCCLabel").AddComponent<UILabel>();
+        Child(convert, "PlusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
+        Child(convert, "MinusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
+        Child(convert, "ConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
+
+        GameObject view = Child(market, "WeaponItemDescriptionScreen", typeof(MarketItemInfo), typeof(MarketPlaceBrowser), typeof(ScrollPanelItemViewManager));
+        foreach (string name in new[] { "ItemNameLabel", "ItemCostCreditsLabel", "ItemFunction1Label" })
+        {
+            Child(view, name).AddComponent<UILabel>();
+        }
+        Child(view, "ItemCostCreditsSprite", typeof(UISprite), typeof(PurchaseCurrencyIcon));
+        Child(view, "PurchaseButton", typeof(UISprite), typeof(BoxCollider), typeof(PurchaseButton));
+        Child(Child(view, "WeaponViewPanel", typeof(UIDraggablePanel)), "WeaponViewGrid", typeof(UIDragPanelContents));
+        for (int i = 0; i < 3; i++)
+        {
+            Child(view, "DotWeaponryGameObject" + i).AddComponent<UISprite>();
+        }
+
+        GameObject bundle = Child(market, "CodeWalkerItemDescriptionScreen", typeof(MarketItemInfo));
+        foreach (string name in new[] { "ItemDescriptionCodeWalkerText", "ItemDescriptionSuitText", "ItemDescriptionPaintText", "Item3dView" })
+        {
+            Child(bundle, name);
+        }
+        Child(bundle, "ItemCostCreditsLabel").AddComponent<UILabel>();
+        Child(bundle, "ItemCostCreditsSprite", typeof(UISprite), typeof(PurchaseCurrencyIcon));
+        Child(bundle, "PurchaseButton", typeof(UISprite), typeof(BoxCollider), typeof(PurchaseButton));
+        Child(market, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();
+        Child(Child(market, "CodewalkersScreen", typeof(MarketPlaceBrowser)), "CodeWalkersGrid");
+        GameObject bytes = Child(market, "CodeCreditsScreen");
+        GameObject pack = Child(bytes, "InfiltratorButton");
+        Child(pack, "PriceLabel").AddComponent<UILabel>();
+        pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
+        Child(bytes, "RestoreButton").AddComponent<RestorePurchases>();
+        Child(bytes, "OpenConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
+
+        string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };
+        MarketMenuManager.MarketScreenType[] screens = { MarketMenuManager.MarketScreenType.WEAPONRY, MarketMenuManager.MarketScreenType.CODEWALKERS, MarketMenuManager.MarketScreenType.CODECREDITS };
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            Child(market, tabs[i], typeof(UISlicedSprite)).AddComponent<MarketTabButton>().screenType = screens[i];
+        }
+        Activate(market);
+    }
+}
