@@ -1,7 +1,7 @@
-// The chop shop scene (ChopShop2), with the inspector values the scene gives: the slot tabs, rig and
-// load-out check boxes tell their handlers, the grid's cells, the buy/equip button, the stats panel,
-// the two lifts, the screenshot camera, the share button and the back button that sends
-// OnBackButtonClicked.
+// The chop shop scene (ChopShop2) with its skin and help managers, and the inspector values the
+// scene gives: the slot tabs, rig and load-out check boxes tell their handlers, the grid's cells,
+// the buy/equip button, the stats panel, the two lifts, the screenshot camera, the share button and
+// the back button that sends OnBackButtonClicked.
 using System.Linq;
 using UnityEngine;
 
@@ -10,6 +10,8 @@ public static partial class Host
     static void ChopShopScene()
     {
         Activate(Root("GUIChopShopEventManager", typeof(GUIChopShopEventManager)));
+        Activate(Root("BotSkinManager", typeof(BotSkinManager)));
+        Activate(Root("HelpManager", typeof(HelpManager)));
         GameObject shop = Root("ChopShop");
 
         GameObject tabs = Child(shop, "SideTabs");
