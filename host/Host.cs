@@ -136,6 +136,7 @@ public static partial class Host
         EngineLoop.LevelBuilders["OBBLoader"] = () => Activate(Root("OBBLoader", typeof(OBBLoader)));
         EngineLoop.LevelBuilders["MainMenu"] = MenuScene;
         EngineLoop.LevelBuilders["SlimLoadingScene"] = () => Activate(Root("LoadLevel", typeof(LoadLevel)));
+        EngineLoop.LevelBuilders["Dojo"] = DojoScene;
         Application.LoadLevel("OBBLoader");
     }
 

@@ -32,33 +32,6 @@ public class HelpPointTests : GameTest
 // (through the loading scene), which comes up with its challenge menus and message box.
 public class ChallengeDojoTests : DojoTest
 {
-    // Through the loading scene into the Dojo, whose briefing and post-challenge menus hold what the
-    // challenge shows; the stand-in has no touch screen, so board taps take the editor's mouse path.
-    private void ComeIntoDojo()
-    {
-        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
-        EnterThroughLoadingScene();
-        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
-        Ui<MeshRenderer>("K_SceneSpecifics/ArenaHolder/ChallengeGoal");
-        ContextMenuManager context = Ui<ContextMenuManager>("ContextMenu");
-        context.MenuPreChallenge = Ui("ContextMenu/PreChallenge");
-        context.LabelChallengeGoal = Ui<UILabel>("ContextMenu/PreChallenge/Goal");
-        context.LabelChallengeTitle = Ui<UILabel>("ContextMenu/PreChallenge/Title");
-        context.SpriteCodeStyle = Ui<UISprite>("ContextMenu/PreChallenge/CodeStyle");
-        ContextButton("ContextMenu/PreChallenge/OK", "ButtonOK");
-        context.MenuPostChallenge = Ui("ContextMenu/PostChallenge");
-        context.LabelChallengeComplete = Ui<UILabel>("ContextMenu/PostChallenge/Complete");
-        context.CodingCreditsEarned = Ui<UILabel>("ContextMenu/PostChallenge/Credits");
-        context.Stars = new[] { Ui<UISprite>("ContextMenu/PostChallenge/Star1"), Ui<UISprite>("ContextMenu/PostChallenge/Star2"), Ui<UISprite>("ContextMenu/PostChallenge/Star3") };
-        ContextButton("ContextMenu/PostChallenge/1-Retry", "ButtonRetry");
-        Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
-        Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext");
-        ContextButton("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
-        context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
-        ContextButton("ContextMenu/PausedChallenge/Help", "HelpButton");
-        ContextButton("ContextMenu/PausedChallenge/Menu", "ButtonMenu");
-    }
-
     private void Press(string path)
     {
         Ui(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -72,7 +45,7 @@ public class ChallengeDojoTests : DojoTest
         StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
         LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
         Boot();
-        ComeIntoDojo();
+        EnterThroughLoadingScene();
         StartChallenge("bootcamp", 0);
         PlayRound(0, "Move 3 5");
         PlayRound(1, "Turn 4 8", "Move 5 8");
@@ -101,7 +74,7 @@ public class ChallengeDojoTests : DojoTest
         uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
 
         Tap(combat + "Challenge1");
-        ComeIntoDojo();
+        EnterThroughLoadingScene();
         StartChallenge("combat", 0);
         Order("Move", 3, 6);
         Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
@@ -149,7 +122,7 @@ public class ChallengeDojoTests : DojoTest
         Assert.False(GameTest.Scene("DifficultyMenu/AutoComplete").collider.enabled);
         Tap("DifficultyMenu/AutoCompleteBoost");
         Tap("ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/bootcamp/Challenge1");
-        ComeIntoDojo();
+        EnterThroughLoadingScene();
         StartChallenge("bootcamp", 0);
         TypeRound(0, "Move(\"forward\",3);");
         TypeRound(1, "Turn(\"left\",1);", "Move(\"forward\",2);");

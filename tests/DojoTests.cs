@@ -35,14 +35,12 @@ public class DojoTests : DojoTest
     }
 
     // Job 20: CodeFinger. With Move picked, a tap two tiles ahead adds a step forward; with Turn,
-    // a tap beside the bot adds a turn; undo takes the last off and reset clears the code. In the
-    // editor, where an order ends without waiting for the touch to lift (the stand-in has none).
+    // a tap beside the bot adds a turn; undo takes the last off and reset clears the code.
     [Fact]
     public void TileTapsAddMovesUndoRemovesAndResetClears()
     {
         SignIn();
         PlayInDojo(NewMatch(CodingStyle.CodeFinger));
-        Environment.SetEnvironmentVariable("GAME_EDITOR", "1");
         Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
         BotState bot = DojoManager.Get.SelectedBotState;
         Vector2 start = bot.GridPosition.ToUnityVector2();
@@ -133,8 +131,6 @@ public class DojoTests : DojoTest
         Assert.Single(saved.MatchState.CurrentBots[0].GetBotMoves());
 
         LeaveForTheMenu(Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton"));
-        Spawn<NewGameMenu>("NewGameMenu");
-        Spawn<MenuManager>("MenuManager");
         Spawn<LoadMatchOnClick>("MatchItem").SendMessage("OnClick");
         EnterThroughLoadingScene();
         RunUntil(TurnStage.CodeCustomisation);

@@ -187,15 +187,10 @@ public class MatchTests : GameTest
         SignIn("Ada");
         string ada = AuthenticationManager.Get.PlayerId;
         Lobby();
-        EngineLoop.LevelNames.AddRange(new[] { "MainMenu", "SlimLoadingScene", "Dojo" });
         Tap("LobbyMenu/EntriesScrollPanel/DragPanel/Container/Entry 0 Container");
-        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
-        new GameObject("LoadLevel").AddComponent<LoadLevel>();
-        EngineLoop.RunFrame();
-        Assert.Equal("Dojo", Application.loadedLevelName);
+        RunUntil(() => Application.loadedLevelName == "Dojo");
         Assert.Equal(mServer.Matches[0].MatchId, HakitsuManager.Get.CurrentMatchData.MatchId);
 
-        Dojo();
         MatchManager.Get.SendTurn(HakitsuManager.Get.CurrentMatchData);
         RunUntil(() => mServer.Matches[0].CurrentParticipant != ada);
         SignIn("Bob");

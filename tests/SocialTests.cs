@@ -271,12 +271,6 @@ public class ReviewTests : DojoTest
         MatchData match = NewMatch(CodingStyle.FreeCoding);
         match.Turn = 2;
         PlayInDojo(match);
-        foreach (string popup in new[] { "ReviewPopup", "PositiveReview", "NegativeReview" })
-        {
-            Ui("Review/" + popup);
-        }
-        GameObject review = Ui<ReviewManager>("Review").gameObject;
-        EngineLoop.RunFrame();
         Assert.False(Ui("Review/ReviewPopup").activeSelf);
 
         PlayOneStep();
@@ -284,10 +278,8 @@ public class ReviewTests : DojoTest
         Assert.True(PlayerManager.Get.CurrentSaveData.FirstAskForReview);
 
         EtceteraAndroid.Mail = null;
-        foreach (string answer in new[] { "OnProblem", "OnEmail" })
-        {
-            Spawn<SendMessageOnClick>(answer, b => b.Message = new Message { MethodName = answer, MessageRecipient = review }).OnClick();
-        }
+        Tap(Ui<SendMessageOnClick>("Review/ReviewPopup/ProblemButton"));
+        Tap(Ui<SendMessageOnClick>("Review/NegativeReview/EmailButton"));
         Assert.True(Ui("Review/NegativeReview").activeSelf);
         Assert.Equal("support@gamestudio.example", EtceteraAndroid.Mail[0]);
         Assert.Contains("Version: " + HakitsuManager.VersionNumber, EtceteraAndroid.Mail[2]);
