@@ -56,7 +56,8 @@ public static partial class Host
                 shown = Print("showing", string.Join(", ", Objects.Values.Where(o => o != null && o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name)), shown);
             }
             level = Print("level", Application.loadedLevelName, level);
-            message = Print("message", Objects.ContainsKey("MessageBox") && Objects["MessageBox"] != null && Objects["MessageBox"].activeSelf ? Find("MessageBox/Label").GetComponent<UILabel>().text : null, message);
+            GameObject box = GameObject.Find("MessageBox");
+            message = Print("message", box != null ? box.transform.Find("Label").GetComponent<UILabel>().text : null, message);
             screen = Print("screen", string.Join(" | ", GUI.Shown), screen);
             Thread.Sleep(16);
         }

@@ -37,14 +37,24 @@ public class ChallengeDojoTests : DojoTest
         Ui(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
     }
 
-    // Job 28: a new player's first sign-in on a device goes into bootcamp round 1; each round's
-    // steps show in turn and guide the orders, and a round played moves on to the next.
+    // The game as one run from the start, as a new player on a device: the start screen, an account
+    // made and signed in, which goes into bootcamp round 1 (job 28); each round's steps show in turn
+    // and guide the orders (tiles tapped as touches), Execute plays it and moves on to the next
+    // round, the last gives the bootcamp's star; Next leaves for the challenges menu, whose back
+    // button leads to the main menu, whose button opens the lobby.
     [Fact]
-    public void NewPlayersFirstSignInOnADevicePlaysTheThreeBootcampRoundsWithTheirSteps()
+    public void NewPlayerMakesAnAccountPlaysTheBootcampRoundsAndReachesTheLobby()
     {
-        StartServer().CreateAccount("ada@mail.test", Utils.Encrypt("pw"), "Ada");
-        LoginToken.Create("ada@mail.test", Utils.Encrypt("pw"));
+        StartServer();
         Boot();
+        Tap("LoginMenu/Login/CreateAccountButton");
+        Type("LoginMenu/CreateAccount/CreateEmail", "ada@mail.test");
+        Type("LoginMenu/CreateAccount/Nick", "Ada");
+        Type("LoginMenu/CreateAccount/CreatePassword", "password1");
+        Tap("LoginMenu/CreateAccount/CreateUserButton");
+        RunUntil(() => Scene("LoginMenu/SelectAvatar").activeSelf);
+        Tap("LoginMenu/SelectAvatar/ContinueButton");
+        RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
         EnterThroughLoadingScene();
         StartChallenge("bootcamp", 0);
         PlayRound(0, "Move 3 5");
@@ -54,6 +64,12 @@ public class ChallengeDojoTests : DojoTest
         Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
         Assert.Equal(Text("CHALLENGE_COMPLETE"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
         Assert.Equal(3, HakitsuManager.Get.GetStarRating("bootcamp", 0, CodingStyle.CodeFinger));
+        Tap(Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext"));
+        RunUntil(() => Application.loadedLevelName == "MainMenu" && Showing("ChallengesMenu"));
+        Tap("TopBar/LeftButton");
+        RunUntil(() => Showing("MainMenu"));
+        Tap("MainMenu/LobbyMenuButton");
+        Assert.True(Showing("LobbyMenu"));
     }
 
     // Job 27: with a coding style picked and an open challenge picked, the challenge is won with the
@@ -107,8 +123,8 @@ public class ChallengeDojoTests : DojoTest
         Assert.True(Ui("HelpPoints/HP_DOJO_01/Icon").activeSelf && Ui("HelpPoints/HP_DOJO_15/Icon").activeSelf);
         Press("ContextMenu/Pause");
         LeaveForTheMenu(Ui<SendMessageOnClick>("ContextMenu/PausedChallenge/Menu"));
-        // The menu scene's objects come up on the menu HakitsuManager kept.
-        Boot();
+        // The menu scene comes up on the menu HakitsuManager kept.
+        EngineLoop.RunFrame();
         Assert.True(Showing("ChallengesMenu"));
     }
 
