@@ -217,7 +217,7 @@ public class AccountMenuTests : GameTest
         mAda = Ada();
         Boot();
         RunUntil(() => Showing("MainMenu"));
-        MenuManager.Get.ChangeMenuTo(Menu.MenuType.AccountMenu);
+        Open(Menu.MenuType.AccountMenu);
     }
 
     // Job 7, and an old password that does not match.

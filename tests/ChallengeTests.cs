@@ -81,7 +81,7 @@ public class ChallengeDojoTests : DojoTest
     public void ChallengeWonWithStarsUnlocksTheNextWhichIsLostRetriedOverspentAndLeft()
     {
         SignIn();
-        MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
+        Open(Menu.MenuType.DifficultyMenu);
         Tap("DifficultyMenu/CodeFinger");
         string combat = "ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/combat/";
         Assert.True(Showing("ChallengesMenu"));
@@ -134,7 +134,7 @@ public class ChallengeDojoTests : DojoTest
     public void BootcampPlayedInATypedStyleRaisesTheCodingRank()
     {
         SignIn();
-        MenuManager.Get.ChangeMenuTo(Menu.MenuType.DifficultyMenu);
+        Open(Menu.MenuType.DifficultyMenu);
         Assert.False(GameTest.Scene("DifficultyMenu/AutoComplete").collider.enabled);
         Tap("DifficultyMenu/AutoCompleteBoost");
         Tap("ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/bootcamp/Challenge1");

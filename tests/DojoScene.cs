@@ -87,7 +87,7 @@ public abstract class DojoTest : GameTest
     // The signed-in player's match, listed in the lobby and opened from its row, into the Dojo.
     protected void OpenNetworkMatch()
     {
-        MenuManager.Get.ChangeMenuTo(Menu.MenuType.LobbyMenu);
+        Open(Menu.MenuType.LobbyMenu);
         RunUntil(() => GameObject.Find("Container/Entry 0 Container") != null);
         Tap("LobbyMenu/EntriesScrollPanel/DragPanel/Container/Entry 0 Container");
         EnterThroughLoadingScene();

@@ -210,13 +210,30 @@ public abstract class GameTest : IDisposable
         EngineLoop.RunFrame();
     }
 
+    // A menu opened with the main menu's button, back there first.
+    protected static void Open(Menu.MenuType menu)
+    {
+        BackToTheMainMenu();
+        Tap("MainMenu/" + menu + "Button");
+    }
+
+    // The top bar's back button, while another menu shows.
+    protected static void BackToTheMainMenu()
+    {
+        if (!Showing("MainMenu"))
+        {
+            Tap("TopBar/LeftButton");
+        }
+        Assert.True(Showing("MainMenu"));
+    }
+
     // The debug settings page under OptionsMenu, from the main menu's button: a row for every
     // public static method of Cheats; tapping a row selects it and the cheat button runs it.
     protected static void RunCheat(string cheat)
     {
         if (!Showing("OptionsMenu"))
         {
-            MenuManager.Get.ChangeMenuTo(Menu.MenuType.MainMenu);
+            BackToTheMainMenu();
             Tap("MainMenu/OptionsMenuButton");
         }
         CheatListViewItem[] rows = Scene("OptionsMenu/SettingPage/CheatGrid").GetComponentsInChildren<CheatListViewItem>();

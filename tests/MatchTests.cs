@@ -319,7 +319,7 @@ public class MatchTests : GameTest
     // The lobby, once both lists have come back.
     private void Lobby()
     {
-        MenuManager.Get.ChangeMenuTo(Menu.MenuType.LobbyMenu);
+        Open(Menu.MenuType.LobbyMenu);
         RunUntil(() => Ready("mListMatchesReady") && Ready("mListRequestsReady"));
     }
 

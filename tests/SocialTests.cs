@@ -24,12 +24,6 @@ public abstract class SocialTest : GameTest
         return accounts;
     }
 
-    // A menu button as the scene holds them.
-    protected static void Open(Menu.MenuType menu)
-    {
-        Spawn<ButtonMenu>(menu + "Button", b => b.menuTo = menu).SendMessage("OnClick");
-    }
-
     protected static string[] Rows(string table)
     {
         return Scene(table).GetComponentsInChildren<Transform>().Where(t => t.parent == Scene(table).transform).Select(t => t.name).ToArray();
@@ -108,7 +102,7 @@ public class FriendsTests : SocialTest
         {
             Tap(Select + "/" + row);
             Assert.True(Showing("RetryCancelPopUp"));
-            Spawn<SendFailedButton>("RetryButton", b => b.sendFailedType = SendFailedButton.SendFailedType.retry).SendMessage("OnClick");
+            Tap("RetryCancelPopUp/RetryButton");
         }
         RunUntil(() => Rows(Select).SequenceEqual(new[] { "FriendBob" }));
         Assert.Empty(others[1].Asked.Concat(others[2].Asked).Concat(Player.Friends.Where(f => f != others[0].CalletorId)));
