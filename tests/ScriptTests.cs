@@ -2,36 +2,24 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class ScriptTests : GameTest
+public class ScriptTests : DojoTest
 {
-    // HakitzuJSController.Run runs a bot script in the interpreter; its error is shown in the
-    // output panel and its line is marked in the editor (script line + EditableLineStart - 1).
+    // HakitzuJSController.Run runs a bot script in the interpreter, in the Dojo; its error is shown
+    // in the output panel and its line is marked in the player's editor (script line +
+    // EditableLineStart - 1).
     [Theory]
     [InlineData("Move(\"forward\", 2);\nTurn(\"left\", 1);\nMove(\"forward\", 30);", 3, "Line 2: value 0 of Move is too large.")]
     [InlineData("Hack();\nJump();", 2, "Line 1: there is a problem with Jump.")]
     public void ScriptErrorIsShownOnItsEditorLine(string script, int scriptLine, string message)
     {
-        Spawn<TextManager>("TextManager");
-        GameObject output = new GameObject("OutputCodeEditor");
-        output.SetActive(false);
-        Child(output, "Background").AddComponent<UISlicedSprite>();
-        GameObject errorPanel = Child(output, "ErrorPanel");
-        errorPanel.AddComponent<AudioSource>();
-        Child(errorPanel, "ErrorLabel").AddComponent<UILabel>();
-        Child(output, "DebugPanel");
-        Child(output, "CoreInfoPanel");
-        Child(Child(output, "RespawnWarning"), "Label").AddComponent<UILabel>();
-        output.AddComponent<OutputCodeEditor>();
-        output.SetActive(true);
-        Child(new GameObject("CodeEditorContainer"), "CodeEditor").AddComponent<CodeEditor>();
-        DojoCodeEditor editor = new DojoCodeEditor();
-        editor.CodeEditorSetting = new CodeEditorSettings { EditableLineStart = 4 };
-        CodeEditor.MainCodeEditor.CodeEditorInterface = editor;
+        SignIn();
+        PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        CodeEditorSettings settings = CodeEditor.MainCodeEditor.CodeEditorInterface.GetEditorSettings();
 
         new GameObject("Script").AddComponent<HakitzuJSController>().Run(script);
 
-        Assert.Equal(message, output.transform.Find("ErrorPanel/ErrorLabel").GetComponent<UILabel>().text);
-        Assert.Equal(new List<int> { scriptLine + 3 }, editor.CodeEditorSetting.CurrentErrorList);
+        Assert.Equal(message, Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel").text);
+        Assert.Equal(new List<int> { scriptLine + settings.EditableLineStart - 1 }, settings.CurrentErrorList);
     }
 
     // The interpreter's own errors, raised as the bot natives are registered in the game.
