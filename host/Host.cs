@@ -108,10 +108,16 @@ public static partial class Host
         return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
     }
 
-    // A tap on the object, taken by the UI kit.
     public static void Tap(string path)
     {
-        UICamera.Tap(Find(path));
+        Tap(Find(path));
+    }
+
+    // A tap on the object: a touch on the screen, taken by the UI kit.
+    public static void Tap(GameObject go)
+    {
+        Input.Tap(Vector2.zero);
+        UICamera.Tap(go);
     }
 
     // Types into the text field's input and presses Enter, which hands the text to the scene's receiver.

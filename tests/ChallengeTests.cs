@@ -34,7 +34,7 @@ public class ChallengeDojoTests : DojoTest
 {
     private void Press(string path)
     {
-        Ui(path).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(Ui(path));
     }
 
     // The game as one run from the start, as a new player on a device: the start screen, an account

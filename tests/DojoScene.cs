@@ -35,7 +35,7 @@ public abstract class DojoTest : GameTest
     // The button, then the loading scene's LoadLevel, to the menu scene.
     protected static void LeaveForTheMenu(Component button)
     {
-        button.SendMessage("OnClick");
+        Tap(button);
         Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
         EngineLoop.RunFrame();
         Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -51,12 +51,12 @@ public abstract class DojoTest : GameTest
     // The first bot's line: coded, executed and sent.
     protected void PlayOneStep(string line = "Move(\"forward\",1);")
     {
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
         TypeLine(4, line);
         EngineLoop.RunFrame();
         Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
         RunUntil(TurnStage.ConfirmMoves);
-        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+        Tap(Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton"));
     }
 
     // A match of the signed-in player against the opponent (C2 by default) on the town arena, both
@@ -97,7 +97,7 @@ public abstract class DojoTest : GameTest
     // key when the key is on the other layout) and presses Enter.
     protected void TypeLine(int lineNumber, string text)
     {
-        CodeEditor.MainCodeEditor.CodeLineList[lineNumber - 1].SendMessage("OnClick");
+        Tap(CodeEditor.MainCodeEditor.CodeLineList[lineNumber - 1]);
         foreach (char c in text)
         {
             KeyboardKey key = Ui<KeyboardKey>("Keyboard/Key" + (int)char.ToLower(c));
@@ -124,7 +124,7 @@ public abstract class DojoTest : GameTest
     // A tap on a button, taken by the UI kit.
     protected static void Tap(Component button)
     {
-        UICamera.Tap(button.gameObject);
+        Host.Tap(button.gameObject);
     }
 
     private static void Press(KeyboardKey key)

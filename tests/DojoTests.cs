@@ -12,7 +12,7 @@ public class DojoTests : DojoTest
     {
         SignIn();
         PlayInDojo(NewMatch(CodingStyle.FreeCoding));
-        Ui<SelectBot>("BotButtons/Bot1").SendMessage("OnClick");
+        Tap(Ui<SelectBot>("BotButtons/Bot1"));
         BotState bot = DojoManager.Get.SelectedBotState;
         Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
 
@@ -41,13 +41,13 @@ public class DojoTests : DojoTest
     {
         SignIn();
         PlayInDojo(NewMatch(CodingStyle.CodeFinger));
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
         BotState bot = DojoManager.Get.SelectedBotState;
         Vector2 start = bot.GridPosition.ToUnityVector2();
 
-        Ui<InfoPanelButton>("LeftPanel/Functions/Move").SendMessage("OnClick");
+        Tap(Ui<InfoPanelButton>("LeftPanel/Functions/Move"));
         TapTile(start + new Vector2(0, -2));
-        Ui<InfoPanelButton>("LeftPanel/Functions/Turn").SendMessage("OnClick");
+        Tap(Ui<InfoPanelButton>("LeftPanel/Functions/Turn"));
         TapTile(start + new Vector2(-1, -2));
         Assert.Equal(new[] { typeof(MoveCode), typeof(TurnCode) }, bot.GetBotMoves().Select(m => m.GetType()));
         Assert.Equal(start + new Vector2(0, -2), bot.FinalPosition);
@@ -55,7 +55,7 @@ public class DojoTests : DojoTest
 
         Tap(Ui<DojoUndoButton>("RightPanel/Content/Undo"));
         Assert.IsType<MoveCode>(Assert.Single(bot.GetBotMoves()));
-        Ui<ResetCodeEditor>("CodeEditorContainer/Reset").SendMessage("OnClick");
+        Tap(Ui<ResetCodeEditor>("CodeEditorContainer/Reset"));
         Assert.Empty(bot.GetBotMoves());
         Assert.Equal(string.Empty, CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text);
     }
@@ -79,7 +79,7 @@ public class DojoTests : DojoTest
         Assert.True(dead.Alive);
         Assert.Equal(dead.MaxHealth, dead.CurrentHealth);
 
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
         TypeLine(4, hacker.RightHandWeapon.WeaponFunctions[0].FunctionName + "();");
         TypeLine(5, "Move(\"forward\",1);");
         TypeLine(6, "Hack();");
@@ -92,7 +92,7 @@ public class DojoTests : DojoTest
         Assert.Equal(new Vector2(4, 1), hacker.GridPosition.ToUnityVector2());
         Assert.Equal(0, match.MatchState.CurrentCores[1].CurrentHealth);
         Assert.True(DojoManager.Get.Won);
-        Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton").SendMessage("OnClick");
+        Tap(Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton"));
         RunUntil(TurnStage.GameOver);
         Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
     }
@@ -140,7 +140,7 @@ public class DojoTests : DojoTest
 
         PlayOneStep();
         RunUntil(TurnStage.Review);
-        Ui<ReviewMatchButton>("TopBar/Right").SendMessage("OnClick");
+        Tap(Ui<ReviewMatchButton>("TopBar/Right"));
         Assert.Equal(start, DojoManager.Get.GetCurrentBots()[0].GridPosition.ToUnityVector2());
         RunUntil(TurnStage.OpponentMoves);
         RunUntil(TurnStage.Review);
@@ -191,9 +191,9 @@ public class DojoTests : DojoTest
     public void ResignFromTheContextMenuIsSent()
     {
         GameServer.Account bob = PlayAgainstBob(match => { });
-        Ui<SendMessageOnClick>("ContextMenu/Pause").SendMessage("OnClick");
-        Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resign").SendMessage("OnClick");
-        Ui<SendMessageOnClick>("ContextMenu/ConfirmResign/Confirm").SendMessage("OnClick");
+        Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
+        Tap(Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resign"));
+        Tap(Ui<SendMessageOnClick>("ContextMenu/ConfirmResign/Confirm"));
         RunUntil(TurnStage.GameOver);
 
         GameServer.GameMatch stored = Server.Matches.Single();

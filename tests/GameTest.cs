@@ -238,7 +238,7 @@ public abstract class GameTest : IDisposable
         }
         CheatListViewItem[] rows = Scene("OptionsMenu/SettingPage/CheatGrid").GetComponentsInChildren<CheatListViewItem>();
         Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
-        UICamera.Tap(rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).gameObject);
+        Host.Tap(rows.Single(r => r.GetComponentInChildren<UILabel>().text == cheat).gameObject);
         Tap("OptionsMenu/SettingPage/CheatButton");
     }
 }

@@ -74,7 +74,7 @@ public class MarketPlaceTests : GameTest
     {
         // The code walkers tab's paint bundle is sold through the store only.
         Tap("CodewalkersTabSpriteContainer");
-        Screen("CodeWalkersGrid").transform.Cast<Transform>().Single(w => Label(w.gameObject, "ItemNameLabel").text == "Extra paints").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(Screen("CodeWalkersGrid").transform.Cast<Transform>().Single(w => Label(w.gameObject, "ItemNameLabel").text == "Extra paints").gameObject);
         Tap("CodeWalkerItemDescriptionScreen/PurchaseButton");
         Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_PAINT_ENHANCED").IsPurchased());
 
@@ -143,7 +143,7 @@ public class MarketPlaceTests : GameTest
 
     private void OpenWeaponClass(string weaponGroup)
     {
-        Rows().Single(r => r.Weapon.WeaponGroup == weaponGroup).gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(Rows().Single(r => r.Weapon.WeaponGroup == weaponGroup).gameObject);
         EngineLoop.RunFrames(2);
     }
 
@@ -155,7 +155,7 @@ public class MarketPlaceTests : GameTest
 
     private void Tap(string name)
     {
-        UICamera.Tap(Screen(name));
+        Host.Tap(Screen(name));
         EngineLoop.RunFrames(2);
     }
 

@@ -111,7 +111,7 @@ public class MatchTests : GameTest
         GameObject row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("FriendsMenu/Friend"));
         row.GetComponent<FriendRequestedUI>().Initialise(new User(bob, "Bob", null, LoginType.Calletor));
 
-        row.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(row);
         Tap("NewGameMenu/StartButton");
         RunUntil(() => mServer.Matches.Count == 1);
 

@@ -132,7 +132,7 @@ public class FacebookImportTests : SocialTest
 
         Open(Menu.MenuType.FriendsMenu);
         Assert.True(CalletorBehaviour.FindChild(Scene("FriendsMenu"), "AddFriends (FB/GC)").activeSelf);
-        CalletorBehaviour.FindChild(Scene("FriendsMenu"), "FacebookButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(CalletorBehaviour.FindChild(Scene("FriendsMenu"), "FacebookButton"));
         RunUntil(() => Rows(FriendsTests.Select).Length == 2);
 
         Environment.SetEnvironmentVariable("FACEBOOK_FRIEND_IDS", null);
@@ -242,7 +242,7 @@ public class DojoAchievementTests : DojoTest
         match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
         PlayInDojo(match);
 
-        Ui<SelectBot>("BotButtons/Bot0").SendMessage("OnClick");
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
         TypeLine(4, "Hack();");
         EngineLoop.RunFrame();
         Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
@@ -291,7 +291,7 @@ public class ShareTests : ChopShopTest
         EnterChopShop();
         Prime31.FacebookCombo.ShareDialog = null;
 
-        Find("ShareButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+        Host.Tap(Find("ShareButton"));
 
         string file = Path.Combine(Application.persistentDataPath, "fb.png");
         Texture2D photo = new Texture2D();
