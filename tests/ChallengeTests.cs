@@ -66,6 +66,7 @@ public class ChallengeDojoTests : DojoTest
         Assert.Equal(3, HakitsuManager.Get.GetStarRating("bootcamp", 0, CodingStyle.CodeFinger));
         Tap(Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext"));
         RunUntil(() => Application.loadedLevelName == "MainMenu" && Showing("ChallengesMenu"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(AuthListener)));
         Tap("TopBar/LeftButton");
         RunUntil(() => Showing("MainMenu"));
         Tap("MainMenu/LobbyMenuButton");
