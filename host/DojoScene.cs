@@ -88,12 +88,7 @@ public static partial class Host
         Ui("OutputCodeEditor/CoreInfoPanel");
         Ui<UILabel>("OutputCodeEditor/RespawnWarning/Label");
         output.AddComponent<OutputCodeEditor>();
-        Ui<UILabel>("MessageBox/Label").transform.localScale = new Vector3(24f, 24f, 1f);
-        Ui<BoxCollider>("MessageBox");
-        Ui("MessageBox/background");
-        Ui("MessageBox/backgroundOK");
-        Ui("MessageBox/Sprite (OK)");
-        Ui<MessageBox>("MessageBox");
+        MessageBoxOn(Ui("MessageBox"));
         Ui<CodeExecutionPanel>("CodeExecutionPanel").Panel = Ui("CodeExecutionPanel/Panel");
         Ui<CodeExecutionPanel>("CodeExecutionPanel").MyCodeEditor = BuildCodeEditor("CodeExecutionPanel/Panel/CodeEditor", CodeEditor.InterfaceType.CodeExecution);
         Ui<CodeExecutionPanel>("CodeExecutionPanel").CemCamParent = Ui("CodeExecutionPanel/CemCamParent");

@@ -49,8 +49,8 @@ public static partial class Host
             }
             EngineLoop.RunFrame();
             // There is no screen: the level, the menu on show, the message box and the start
-            // screen's texts are printed when they change.
-            // A level that has just loaded shows its menus until MenuManager's first frame.
+            // screen's texts are printed when they change; a level that has just loaded shows its
+            // menus until MenuManager's first frame.
             if (Application.loadedLevelName == level)
             {
                 shown = Print("showing", string.Join(", ", Objects.Values.Where(o => o != null && o.activeSelf && o.GetComponent<Menu>() != null).Select(o => o.name)), shown);
@@ -123,9 +123,7 @@ public static partial class Host
     // Types into the text field's input and presses Enter, which hands the text to the scene's receiver.
     public static void Type(string field, string text)
     {
-        GameObject go = Find(field);
-        GameObject input = go.GetComponent<UIInput>() != null ? go : go.transform.Find("Input").gameObject;
-        input.SendMessage("OnInput", text + "\n", SendMessageOptions.RequireReceiver);
+        Find(field + "/Input").SendMessage("OnInput", text + "\n", SendMessageOptions.RequireReceiver);
     }
 
     // A tap on a board tile: a touch, and the arena's tile event, as its raycast would raise it.
@@ -199,12 +197,7 @@ public static partial class Host
         bar.rightButton = Child(topBar, "RightButton");
         bar.rightSprite = Child(topBar, "RightSprite");
         Activate(topBar);
-        GameObject messageBox = Root("MessageBox", typeof(BoxCollider), typeof(MessageBox));
-        Child(messageBox, "Label", typeof(UILabel)).transform.localScale = new Vector3(24f, 24f, 1f);
-        Child(messageBox, "background");
-        Child(messageBox, "backgroundOK");
-        Child(messageBox, "Sprite (OK)");
-        Activate(messageBox);
+        Activate(MessageBoxOn(Root("MessageBox")));
         foreach (string name in new[] { "LoadingPopUp", "SendFailedPopUp", "RetryCancelPopUp" })
         {
             GameObject popUp = Root(name);
@@ -307,6 +300,18 @@ public static partial class Host
         AccountMenu();
         LobbyMenu();
         ChallengeMenus();
+    }
+
+    // The message box of a scene, on that object: its label, backgrounds and OK sprite.
+    static GameObject MessageBoxOn(GameObject box)
+    {
+        box.AddComponent<BoxCollider>();
+        Child(box, "Label", typeof(UILabel)).transform.localScale = new Vector3(24f, 24f, 1f);
+        Child(box, "background");
+        Child(box, "backgroundOK");
+        Child(box, "Sprite (OK)");
+        box.AddComponent<MessageBox>();
+        return box;
     }
 
     // OptionsMenu holds the debug settings page: the game mode and region lists its Awake finds, the

@@ -7,12 +7,7 @@ public static partial class Host
     static void MarketScene()
     {
         Activate(Root("BotSkinManager", typeof(BotSkinManager)));
-        GameObject box = Root("MessageBox", typeof(BoxCollider), typeof(MessageBox));
-        Child(box, "Label", typeof(UILabel));
-        Child(box, "background");
-        Child(box, "backgroundOK");
-        Child(box, "Sprite (OK)");
-        Activate(box);
+        Activate(MessageBoxOn(Root("MessageBox")));
 
         GameObject market = Root("MarketPlace", typeof(MarketMenuManager));
         Child(market, "HomeScreen");

@@ -44,7 +44,7 @@ public abstract class DojoTest : GameTest
     // Pass-and-play picked in the debug settings page, from the main menu's options button.
     protected static void PassAndPlay()
     {
-        Tap("MainMenu/OptionsMenuButton");
+        Open(Menu.MenuType.OptionsMenu);
         Scene("OptionsMenu/SettingPage/DojoSpecific/GameMode/Popup List").GetComponent<UIPopupList>().selection = HakitsuManager.GameMode.PassAndPlay.ToString();
     }
 

@@ -233,8 +233,7 @@ public abstract class GameTest : IDisposable
     {
         if (!Showing("OptionsMenu"))
         {
-            BackToTheMainMenu();
-            Tap("MainMenu/OptionsMenuButton");
+            Open(Menu.MenuType.OptionsMenu);
         }
         CheatListViewItem[] rows = Scene("OptionsMenu/SettingPage/CheatGrid").GetComponentsInChildren<CheatListViewItem>();
         Assert.Equal(typeof(Cheats).GetMethods(BindingFlags.Public | BindingFlags.Static).Length, rows.Length);
