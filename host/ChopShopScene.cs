@@ -34,8 +34,8 @@ public static partial class Host
         GUIChopShopBotNameSelect nameSelect = names.AddComponent<GUIChopShopBotNameSelect>();
         nameSelect.LblFirstName = Child(names, "First").AddComponent<UILabel>();
         nameSelect.LblSurname = Child(names, "Last").AddComponent<UILabel>();
-        nameSelect.BtnRight = Child(names, "Right").AddComponent<UIButton>();
-        nameSelect.BtnLeft = Child(names, "Left").AddComponent<UIButton>();
+        nameSelect.BtnRight = Child(names, "Right", typeof(BoxCollider)).AddComponent<UIButton>();
+        nameSelect.BtnLeft = Child(names, "Left", typeof(BoxCollider)).AddComponent<UIButton>();
 
         GameObject handler = Child(shop, "SlotHandler");
         GameObject back = Child(shop, "BackButton");
@@ -46,7 +46,7 @@ public static partial class Host
         slotHandler.BackButtonCollider = back.AddComponent<BoxCollider>();
         slotHandler.TopBarBackButton = back.AddComponent<UISprite>();
         back.AddComponent<SendMessageOnClick>().Message = new Message { MethodName = "OnBackButtonClicked", MessageRecipient = handler };
-        Child(shop, "ShareButton").AddComponent<TakeScreenShot>();
+        Child(shop, "ShareButton", typeof(BoxCollider)).AddComponent<TakeScreenShot>();
 
         GameObject loadOut = Child(shop, "LoadOut");
         GameObject types = Child(loadOut, "Types");
@@ -61,10 +61,10 @@ public static partial class Host
         GameObject set = Child(grid, "Set0", typeof(LoadOutGridSet));
         for (int i = 0; i < 40; i++)
         {
-            GameObject cell = Child(set, "Cell" + i, typeof(UICheckbox));
+            GameObject cell = Child(set, "Cell" + i, typeof(BoxCollider), typeof(UICheckbox));
             cell.AddComponent<GUILoadOutGridItem>().Icon = Child(cell, "Icon").AddComponent<UISprite>();
         }
-        GameObject buy = Child(loadOut, "BtnBuy", typeof(UIButton));
+        GameObject buy = Child(loadOut, "BtnBuy", typeof(BoxCollider), typeof(UIButton));
         Child(buy, "CreditIcon").AddComponent<UISprite>();
         Child(buy, "LblAmount").AddComponent<UILabel>();
         GameObject stats = Child(loadOut, "Stats");
@@ -115,7 +115,7 @@ public static partial class Host
 
     static UICheckbox Check(GameObject parent, string name, string functionName, bool startsChecked = false)
     {
-        UICheckbox box = Child(parent, name).AddComponent<UICheckbox>();
+        UICheckbox box = Child(parent, name, typeof(BoxCollider)).AddComponent<UICheckbox>();
         box.radioButtonRoot = parent.transform;
         box.eventReceiver = parent;
         box.functionName = functionName;

@@ -27,13 +27,17 @@ public static partial class Host
         Ui<MeshRenderer>("SelectionIcon/Core_Selection_Icon/selection_icon_core");
         TopBar top = Ui<TopBar>("TopBar");
         top.leftButton = Ui("TopBar/Left");
+        Ui<BoxCollider>("TopBar/Left");
         Ui<BackButton>("TopBar/Left").menuTo = Menu.MenuType.PreviousMenu;
         top.leftSprite = Ui("TopBar/LeftSprite");
         top.rightButton = Ui("TopBar/Right");
+        Ui<BoxCollider>("TopBar/Right");
         Ui<ReviewMatchButton>("TopBar/Right");
         top.rightSprite = Ui("TopBar/RightSprite");
         // The help data names no point for the cores: their ids stay empty, as an unset field is.
         Ui<HelpPoint>("HelpPoints/PlayerCore").UniqueId = Ui<HelpPoint>("HelpPoints/OpponentCore").UniqueId = string.Empty;
+        Ui<BoxCollider>("HelpPoints/PlayerCore");
+        Ui<BoxCollider>("HelpPoints/OpponentCore");
         Ui<HelpPoint>("HelpPoints/PlayerCore").ChildObject = Ui("HelpPoints/PlayerCore/Icon");
         Ui<HelpPoint>("HelpPoints/OpponentCore").ChildObject = Ui("HelpPoints/OpponentCore/Icon");
         Ui<DojoHelpPointManager>("DojoHelpPointManager").PlayerCoreHPPoint = Ui<DOJOCoreHelpButton>("HelpPoints/PlayerCore");
@@ -45,7 +49,9 @@ public static partial class Host
         HelpPoint(Ui("HelpPoints"), "HP_DOJO_15", HelpManager.HelpScreens.DojoArena);
         Ui<UIAnchor>("UI Root (2D)/UICamera/Anchor").uiCamera = Ui<Camera>("UI Root (2D)/UICamera");
         Ui<DojoMenuManager>("UI Root (2D)/UICamera/Anchor/Panel/DojoMenuManager");
+        Ui<BoxCollider>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");
         Ui<SendButton>("UI Root (2D)/UICamera/Anchor/Panel/sendButton");
+        Ui<BoxCollider>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton");
         Ui<ReturnToLobbyButton>("UI Root (2D)/UICamera/Anchor/Panel/lobbyButton");
         foreach (string name in new[] { "DojoMenu", "InfoLeftPanel", "retryButton", "replayButton" })
         {
@@ -64,6 +70,7 @@ public static partial class Host
         {
             Ui<UISprite>("LeftPanel/Functions/" + type + "/Icon");
             Ui<UISprite>("LeftPanel/Functions/" + type + "/Highlight");
+            Ui<BoxCollider>("LeftPanel/Functions/" + type);
             Ui<InfoPanelButton>("LeftPanel/Functions/" + type).infoPanelType = type;
         }
         Ui<InfoPanelManager>("InfoPanelManager");
@@ -74,11 +81,13 @@ public static partial class Host
                 Ui<UISprite>("BotButtons/Bot" + i + "/" + part);
             }
             Ui<UILabel>("BotButtons/Bot" + i + "/Label");
+            Ui<BoxCollider>("BotButtons/Bot" + i);
             Ui<SelectBot>("BotButtons/Bot" + i).botIndex = i;
         }
         BuildKeyboard();
         BuildCodeEditor("CodeEditorContainer/CodeEditor", CodeEditor.InterfaceType.DojoCodeEditor);
         Ui<UISprite>("CodeEditorContainer/Reset/Background");
+        Ui<BoxCollider>("CodeEditorContainer/Reset");
         Ui<ResetCodeEditor>("CodeEditorContainer/Reset");
         GameObject output = Ui("OutputCodeEditor");
         Ui<UISlicedSprite>("OutputCodeEditor/Background");
@@ -113,7 +122,6 @@ public static partial class Host
         context.Stars = new[] { Ui<UISprite>("ContextMenu/PostChallenge/Star1"), Ui<UISprite>("ContextMenu/PostChallenge/Star2"), Ui<UISprite>("ContextMenu/PostChallenge/Star3") };
         ContextButton("ContextMenu/PostChallenge/1-Retry", "ButtonRetry");
         Ui<UISprite>("ContextMenu/PostChallenge/2-Next/SpriteRetry");
-        Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext");
         ContextButton("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
         context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
         ContextButton("ContextMenu/PausedChallenge/Help", "HelpButton");
@@ -161,9 +169,10 @@ public static partial class Host
         return t.gameObject;
     }
 
-    // A context menu button: a tap sends the method to the menu.
+    // A context menu button: a tap on its collider sends the method to the menu.
     static void ContextButton(string path, string method)
     {
+        Ui<BoxCollider>(path);
         Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
     }
 
@@ -176,10 +185,12 @@ public static partial class Host
         {
             bool letter = char.IsLetter(c);
             Ui<UILabel>("Keyboard/Key" + (int)c + "/Label").text = c.ToString();
+            Ui<BoxCollider>("Keyboard/Key" + (int)c);
             Ui<KeyboardKey>("Keyboard/Key" + (int)c).keyType = letter ? KeyboardKey.KeyType.ASCII : KeyboardKey.KeyType.Symbol;
         }
         foreach (KeyboardKey.KeyType type in new[] { KeyboardKey.KeyType.Shift, KeyboardKey.KeyType.Number, KeyboardKey.KeyType.Enter })
         {
+            Ui<BoxCollider>("Keyboard/" + type);
             Ui<KeyboardKey>("Keyboard/" + type).keyType = type;
         }
     }

@@ -113,11 +113,14 @@ public static partial class Host
         Tap(Find(path));
     }
 
-    // A tap on the object: a touch on the screen, taken by the UI kit.
+    // A tap on the object: a touch on the screen, taken by the UI kit where it hits the object.
     public static void Tap(GameObject go)
     {
         Input.Tap(Vector2.zero);
-        UICamera.Tap(go);
+        if (!UICamera.Tap(go))
+        {
+            throw new InvalidOperationException(go.name + " takes no tap: " + (!go.activeInHierarchy ? "it is hidden" : go.collider == null ? "it has no collider" : "its collider is off"));
+        }
     }
 
     // Types into the text field's input and presses Enter, which hands the text to the scene's receiver.
@@ -268,7 +271,7 @@ public static partial class Host
         {
             Send(Button<SendMessageOnClick>(leaderboards, button), leaderboards, button);
         }
-        board.FriendsCheckbox = Child(leaderboards, "FriendsOnly", typeof(UICheckbox)).GetComponent<UICheckbox>();
+        board.FriendsCheckbox = Child(leaderboards, "FriendsOnly", typeof(BoxCollider), typeof(UICheckbox)).GetComponent<UICheckbox>();
         board.FriendsCheckbox.eventReceiver = leaderboards;
         board.FriendsCheckbox.functionName = "ButtonFriendsOnly";
         Activate(leaderboards);

@@ -18,9 +18,9 @@ public static partial class Host
         }
         Child(convert, "AmountOfBytesLabel").AddComponent<UILabel>();
         Child(convert, "AmountOfCCLabel").AddComponent<UILabel>();
-        Child(convert, "PlusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
-        Child(convert, "MinusButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
-        Child(convert, "ConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
+        Child(convert, "PlusButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
+        Child(convert, "MinusButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
+        Child(convert, "ConvertButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
 
         GameObject view = Child(market, "WeaponItemDescriptionScreen", typeof(MarketItemInfo), typeof(MarketPlaceBrowser), typeof(ScrollPanelItemViewManager));
         foreach (string name in new[] { "ItemNameLabel", "ItemCostCreditsLabel", "ItemFunction1Label" })
@@ -46,17 +46,17 @@ public static partial class Host
         Child(market, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();
         Child(Child(market, "CodewalkersScreen", typeof(MarketPlaceBrowser)), "CodeWalkersGrid");
         GameObject bytes = Child(market, "CodeCreditsScreen");
-        GameObject pack = Child(bytes, "InfiltratorButton");
+        GameObject pack = Child(bytes, "InfiltratorButton", typeof(BoxCollider));
         Child(pack, "PriceLabel").AddComponent<UILabel>();
         pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
-        Child(bytes, "RestoreButton").AddComponent<RestorePurchases>();
-        Child(bytes, "OpenConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
+        Child(bytes, "RestoreButton", typeof(BoxCollider)).AddComponent<RestorePurchases>();
+        Child(bytes, "OpenConvertButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
 
         string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };
         MarketMenuManager.MarketScreenType[] screens = { MarketMenuManager.MarketScreenType.WEAPONRY, MarketMenuManager.MarketScreenType.CODEWALKERS, MarketMenuManager.MarketScreenType.CODECREDITS };
         for (int i = 0; i < tabs.Length; i++)
         {
-            Child(market, tabs[i], typeof(UISlicedSprite)).AddComponent<MarketTabButton>().screenType = screens[i];
+            Child(market, tabs[i], typeof(BoxCollider), typeof(UISlicedSprite)).AddComponent<MarketTabButton>().screenType = screens[i];
         }
         Activate(market);
     }

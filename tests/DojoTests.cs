@@ -6,7 +6,8 @@ using Xunit;
 public class DojoTests : DojoTest
 {
     // Job 19: the second bot's button selects it; a typed call becomes its move, an unknown call
-    // marks its line, and a move past the action points is refused with its line marked.
+    // marks its line, and a move past the action points is refused with its line marked: Execute's
+    // collider goes off and it takes no tap.
     [Fact]
     public void TypedLinesBecomeMovesOrMarkTheirLine()
     {
@@ -26,6 +27,9 @@ public class DojoTests : DojoTest
         Assert.Equal(string.Format(TextManager.Get.RequestText("DOJO_CODE_AP_OVER_SPEND"), 5), Ui<UILabel>("OutputCodeEditor/ErrorPanel/ErrorLabel").text);
         EngineLoop.RunFrame();
         Assert.False(Ui<BoxCollider>("RightPanel/Content/Execute").enabled);
+        Assert.Throws<InvalidOperationException>(() => Tap(Ui<ExecuteButton>("RightPanel/Content/Execute")));
+        EngineLoop.RunFrame();
+        Assert.Equal(TurnStage.CodeCustomisation, DojoManager.Get.TurnStage);
 
         TypeLine(6, "Jump();");
         EngineLoop.RunFrame();

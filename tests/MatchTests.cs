@@ -73,7 +73,7 @@ public class MatchTests : GameTest
     }
 
     // Job 15: bots 3 and 2 of the four saved, the third arena, an unlocked coding style (the two
-    // above the rank stay locked) and the other mode all reach the match sent.
+    // above the rank stay locked and take no tap) and the other mode all reach the match sent.
     [Fact]
     public void MatchSetupChosenInTheMenuIsSent()
     {
@@ -86,9 +86,8 @@ public class MatchTests : GameTest
         Tap("NewGameMenu/BotSelection/BotChoice2");
         Scene("NewGameMenu/SelectArenaScrollPanel/DragPanel").transform.localPosition = new Vector3(-600f, 0f, 0f);
         Scene("NewGameMenu/SelectArenaScrollPanel").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-        Assert.False(Scene("NewGameMenu/CheatsCenterBottomAnchor/AutoComplete").GetComponent<Collider>().enabled);
-        Assert.True(Scene("NewGameMenu/CheatsCenterBottomAnchor/AutoCompleteBoost").GetComponent<Collider>().enabled);
         Tap("NewGameMenu/CheatsCenterBottomAnchor/AutoCompleteBoost");
+        Assert.Throws<InvalidOperationException>(() => Tap("NewGameMenu/CheatsCenterBottomAnchor/AutoComplete"));
         Tap("NewGameMenu/MatchMode/MatchModeButton");
         Tap("NewGameMenu/StartButton");
         RunUntil(() => mServer.Matches.Count == 1);

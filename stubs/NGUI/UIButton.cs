@@ -3,5 +3,16 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    public bool isEnabled { get; set; } = true;
+    // A button is on while its collider is: the kit's touch hits only a collider that is on.
+    public bool isEnabled
+    {
+        get { return collider != null && collider.enabled; }
+        set
+        {
+            if (collider != null)
+            {
+                collider.enabled = value;
+            }
+        }
+    }
 }

@@ -14,13 +14,18 @@ public class UICamera : MonoBehaviour
 
     public static RaycastHit lastHit;
 
-    // A tap on the object: the kit notes the hit under it, then sends the press, the release and
-    // the click.
-    public static void Tap(GameObject go)
+    // A tap on the object: the kit's touch hits only a shown object's collider that is on; it notes
+    // the hit, then sends the press, the release and the click. False where nothing is hit.
+    public static bool Tap(GameObject go)
     {
-        lastHit = go.collider != null ? new RaycastHit(go.collider) : new RaycastHit();
+        if (go.collider == null || !go.collider.enabled || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        lastHit = new RaycastHit(go.collider);
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return true;
     }
 }
