@@ -103,15 +103,15 @@ public abstract class DojoTest : GameTest
             KeyboardKey key = Ui<KeyboardKey>("Keyboard/Key" + (int)char.ToLower(c));
             if (!key.gameObject.activeSelf)
             {
-                Press(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Number));
+                Tap(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Number));
             }
             if (char.IsUpper(c))
             {
                 Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Shift).gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
             }
-            Press(key);
+            Tap(key);
         }
-        Press(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Enter));
+        Tap(Ui<KeyboardKey>("Keyboard/" + KeyboardKey.KeyType.Enter));
     }
 
     // A tap on a board tile (Host.TapTile), then the frames in which its touch begins and lifts.
@@ -127,9 +127,4 @@ public abstract class DojoTest : GameTest
         Host.Tap(button.gameObject);
     }
 
-    private static void Press(KeyboardKey key)
-    {
-        key.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        key.gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-    }
 }
