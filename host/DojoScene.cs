@@ -99,8 +99,13 @@ public static partial class Host
         context.MenuConfirmResign = Ui("ContextMenu/ConfirmResign");
         context.MenuExecutingNoCode = Ui("ContextMenu/ExecutingNoCode");
         ContextButton("ContextMenu/Pause", "ButtonBackDojo");
+        ContextButton("ContextMenu/PausedNormal/ReturnToLobby", "ButtonReturnToLobby");
+        ContextButton("ContextMenu/PausedNormal/Resume", "ButtonResume");
         ContextButton("ContextMenu/PausedNormal/Resign", "ButtonResign");
         ContextButton("ContextMenu/ConfirmResign/Confirm", "ButtonConfirmResign");
+        ContextButton("ContextMenu/ConfirmResign/Cancel", "ButtonCancel");
+        ContextButton("ContextMenu/ExecutingNoCode/Confirm", "ButtonConfirmExecuting");
+        ContextButton("ContextMenu/ExecutingNoCode/Cancel", "ButtonCancel");
         // A challenge's briefing and post-challenge menus, which hold what the challenge shows, and its pause menu.
         context.MenuPreChallenge = Ui("ContextMenu/PreChallenge");
         context.LabelChallengeGoal = Ui<UILabel>("ContextMenu/PreChallenge/Goal");
@@ -116,6 +121,8 @@ public static partial class Host
         Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext");
         ContextButton("ContextMenu/PostChallenge/2-Next/BackgroundNext", "ButtonNext");
         context.MenuPausedChallenge = Ui("ContextMenu/PausedChallenge");
+        ContextButton("ContextMenu/PausedChallenge/Resume", "ButtonResume");
+        ContextButton("ContextMenu/PausedChallenge/Briefing", "ButtonShowBriefing");
         ContextButton("ContextMenu/PausedChallenge/Help", "HelpButton");
         ContextButton("ContextMenu/PausedChallenge/Menu", "ButtonMenu");
         Ui<ArenaClick>("K_SceneSpecifics/ArenaHolder");
@@ -135,11 +142,17 @@ public static partial class Host
         graphics.MarkerXmaxYmax = Ui("K_SceneSpecifics/ArenaHolder/MarkerXmaxYmax");
         graphics.MarkerXmaxYmax.transform.localPosition = new Vector3(8f, 0f, 10f);
         graphics.ChallengeGoalMarker = Ui<MeshRenderer>("K_SceneSpecifics/ArenaHolder/ChallengeGoal").gameObject;
-        // The review pop-ups, the first one's problem answer and the feedback mail's button.
+        // The review pop-ups with their buttons: the first one's like, problem and cancel answers,
+        // the positive one's store review, Facebook and cancel, the negative one's feedback mail and cancel.
         GameObject review = Ui<ReviewManager>("Review").gameObject;
-        Ui("Review/PositiveReview");
+        Send(Button<SendMessageOnClick>(Ui("Review/ReviewPopup"), "LikeButton"), review, "OnLike");
         Send(Button<SendMessageOnClick>(Ui("Review/ReviewPopup"), "ProblemButton"), review, "OnProblem");
+        Send(Button<SendMessageOnClick>(Ui("Review/ReviewPopup"), "CancelButton"), review, "OnCancel");
+        Send(Button<SendMessageOnClick>(Ui("Review/PositiveReview"), "ReviewButton"), review, "OnReview");
+        Send(Button<SendMessageOnClick>(Ui("Review/PositiveReview"), "FacebookButton"), review, "OnFacebook");
+        Send(Button<SendMessageOnClick>(Ui("Review/PositiveReview"), "CancelButton"), review, "OnCancel");
         Send(Button<SendMessageOnClick>(Ui("Review/NegativeReview"), "EmailButton"), review, "OnEmail");
+        Send(Button<SendMessageOnClick>(Ui("Review/NegativeReview"), "CancelButton"), review, "OnCancel");
         Activate(dojo);
     }
 
@@ -161,9 +174,10 @@ public static partial class Host
         return t.gameObject;
     }
 
-    // A context menu button: a tap sends the method to the menu.
+    // A context menu button: a tap on its collider sends the method to the menu.
     static void ContextButton(string path, string method)
     {
+        Ui<BoxCollider>(path);
         Ui<SendMessageOnClick>(path).Message = new Message { MethodName = method, MessageRecipient = Ui("ContextMenu") };
     }
 

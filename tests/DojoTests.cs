@@ -109,6 +109,27 @@ public class DojoTests : DojoTest
         Assert.Null(HakitsuManager.Get.CurrentMatchData);
     }
 
+    // The pause menu's Resume closes it; Execute with no code asks first and its Confirm executes;
+    // the pause menu's Return to lobby leaves for the lobby.
+    [Fact]
+    public void PauseMenuResumesAndReturnsToLobbyAndNoCodeMenuConfirmsExecuting()
+    {
+        PlayAgainstBob(match => { });
+        Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
+        Tap(Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resume"));
+        Assert.False(Ui("ContextMenu/PausedNormal").activeSelf);
+
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        Assert.True(Ui("ContextMenu/ExecutingNoCode").activeSelf);
+        Tap(Ui<SendMessageOnClick>("ContextMenu/ExecutingNoCode/Confirm"));
+        RunUntil(TurnStage.ConfirmMoves);
+
+        Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
+        LeaveForTheMenu(Ui<SendMessageOnClick>("ContextMenu/PausedNormal/ReturnToLobby"));
+        Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
+    }
+
     // Jobs 26 and 24: pass-and-play, switched on in the debug page. The first player's turn is
     // written for the second with the board as it was and the moves; opened again from the lobby
     // the step replays and the second player codes; once the second has sent, the review button

@@ -260,6 +260,31 @@ public class ReviewTests : DojoTest
     [Fact]
     public void ThirdTurnSentPopsUpTheReviewWhoseProblemAnswerMailsFeedback()
     {
+        SendTheThirdTurn();
+        Assert.True(PlayerManager.Get.CurrentSaveData.FirstAskForReview);
+
+        EtceteraAndroid.Mail = null;
+        Tap(Ui<SendMessageOnClick>("Review/ReviewPopup/ProblemButton"));
+        Tap(Ui<SendMessageOnClick>("Review/NegativeReview/EmailButton"));
+        Assert.True(Ui("Review/NegativeReview").activeSelf);
+        Assert.Equal("support@gamestudio.example", EtceteraAndroid.Mail[0]);
+        Assert.Contains("Version: " + HakitsuManager.VersionNumber, EtceteraAndroid.Mail[2]);
+    }
+
+    // The review pop-up's like answer, then its review button, asks for the store review.
+    [Fact]
+    public void ReviewPopupsLikeAnswerAsksForTheStoreReview()
+    {
+        SendTheThirdTurn();
+        EtceteraAndroid.Review = null;
+        Tap(Ui<SendMessageOnClick>("Review/ReviewPopup/LikeButton"));
+        Tap(Ui<SendMessageOnClick>("Review/PositiveReview/ReviewButton"));
+        Assert.Equal(new[] { Text("REVIEW_TITLE"), Text("REVIEW_MSG") }, EtceteraAndroid.Review);
+    }
+
+    // A pass-and-play match at its second turn, played and sent, until the review pop-up shows.
+    private void SendTheThirdTurn()
+    {
         SignIn();
         PassAndPlay();
         MatchData match = NewMatch(CodingStyle.FreeCoding);
@@ -269,14 +294,6 @@ public class ReviewTests : DojoTest
 
         PlayOneStep();
         RunUntil(() => Ui("Review/ReviewPopup").activeSelf);
-        Assert.True(PlayerManager.Get.CurrentSaveData.FirstAskForReview);
-
-        EtceteraAndroid.Mail = null;
-        Tap(Ui<SendMessageOnClick>("Review/ReviewPopup/ProblemButton"));
-        Tap(Ui<SendMessageOnClick>("Review/NegativeReview/EmailButton"));
-        Assert.True(Ui("Review/NegativeReview").activeSelf);
-        Assert.Equal("support@gamestudio.example", EtceteraAndroid.Mail[0]);
-        Assert.Contains("Version: " + HakitsuManager.VersionNumber, EtceteraAndroid.Mail[2]);
     }
 }
 

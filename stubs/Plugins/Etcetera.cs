@@ -6,15 +6,19 @@ using UnityEngine;
 /// <summary>
 /// Off a device there is no camera, album, store page or mail app: the photo prompts answer with the
 /// image file named by GAME_PHOTO_FILE, and are cancelled without it; nothing else is shown (the mail
-/// composer's contents are kept).
+/// composer's contents and the store review asked for are kept).
 /// </summary>
 public static class EtceteraAndroid
 {
     // The mail composer last asked for (address, subject, text), for a test to read.
     public static string[] Mail;
 
+    // The store review last asked for at once (title, message), for a test to read.
+    public static string[] Review;
+
     public static void askForReviewNow(string title, string message, bool isAmazonAppStore)
     {
+        Review = new[] { title, message };
     }
 
     public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore)
