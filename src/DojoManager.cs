@@ -615,8 +615,9 @@ public class DojoManager : CalletorBehaviour
             return (mWon || mLost) ? TurnStage.Disabled : TurnStage.Review;
         }
 
-        // The player to move codes; a match waiting for the other side is only watched.
-        bool localTurn = mMatchData.CurrentPlayerId == mCurrentPlayerId && (IsChallengeMode() || HasBothPlayers());
+        // The player to move codes, as does the one whose opponent resigned (the lobby's "your
+        // turn"); a match waiting for the other side is only watched.
+        bool localTurn = (mMatchData.CurrentPlayerId == mCurrentPlayerId || MatchManager.Get.HasOpponentResigned()) && (IsChallengeMode() || HasBothPlayers());
         return localTurn ? TurnStage.PlayerPrep : TurnStage.Review;
     }
 

@@ -198,18 +198,15 @@ public class DojoTests : DojoTest
         Assert.Equal(TurnBasedMatchOutcome.Won, stored.Participants[0].Outcome);
         Assert.Equal(1, LeaderboardsManager.Get.GetTotalVictories());
 
-        ResetScene();
-        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
-        Boot();
-        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
-        OpenNetworkMatch();
+        OpenAsBob();
         RunUntil(() => stored.Status == TurnBasedMatchStatus.Ended);
         Assert.Equal(TurnBasedMatchOutcome.Lost, stored.Participants[1].Outcome);
     }
 
-    // Job 23: resigning from the pause menu, confirmed, sends the resignation.
+    // Job 23: resigning on one's own turn from the pause menu, confirmed, sends the resignation;
+    // the opponent, opening the match, has won.
     [Fact]
-    public void ResignFromTheContextMenuIsSent()
+    public void ResignFromTheContextMenuIsSentAndTheOpponentWins()
     {
         GameServer.Account bob = PlayAgainstBob(match => { });
         Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
@@ -220,6 +217,10 @@ public class DojoTests : DojoTest
         GameServer.GameMatch stored = Server.Matches.Single();
         Assert.Equal(TurnBasedMatchOutcome.Resigned, stored.Participants[0].Outcome);
         Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+
+        OpenAsBob();
+        RunUntil(TurnStage.GameOver);
+        Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
     }
 
     // Ada's network match against Bob, set up, stored on the web service stand-in and opened into
@@ -234,5 +235,15 @@ public class DojoTests : DojoTest
         OpenNetworkMatch();
         RunUntil(TurnStage.CodeCustomisation);
         return bob;
+    }
+
+    // Bob, signed in on this device after Ada, opens the match from his lobby.
+    private void OpenAsBob()
+    {
+        ResetScene();
+        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+        OpenNetworkMatch();
     }
 }
