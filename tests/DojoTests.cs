@@ -113,6 +113,27 @@ public class DojoTests : DojoTest
         Assert.Null(HakitsuManager.Get.CurrentMatchData);
     }
 
+    // The pause menu's Resume closes it; Execute with no code asks first and its Confirm executes;
+    // the pause menu's Return to lobby leaves for the lobby.
+    [Fact]
+    public void PauseMenuResumesAndReturnsToLobbyAndNoCodeMenuConfirmsExecuting()
+    {
+        PlayAgainstBob(match => { });
+        Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
+        Tap(Ui<SendMessageOnClick>("ContextMenu/PausedNormal/Resume"));
+        Assert.False(Ui("ContextMenu/PausedNormal").activeSelf);
+
+        EngineLoop.RunFrame();
+        Tap(Ui<ExecuteButton>("RightPanel/Content/Execute"));
+        Assert.True(Ui("ContextMenu/ExecutingNoCode").activeSelf);
+        Tap(Ui<SendMessageOnClick>("ContextMenu/ExecutingNoCode/Confirm"));
+        RunUntil(TurnStage.ConfirmMoves);
+
+        Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
+        LeaveForTheMenu(Ui<SendMessageOnClick>("ContextMenu/PausedNormal/ReturnToLobby"));
+        Assert.Equal(Menu.MenuType.LobbyMenu, HakitsuManager.Get.CurrentMenu);
+    }
+
     // Jobs 26 and 24: pass-and-play, switched on in the debug page. The first player's turn is
     // written for the second with the board as it was and the moves; opened again from the lobby
     // the step replays and the second player codes; once the second has sent, the review button
@@ -181,18 +202,15 @@ public class DojoTests : DojoTest
         Assert.Equal(TurnBasedMatchOutcome.Won, stored.Participants[0].Outcome);
         Assert.Equal(1, LeaderboardsManager.Get.GetTotalVictories());
 
-        ResetScene();
-        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
-        Boot();
-        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
-        OpenNetworkMatch();
+        OpenAsBob();
         RunUntil(() => stored.Status == TurnBasedMatchStatus.Ended);
         Assert.Equal(TurnBasedMatchOutcome.Lost, stored.Participants[1].Outcome);
     }
 
-    // Job 23: resigning from the pause menu, confirmed, sends the resignation.
+    // Job 23: resigning on one's own turn from the pause menu, confirmed, sends the resignation;
+    // the opponent, opening the match, has won.
     [Fact]
-    public void ResignFromTheContextMenuIsSent()
+    public void ResignFromTheContextMenuIsSentAndTheOpponentWins()
     {
         GameServer.Account bob = PlayAgainstBob(match => { });
         Tap(Ui<SendMessageOnClick>("ContextMenu/Pause"));
@@ -203,6 +221,10 @@ public class DojoTests : DojoTest
         GameServer.GameMatch stored = Server.Matches.Single();
         Assert.Equal(TurnBasedMatchOutcome.Resigned, stored.Participants[0].Outcome);
         Assert.Equal(bob.CalletorId, stored.CurrentParticipant);
+
+        OpenAsBob();
+        RunUntil(TurnStage.GameOver);
+        Assert.Equal(TextManager.Get.RequestText("MATCH_VICTORIOUS"), Ui<UILabel>("WinLosePopUp/Victory").text);
     }
 
     // Ada's network match against Bob, set up, stored on the web service stand-in and opened into
@@ -217,5 +239,15 @@ public class DojoTests : DojoTest
         OpenNetworkMatch();
         RunUntil(TurnStage.CodeCustomisation);
         return bob;
+    }
+
+    // Bob, signed in on this device after Ada, opens the match from his lobby.
+    private void OpenAsBob()
+    {
+        ResetScene();
+        PlayedBefore(() => LoginToken.Create("bob@mail.test", Utils.Encrypt("password1")));
+        Boot();
+        RunUntil(() => PlayerManager.Get.IsPlayerLoaded);
+        OpenNetworkMatch();
     }
 }
