@@ -72,8 +72,8 @@ public static partial class Host
         return now;
     }
 
-    // A typed line: "tap <object path>", "type <field path> <text>" (then Enter), "tile <x> <y>"
-    // or "show <object path>" (prints the texts of the labels under it).
+    // A typed line: "tap <object path>", "drag <object path> <dx> <dy>", "type <field path> <text>"
+    // (then Enter), "tile <x> <y>" or "show <object path>" (prints the texts of the labels under it).
     public static void Command(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -82,6 +82,10 @@ public static partial class Host
         {
             case "tap":
                 Tap(rest);
+                break;
+            case "drag":
+                string[] by = rest.Split(' ');
+                Drag(string.Join(" ", by.Take(by.Length - 2)), float.Parse(by[by.Length - 2]), float.Parse(by[by.Length - 1]));
                 break;
             case "type":
                 string[] field = rest.Split(new[] { ' ' }, 2);
@@ -95,7 +99,7 @@ public static partial class Host
                 Console.WriteLine(string.Join(Environment.NewLine, Find(rest).GetComponentsInChildren<UILabel>().Select(l => l.text)));
                 break;
             default:
-                Console.WriteLine("Host: tap <object path> | type <field path> <text> | tile <x> <y> | show <object path>");
+                Console.WriteLine("Host: tap <object path> | drag <object path> <dx> <dy> | type <field path> <text> | tile <x> <y> | show <object path>");
                 break;
         }
     }
@@ -118,6 +122,13 @@ public static partial class Host
     {
         Input.Tap(Vector2.zero);
         UICamera.Tap(go);
+    }
+
+    // A drag on the object by (dx, dy) screen pixels: a press, the move and the release, taken by
+    // the UI kit.
+    public static void Drag(string path, float dx, float dy)
+    {
+        UICamera.Drag(Find(path), new Vector2(dx, dy));
     }
 
     // Types into the text field's input and presses Enter, which hands the text to the scene's receiver.
@@ -314,16 +325,16 @@ public static partial class Host
         return box;
     }
 
-    // OptionsMenu holds the debug settings page: the game mode and region lists its Awake finds, the
-    // player's ids, the list of cheats (a row each, from the CheatRow prefab) and the button that
-    // runs the cheat picked.
+    // OptionsMenu holds the debug settings page: the game mode and region lists its Awake finds (a
+    // tap opens one), the player's ids, the list of cheats (a row each, from the CheatRow prefab)
+    // and the button that runs the cheat picked.
     static void OptionsMenu()
     {
         GameObject options = Root("OptionsMenu", typeof(OptionsMenu));
         GameObject page = Child(options, "SettingPage");
         GameObject dojo = Child(page, "DojoSpecific");
-        Child(Child(dojo, "GameMode"), "Popup List", typeof(UIPopupList));
-        Child(Child(dojo, "Regions"), "Popup List", typeof(UIPopupList));
+        Child(Child(dojo, "GameMode"), "Popup List", typeof(BoxCollider), typeof(UIPopupList));
+        Child(Child(dojo, "Regions"), "Popup List", typeof(BoxCollider), typeof(UIPopupList));
         SettingPage settings = page.AddComponent<SettingPage>();
         settings.CheatItemPrefab = (GameObject)Resources.Load("CheatRow");
         settings.CheatUIGrid = Child(page, "CheatGrid", typeof(UIPanel), typeof(UIGrid), typeof(CheatListView)).GetComponent<UIGrid>();
@@ -365,10 +376,12 @@ public static partial class Host
             button.CodingStyle = style;
             button.SpriteIcon = button.GetComponent<UISprite>();
         }
-        // The carousel takes presses and drags on itself; the arena cards sit 300 apart in its panel.
+        // The carousel takes presses and drags on itself, handing the drags to its panel; the arena
+        // cards sit 300 apart in the panel.
         GameObject arenas = Child(newGame, "SelectArenaScrollPanel", typeof(BoxCollider), typeof(AudioSource), typeof(UIDragPanelContents),
             typeof(SelectArena), typeof(ScrollPanelSelectionArenaManager));
         GameObject cards = Child(arenas, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel));
+        arenas.GetComponent<UIDragPanelContents>().draggablePanel = cards.GetComponent<UIDraggablePanel>();
         for (int i = 0; i < SelectArena.STR_ARENAS.Length; i++)
         {
             GameObject card = Child(cards, SelectArena.STR_ARENAS[i], typeof(UISprite), typeof(ScrollPanelSelectionArenaContainer));

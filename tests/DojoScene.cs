@@ -41,11 +41,13 @@ public abstract class DojoTest : GameTest
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
-    // Pass-and-play picked in the debug settings page, from the main menu's options button.
+    // Pass-and-play picked with taps in the debug settings page's game mode list, from the main
+    // menu's options button.
     protected static void PassAndPlay()
     {
         Open(Menu.MenuType.OptionsMenu);
-        Scene("OptionsMenu/SettingPage/DojoSpecific/GameMode/Popup List").GetComponent<UIPopupList>().selection = HakitsuManager.GameMode.PassAndPlay.ToString();
+        Tap("OptionsMenu/SettingPage/DojoSpecific/GameMode/Popup List");
+        Tap("OptionsMenu/SettingPage/DojoSpecific/GameMode/Popup List/PassAndPlay");
     }
 
     // The first bot's line: coded, executed and sent.

@@ -72,8 +72,8 @@ public class MatchTests : GameTest
         Assert.Equal(2, MatchDataVersioning.FromByteArray(match.Payload).MatchConfig.Player.Count);
     }
 
-    // Job 15: bots 3 and 2 of the four saved, the third arena, an unlocked coding style (the two
-    // above the rank stay locked) and the other mode all reach the match sent.
+    // Job 15: bots 3 and 2 of the four saved, the second arena (a drag on the carousel), an unlocked
+    // coding style (the two above the rank stay locked) and the other mode all reach the match sent.
     [Fact]
     public void MatchSetupChosenInTheMenuIsSent()
     {
@@ -84,8 +84,7 @@ public class MatchTests : GameTest
         Tap("NewGameMenu/BotSelection/BotChoice3");
         Tap("NewGameMenu/LeftBot2/Bot");
         Tap("NewGameMenu/BotSelection/BotChoice2");
-        Scene("NewGameMenu/SelectArenaScrollPanel/DragPanel").transform.localPosition = new Vector3(-600f, 0f, 0f);
-        Scene("NewGameMenu/SelectArenaScrollPanel").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Host.Drag("NewGameMenu/SelectArenaScrollPanel", -300f, 0f);
         Assert.False(Scene("NewGameMenu/CheatsCenterBottomAnchor/AutoComplete").GetComponent<Collider>().enabled);
         Assert.True(Scene("NewGameMenu/CheatsCenterBottomAnchor/AutoCompleteBoost").GetComponent<Collider>().enabled);
         Tap("NewGameMenu/CheatsCenterBottomAnchor/AutoCompleteBoost");
@@ -96,7 +95,7 @@ public class MatchTests : GameTest
         MatchConfig config = MatchDataVersioning.FromByteArray(mServer.Matches[0].Payload).MatchConfig;
         List<BotConfig> saved = PlayerManager.Get.CurrentSaveData.Robots;
         Assert.Equal(new[] { saved[3].Name, saved[2].Name }, config.Player[0].Bots.Select(b => b.Name));
-        Assert.Equal("rock_arena", config.ArenaName);
+        Assert.Equal("rig_arena", config.ArenaName);
         Assert.Equal(CodingStyle.AutoCompleteBoost, config.Player[0].CodingStyle);
         Assert.Equal(MatchModes.Blitzkrieg, config.MatchMode);
     }

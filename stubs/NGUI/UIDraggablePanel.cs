@@ -33,6 +33,15 @@ public class UIDraggablePanel : MonoBehaviour
         }
     }
 
+    // A press stops the panel where it is.
+    public void Press(bool pressed)
+    {
+        if (pressed)
+        {
+            Stop();
+        }
+    }
+
     // Follows the current touch: moves by how far it went since the last Drag of the same touch.
     public virtual void Drag()
     {
