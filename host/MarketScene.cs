@@ -29,7 +29,11 @@ public static partial class Host
         }
         Child(view, "ItemCostCreditsSprite", typeof(UISprite), typeof(PurchaseCurrencyIcon));
         Child(view, "PurchaseButton", typeof(UISprite), typeof(BoxCollider), typeof(PurchaseButton));
-        Child(Child(view, "WeaponViewPanel", typeof(UIDraggablePanel)), "WeaponViewGrid", typeof(UIDragPanelContents));
+        // The carousel takes presses and drags on its area, handing the drags to its panel, whose grid
+        // holds the weapons.
+        UIDragPanelContents area = Child(view, "WeaponViewArea", typeof(BoxCollider), typeof(UIDragPanelContents), typeof(MoveContainerItemViewToCenter)).GetComponent<UIDragPanelContents>();
+        area.draggablePanel = Child(view, "WeaponViewPanel", typeof(UIDraggablePanel)).GetComponent<UIDraggablePanel>();
+        Child(area.draggablePanel.gameObject, "WeaponViewGrid");
         for (int i = 0; i < 3; i++)
         {
             Child(view, "DotWeaponryGameObject" + i).AddComponent<UISprite>();
