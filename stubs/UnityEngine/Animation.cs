@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip. There is no clip data:
-// a state is made on first use of a name, has length 0, and its time runs with Time.time while
-// it is enabled. Nothing is animated.
+// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent. There is
+// no clip data: a state is made on first use of a name, has the length of the clip added under that
+// name (0 without one), and its time runs with Time.time while it is enabled. Nothing is animated;
+// the frame loop sends a playing clip's events, once a play, as its time passes theirs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,8 +20,25 @@ namespace UnityEngine
         PlayNow = 2
     }
 
+    // A clip has no curves here, so whoever makes it sets its length.
     public class AnimationClip : Object
     {
+        internal readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+
+        public float length { get; set; }
+
+        // Kept in order of time.
+        public void AddEvent(AnimationEvent evt)
+        {
+            mEvents.Insert(mEvents.FindLastIndex(e => e.time <= evt.time) + 1, evt);
+        }
+    }
+
+    // The name of the method the clip calls on its object's behaviours, and when.
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
     }
 
     public class AnimationState
@@ -30,6 +48,8 @@ namespace UnityEngine
         private float mSpeed = 1f;
         private float mTime;
         private float mMark;
+        private int mEventsSent;
+        internal AnimationClip mClip;
 
         public WrapMode wrapMode;
         public float weight;
@@ -46,7 +66,7 @@ namespace UnityEngine
 
         public float length
         {
-            get { return 0f; }
+            get { return mClip == null ? 0f : mClip.length; }
         }
 
         public bool enabled
@@ -76,6 +96,7 @@ namespace UnityEngine
             {
                 mTime = value;
                 mMark = Time.time;
+                mEventsSent = mClip == null ? 0 : mClip.mEvents.FindAll(e => e.time < value).Count;
             }
         }
 
@@ -90,6 +111,15 @@ namespace UnityEngine
             get { return mEnabled && (wrapMode == WrapMode.Loop || time < length); }
         }
 
+        // The events the time has reached since the last call, to the object's behaviours by name.
+        internal void SendEvents(GameObject go)
+        {
+            while (mEnabled && mClip != null && mEventsSent < mClip.mEvents.Count && mClip.mEvents[mEventsSent].time <= time)
+            {
+                go.SendMessage(mClip.mEvents[mEventsSent++].functionName, SendMessageOptions.RequireReceiver);
+            }
+        }
+
         private void Freeze()
         {
             mTime = time;
@@ -99,7 +129,7 @@ namespace UnityEngine
 
     public class Animation : Behaviour, IEnumerable
     {
-        // Play state is not copied by Instantiate: a copy starts with no states.
+        // Play state is not copied by Instantiate: a copy starts with no states (nor added clips).
         [NonSerialized]
         private readonly List<AnimationState> mStates = new List<AnimationState>();
         [NonSerialized]
@@ -193,6 +223,19 @@ namespace UnityEngine
         public void CrossFadeQueued(string name, float fadeLength, QueueMode mode)
         {
             PlayQueued(name, mode);
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            GetState(newName).mClip = clip;
+        }
+
+        internal void SendEvents()
+        {
+            foreach (AnimationState s in mStates.ToArray())
+            {
+                s.SendEvents(gameObject);
+            }
         }
 
         public int GetClipCount()

@@ -48,8 +48,8 @@ namespace UnityEngine
         }
 
         // One frame: Start (before a behaviour's first Update), Update, coroutines, Invoke timers,
-        // LateUpdate, OnGUI, FixedUpdate, end-of-frame coroutines, destroys, a pending level load; then
-        // Time moves on by 1/60 s.
+        // animation events, LateUpdate, OnGUI, FixedUpdate, end-of-frame coroutines, destroys, a pending
+        // level load; then Time moves on by 1/60 s.
         public static void RunFrame()
         {
             sInFrame = true;
@@ -67,6 +67,7 @@ namespace UnityEngine
                 SendToRunning("Update");
                 StepCoroutines();
                 RunInvokes();
+                SendAnimationEvents();
                 SendToRunning("LateUpdate");
                 GUI.Shown.Clear();
                 SendToRunning("OnGUI");
@@ -153,6 +154,22 @@ namespace UnityEngine
                 }
             }
             return list;
+        }
+
+        // The events of the clips that play on the live objects' enabled Animations.
+        private static void SendAnimationEvents()
+        {
+            foreach (GameObject go in SceneObjects())
+            {
+                foreach (Component c in go.mComponents.ToArray())
+                {
+                    Animation animation = c as Animation;
+                    if ((object)animation != null && animation.enabled && go.Live)
+                    {
+                        animation.SendEvents();
+                    }
+                }
+            }
         }
 
         private static void SendToRunning(string message)
