@@ -1,7 +1,8 @@
 // The chop shop scene (ChopShop2) with its skin and help managers, and the inspector values the
-// scene gives: the slot tabs, rig and load-out check boxes tell their handlers, the grid's cells,
-// the buy/equip button, the stats panel, the two lifts, the screenshot camera, the share button and
-// the back button that sends OnBackButtonClicked.
+// scene gives: the slot tabs, rig and load-out check boxes tell their handlers, the name arrows, the
+// grid's cells, the buy/equip button, the stats panel, the two lifts with their clips' events, the
+// screenshot camera, the share button, the back button that sends OnBackButtonClicked and the
+// message box.
 using System.Linq;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ public static partial class Host
         Activate(Root("GUIChopShopEventManager", typeof(GUIChopShopEventManager)));
         Activate(Root("BotSkinManager", typeof(BotSkinManager)));
         Activate(Root("HelpManager", typeof(HelpManager)));
+        Activate(MessageBoxOn(Root("MessageBox")));
         GameObject shop = Root("ChopShop");
 
         GameObject tabs = Child(shop, "SideTabs");
@@ -34,8 +36,8 @@ public static partial class Host
         GUIChopShopBotNameSelect nameSelect = names.AddComponent<GUIChopShopBotNameSelect>();
         nameSelect.LblFirstName = Child(names, "First").AddComponent<UILabel>();
         nameSelect.LblSurname = Child(names, "Last").AddComponent<UILabel>();
-        nameSelect.BtnRight = Child(names, "Right").AddComponent<UIButton>();
-        nameSelect.BtnLeft = Child(names, "Left").AddComponent<UIButton>();
+        nameSelect.BtnRight = NameArrow(names, "Right", "PressedRightArrow");
+        nameSelect.BtnLeft = NameArrow(names, "Left", "PressedLeftArrow");
 
         GameObject handler = Child(shop, "SlotHandler");
         GameObject back = Child(shop, "BackButton");
@@ -101,6 +103,13 @@ public static partial class Host
         handler3D.Lifts = Enumerable.Range(0, 2).Select(i =>
         {
             GameObject lift = Child(scene3D, "Lift" + i, typeof(Animation));
+            // ChopShopLift's two clips, played at once: the lift rising from the basement brings the
+            // new bot, which speaks as it arrives, and at its end makes itself the current lift.
+            AnimationClip fromBasement = new AnimationClip { length = LiftTime };
+            fromBasement.AddEvent(new AnimationEvent { functionName = "PlayBotVocals", time = LiftTime });
+            fromBasement.AddEvent(new AnimationEvent { functionName = "SetMeAsActiveLift", time = LiftTime });
+            lift.animation.AddClip(fromBasement, "CS_Lift_UP_From_Basment");
+            lift.animation.AddClip(new AnimationClip { length = LiftTime }, "CS_Lift_UP_From_Current");
             ChopShopLift chopShopLift = lift.AddComponent<ChopShopLift>();
             chopShopLift.LiftId = i;
             return chopShopLift;
@@ -111,6 +120,15 @@ public static partial class Host
         // Last, so that its Start, which loads the data and raises the load's end, runs after the
         // Start of the handlers that listen for it.
         Activate(Root("UIChopShopDataManager", typeof(UIChopShopDataManager)));
+    }
+
+    const float LiftTime = 2f;
+
+    static UIButton NameArrow(GameObject names, string name, string method)
+    {
+        SendMessageOnClick arrow = Button<SendMessageOnClick>(names, name);
+        Send(arrow, names, method);
+        return arrow.gameObject.AddComponent<UIButton>();
     }
 
     static UICheckbox Check(GameObject parent, string name, string functionName, bool startsChecked = false)

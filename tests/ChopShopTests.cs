@@ -11,6 +11,8 @@ public class ChopShopTests : ChopShopTest
         SignIn();
         EnterChopShop();
 
+        Tap("SideTabs/SideTab2");
+        Tap("SideTabs/SideTab1");
         Tap("RigSelection/Medium");
         Tap("LoadOut/Types/Parts");
         GUILoadOutGridItem partCell = Find("LoadOut/Grid/Set0").GetComponentsInChildren<GUILoadOutGridItem>()
@@ -24,8 +26,10 @@ public class ChopShopTests : ChopShopTest
         Tap("LoadOut/Types/Ranged");
         Tap("LoadOut/Grid/Set0/Cell0");
         Tap("LoadOut/BtnBuy");
-        Find("NameSelect").GetComponent<GUIChopShopBotNameSelect>().PressedRightArrow();
-        string name = Find("NameSelect/First").GetComponent<UILabel>().text + " " + Find("NameSelect/Last").GetComponent<UILabel>().text;
+        string shown = ShownName();
+        Tap("NameSelect/Right");
+        string name = ShownName();
+        Assert.NotEqual(shown, name);
         Tap("BackButton");
 
         Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
@@ -41,17 +45,33 @@ public class ChopShopTests : ChopShopTest
         EnterChopShop();
         Assert.True(Find("RigSelection/Medium").GetComponent<UICheckbox>().isChecked);
         Assert.Contains(Find("Scene3D").GetComponentsInChildren<BotVisualsConfig>(), b => b.name.StartsWith("Medium"));
-        Assert.Equal(name, (Find("NameSelect/First").GetComponent<UILabel>().text + " " + Find("NameSelect/Last").GetComponent<UILabel>().text));
+        Assert.Equal(name, ShownName());
     }
 
-    // A tap; a lift that rises sends its animation's end event.
+    [Fact]
+    public void ABundleTheStoreCannotSellShowsTheNetworkFailureInTheChopShopsMessageBox()
+    {
+        SignIn();
+        EnterChopShop();
+
+        Tap("LoadOut/Types/Bundles");
+        GUILoadOutGridItem bundle = Find("LoadOut/Grid/Set0").GetComponentsInChildren<GUILoadOutGridItem>().First(c => c.AssignedLoadOutItemId == "BUNDLE_SUIT_MEDIUM_2");
+        Tap("LoadOut/Grid/Set0/" + bundle.name);
+        Tap("LoadOut/BtnBuy");
+
+        Assert.Equal(Text("POPUP_NETWORKFAILURE"), Message());
+    }
+
+    private string ShownName()
+    {
+        return Find("NameSelect/First").GetComponent<UILabel>().text + " " + Find("NameSelect/Last").GetComponent<UILabel>().text;
+    }
+
+    // A tap, and the lift it raises, until the back button is on again.
     private void Tap(string path)
     {
         Host.Tap("ChopShop/" + path);
         EngineLoop.RunFrames(2);
-        if (!Find("BackButton").GetComponent<BoxCollider>().enabled)
-        {
-            Find("Scene3D/Lift0").SendMessage("SetMeAsActiveLift", SendMessageOptions.RequireReceiver);
-        }
+        RunUntil(() => Find("BackButton").GetComponent<BoxCollider>().enabled);
     }
 }
