@@ -69,8 +69,8 @@ namespace UnityEngine
             return Clone(original, true, position, rotation);
         }
 
-        // Inside a frame the object goes at the end of the frame, as in the engine; between frames
-        // (a test or the host calling in) it goes at once.
+        // The object goes at the end of the frame, as in the engine; between frames (a tap from the
+        // host, which the engine would take inside a frame) at the end of the next one.
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
@@ -80,11 +80,6 @@ namespace UnityEngine
         {
             if (IsNull(obj))
             {
-                return;
-            }
-            if (t <= 0f && !EngineLoop.sInFrame)
-            {
-                DestroyNow(obj);
                 return;
             }
             EngineLoop.ScheduleDestroy(obj, t);
