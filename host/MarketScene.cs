@@ -1,5 +1,6 @@
 // The market place scene (MarketPlace): the screens and tabs MarketMenuManager finds by name, the
-// weapon carousel, the get-bytes screen's buttons, the convert pop-up and the message box.
+// weapon carousel, the bundle screen's texts, the get-bytes screen's buttons, the convert
+// pop-up and the message box.
 using UnityEngine;
 
 public static partial class Host
@@ -36,11 +37,26 @@ public static partial class Host
         }
 
         GameObject bundle = Child(market, "CodeWalkerItemDescriptionScreen", typeof(MarketItemInfo));
-        foreach (string name in new[] { "ItemDescriptionCodeWalkerText", "ItemDescriptionSuitText", "ItemDescriptionPaintText", "Item3dView" })
+        Child(bundle, "Item3dView");
+        foreach (string name in new[] { "ItemNameLabel", "ItemCodeWalkerClassLabel", "ItemDescriptionLabel", "ItemCostCreditsLabel" })
         {
-            Child(bundle, name);
+            Child(bundle, name).AddComponent<UILabel>();
         }
-        Child(bundle, "ItemCostCreditsLabel").AddComponent<UILabel>();
+        // Each kind of bundle shows its own text, with the labels MarketItemInfo writes there: a
+        // chassis its weapon and paint; a suit its first part in the second part label and its second
+        // as the function; a paint bundle its second paint.
+        string[][] texts = {
+            new[] { "ItemDescriptionCodeWalkerText", "ItemWeaponLabel", "CodeWalkerPartLabel" },
+            new[] { "ItemDescriptionSuitText", "ItemFunction1Label", "CodeWalkerPartLabel", "CodeWalkerPartLabel" },
+            new[] { "ItemDescriptionPaintText", "CodeWalkerPartLabel" } };
+        foreach (string[] text in texts)
+        {
+            GameObject block = Child(bundle, text[0]);
+            for (int i = 1; i < text.Length; i++)
+            {
+                Child(block, text[i]).AddComponent<UILabel>();
+            }
+        }
         Child(bundle, "ItemCostCreditsSprite", typeof(UISprite), typeof(PurchaseCurrencyIcon));
         Child(bundle, "PurchaseButton", typeof(UISprite), typeof(BoxCollider), typeof(PurchaseButton));
         Child(market, "WeaponryScreen").AddComponent<MarketPlaceBrowser>();

@@ -28,10 +28,26 @@ public class MarketPlaceTests : GameTest
         Assert.Equal("200", Label(Screen("WeaponItemDescriptionScreen"), "ItemCostCreditsLabel").text);
         Assert.True(Screen("WeaponItemDescriptionScreen").transform.FindChild("PurchaseButton").collider.enabled);
 
+        // The code walkers tab lists every bundle again on a second visit.
+        for (int visit = 0; visit < 2; visit++)
+        {
+            Tap("CodewalkersTabSpriteContainer");
+            Transform[] walkers = Walkers();
+            Assert.Equal(new[] { "Scout suit 2 Parts Pack", "Extra paints", "Scout" }, walkers.Select(w => Label(w.gameObject, "ItemNameLabel").text));
+            Assert.Equal(new[] { "", "", "list_bgOwnedD" }, walkers.Select(w => w.FindChild("ItemBackgroundSprite").GetComponent<UISprite>().spriteName ?? ""));
+            Tap("WeaponryTabSpriteContainer");
+        }
+
+        // A suit bundle's info names its parts: the suit in its part list and the paint beside it.
         Tap("CodewalkersTabSpriteContainer");
-        Transform[] walkers = Screen("CodeWalkersGrid").transform.Cast<Transform>().OrderByDescending(t => t.localPosition.y).ToArray();
-        Assert.Equal(new[] { "Scout suit 2 Parts Pack", "Extra paints", "Scout" }, walkers.Select(w => Label(w.gameObject, "ItemNameLabel").text));
-        Assert.Equal(new[] { "", "", "list_bgOwnedD" }, walkers.Select(w => w.FindChild("ItemBackgroundSprite").GetComponent<UISprite>().spriteName ?? ""));
+        Host.Tap(Walkers()[0].gameObject);
+        EngineLoop.RunFrames(2);
+        Assert.Equal("Scout suit 2", Label(Screen("CodeWalkerItemDescriptionScreen"), "ItemNameLabel").text);
+        GameObject suit = Screen("ItemDescriptionSuitText");
+        Assert.Equal("Scout suit 2", suit.GetComponentsInChildren<UILabel>().Where(l => l.name == "CodeWalkerPartLabel").ElementAt(1).text);
+        Assert.Equal("Scout paint 2", Label(suit, "ItemFunction1Label").text);
+        Tap("CodeWalkerItemDescriptionScreen/PurchaseButton");
+        Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_SUIT_MEDIUM_2").IsPurchased());
 
         Tap("CodeCreditsTabSpriteContainer");
         Assert.True(Screen("CodeCreditsScreen").activeSelf);
@@ -74,7 +90,7 @@ public class MarketPlaceTests : GameTest
     {
         // The code walkers tab's paint bundle is sold through the store only.
         Tap("CodewalkersTabSpriteContainer");
-        Host.Tap(Screen("CodeWalkersGrid").transform.Cast<Transform>().Single(w => Label(w.gameObject, "ItemNameLabel").text == "Extra paints").gameObject);
+        Host.Tap(Walkers().Single(w => Label(w.gameObject, "ItemNameLabel").text == "Extra paints").gameObject);
         Tap("CodeWalkerItemDescriptionScreen/PurchaseButton");
         Assert.False(PurchaseManager.Get.GetPurchaseItemById("BUNDLE_PAINT_ENHANCED").IsPurchased());
 
@@ -132,6 +148,12 @@ public class MarketPlaceTests : GameTest
         Host.Tap("MainMenu/MarketPlaceMenuButton");
         RunUntil(() => Application.loadedLevelName == "MarketPlace");
         EngineLoop.RunFrame();
+    }
+
+    // The code walkers list's rows, top first.
+    private Transform[] Walkers()
+    {
+        return Screen("CodeWalkersGrid").transform.Cast<Transform>().OrderByDescending(t => t.localPosition.y).ToArray();
     }
 
     // The weaponry list's rows, top first.
