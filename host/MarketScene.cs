@@ -1,6 +1,6 @@
 // The market place scene (MarketPlace): the screens and tabs MarketMenuManager finds by name, the
-// weapon carousel, the bundle screen's texts, the get-bytes screen's buttons, the convert
-// pop-up and the message box.
+// weapon carousel, the bundle screen's texts, the get-bytes screen's buttons (disable ads among them),
+// the convert pop-up and the message box.
 using UnityEngine;
 
 public static partial class Host
@@ -66,6 +66,7 @@ public static partial class Host
         Child(pack, "PriceLabel").AddComponent<UILabel>();
         pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
         Child(bytes, "RestoreButton").AddComponent<RestorePurchases>();
+        Child(Button<DisableAdsButton>(bytes, "DisableAdsButton").gameObject, "RemoveAddsPrice", typeof(UILabel), typeof(RemoveAddsPrice));
         Child(bytes, "OpenConvertButton").AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
 
         string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };

@@ -97,6 +97,12 @@ public class MarketPlaceTests : GameTest
         Tap("CodeCreditsTabSpriteContainer");
         Tap("InfiltratorButton");
         Assert.Equal("The store could not be reached. Please try again later.", Message());
+        // So is removing the ads: unpaid, its tap shows the store's message and the ads stay.
+        Host.Tap("MessageBox");
+        Assert.Null(Message());
+        Tap("DisableAdsButton");
+        Assert.Equal("The store could not be reached. Please try again later.", Message());
+        Assert.True(HakitsuManager.Get.IsPlayerPurchaseAdEnable());
 
         AppStore.TestAnswerProductData(new Dictionary<string, string> { { "Infiltrator", "1.99" } });
         Tap("CodeCreditsTabSpriteContainer");
