@@ -48,7 +48,7 @@ public static partial class Host
         slotHandler.BackButtonCollider = back.AddComponent<BoxCollider>();
         slotHandler.TopBarBackButton = back.AddComponent<UISprite>();
         back.AddComponent<SendMessageOnClick>().Message = new Message { MethodName = "OnBackButtonClicked", MessageRecipient = handler };
-        Child(shop, "ShareButton", typeof(BoxCollider)).AddComponent<TakeScreenShot>();
+        Button<TakeScreenShot>(shop, "ShareButton");
 
         GameObject loadOut = Child(shop, "LoadOut");
         GameObject types = Child(loadOut, "Types");

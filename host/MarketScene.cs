@@ -19,9 +19,9 @@ public static partial class Host
         }
         Child(convert, "AmountOfBytesLabel").AddComponent<UILabel>();
         Child(convert, "AmountOfCCLabel").AddComponent<UILabel>();
-        Child(convert, "PlusButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
-        Child(convert, "MinusButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
-        Child(convert, "ConvertButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
+        Button<ConvertBytesToCodingCreditsButton>(convert, "PlusButton").ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.PLUS_BYTES;
+        Button<ConvertBytesToCodingCreditsButton>(convert, "MinusButton").ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.MINUS_BYTES;
+        Button<ConvertBytesToCodingCreditsButton>(convert, "ConvertButton").ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.CONVERT_BYTES;
 
         GameObject view = Child(market, "WeaponItemDescriptionScreen", typeof(MarketItemInfo), typeof(MarketPlaceBrowser), typeof(ScrollPanelItemViewManager));
         foreach (string name in new[] { "ItemNameLabel", "ItemCostCreditsLabel", "ItemFunction1Label" })
@@ -69,9 +69,9 @@ public static partial class Host
         GameObject pack = Child(bytes, "InfiltratorButton", typeof(BoxCollider));
         Child(pack, "PriceLabel").AddComponent<UILabel>();
         pack.AddComponent<BuyBytesButton>().InappType = IapType.Infiltrator;
-        Child(bytes, "RestoreButton", typeof(BoxCollider)).AddComponent<RestorePurchases>();
+        Button<RestorePurchases>(bytes, "RestoreButton");
         Child(Button<DisableAdsButton>(bytes, "DisableAdsButton").gameObject, "RemoveAddsPrice", typeof(UILabel), typeof(RemoveAddsPrice));
-        Child(bytes, "OpenConvertButton", typeof(BoxCollider)).AddComponent<ConvertBytesToCodingCreditsButton>().ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
+        Button<ConvertBytesToCodingCreditsButton>(bytes, "OpenConvertButton").ConvertBytesToCCType = ConvertBytesToCodingCreditsButton.ConvertBytesToCodingCreditsType.OPEN_BYTE_CONVERSION_SCREEN;
 
         string[] tabs = { "WeaponryTabSpriteContainer", "CodewalkersTabSpriteContainer", "CodeCreditsTabSpriteContainer" };
         MarketMenuManager.MarketScreenType[] screens = { MarketMenuManager.MarketScreenType.WEAPONRY, MarketMenuManager.MarketScreenType.CODEWALKERS, MarketMenuManager.MarketScreenType.CODECREDITS };
