@@ -13,7 +13,7 @@ public static partial class Host
         Activate(Root("GUIChopShopEventManager", typeof(GUIChopShopEventManager)));
         Activate(Root("BotSkinManager", typeof(BotSkinManager)));
         Activate(Root("HelpManager", typeof(HelpManager)));
-        Activate(MessageBoxOn(Root("MessageBox")));
+        Activate(MessageBoxOn(UiRoot("MessageBox")));
         GameObject shop = Root("ChopShop");
 
         GameObject tabs = Child(shop, "SideTabs");

@@ -207,9 +207,9 @@ public static partial class Host
         }
 
         Activate(Root("UICamera", typeof(Camera), typeof(AudioSource), typeof(UICamera)));
-        Activate(Root("QuestionMarkAnchorTopRight"));
-        Activate(Root("HelpButton"));
-        GameObject topBar = Root("TopBar");
+        Activate(UiRoot("QuestionMarkAnchorTopRight"));
+        Activate(UiRoot("HelpButton"));
+        GameObject topBar = UiRoot("TopBar");
         TopBar bar = topBar.AddComponent<TopBar>();
         ButtonMenu back = Button<ButtonMenu>(topBar, "LeftButton");
         back.menuTo = Menu.MenuType.PreviousMenu;
@@ -218,10 +218,10 @@ public static partial class Host
         bar.rightButton = Child(topBar, "RightButton");
         bar.rightSprite = Child(topBar, "RightSprite");
         Activate(topBar);
-        Activate(MessageBoxOn(Root("MessageBox")));
+        Activate(MessageBoxOn(UiRoot("MessageBox")));
         foreach (string name in new[] { "LoadingPopUp", "SendFailedPopUp", "RetryCancelPopUp" })
         {
-            GameObject popUp = Root(name);
+            GameObject popUp = UiRoot(name);
             Child(popUp, "Label", typeof(UILabel));
             popUp.AddComponent<PopUpLabel>();
             if (name != "LoadingPopUp")
@@ -242,11 +242,11 @@ public static partial class Host
     {
         foreach (Type menu in new[] { typeof(SplashScreenMenu), typeof(ChopShopMenu), typeof(DojoMenu), typeof(CreditsMenu), typeof(OptionsMenuPlayer) })
         {
-            Activate(Root(menu.Name, menu));
+            Activate(UiRoot(menu.Name, menu));
         }
 
         // The main menu: a button to each menu a player reaches from it.
-        GameObject mainMenu = Root("MainMenu", typeof(MainMenu));
+        GameObject mainMenu = UiRoot("MainMenu", typeof(MainMenu));
         foreach (Menu.MenuType menu in new[] { Menu.MenuType.LobbyMenu, Menu.MenuType.NewGameMenu, Menu.MenuType.DifficultyMenu, Menu.MenuType.FriendsMenu,
             Menu.MenuType.Leaderboards, Menu.MenuType.Achievements, Menu.MenuType.AccountMenu, Menu.MenuType.NewsMenu, Menu.MenuType.OptionsMenu,
             Menu.MenuType.ChopShopMenu, Menu.MenuType.MarketPlaceMenu })
@@ -256,7 +256,7 @@ public static partial class Host
         Activate(mainMenu);
         OptionsMenu();
 
-        GameObject news = Root("NewsMenu");
+        GameObject news = UiRoot("NewsMenu");
         NewsMenu newsMenu = news.AddComponent<NewsMenu>();
         newsMenu.UiTableGameObject = Child(news, "Table", typeof(UITable));
         newsMenu.DragPanel = Child(news, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel)).GetComponent<UIDraggablePanel>();
@@ -272,7 +272,7 @@ public static partial class Host
 
         NewGameMenu();
 
-        GameObject leaderboards = Root("Leaderboards");
+        GameObject leaderboards = UiRoot("Leaderboards");
         LeaderboardUI board = leaderboards.AddComponent<LeaderboardUI>();
         board.EntriesPanel = Child(leaderboards, "EntriesPanel", typeof(UIPanel)).GetComponent<UIPanel>();
         board.EntriesParent = Child(board.EntriesPanel.gameObject, "Entries");
@@ -294,7 +294,7 @@ public static partial class Host
         board.FriendsCheckbox.functionName = "ButtonFriendsOnly";
         Activate(leaderboards);
 
-        GameObject achievements = Root("Achievements");
+        GameObject achievements = UiRoot("Achievements");
         AchievementsUI achievementsUI = achievements.AddComponent<AchievementsUI>();
         achievementsUI.AchievementsTotal = Child(achievements, "Total", typeof(UILabel)).GetComponent<UILabel>();
         achievementsUI.Points = Child(achievements, "Points", typeof(UILabel)).GetComponent<UILabel>();
@@ -303,7 +303,7 @@ public static partial class Host
 
         // The friends menu: its two tabs, the search screen (a field handing its text to SetID, the
         // search button, the results table), the friends table and the Facebook/Game Center imports.
-        GameObject friends = Root("FriendsMenu", typeof(FriendsMenu), typeof(FriendsMenuManager));
+        GameObject friends = UiRoot("FriendsMenu", typeof(FriendsMenu), typeof(FriendsMenuManager));
         GameObject search = Child(friends, "SearchFriendsScreen", typeof(SocialSubMenu), typeof(SearchFriendsTable));
         Field(search, "SearchField", UIField.FieldType.User, friends, "SetID");
         Button<FriendsButton>(search, "SearchButton").ButtonType = SocialButton.SocialButtonType.SearchFriends;
@@ -340,7 +340,7 @@ public static partial class Host
     // and the button that runs the cheat picked.
     static void OptionsMenu()
     {
-        GameObject options = Root("OptionsMenu", typeof(OptionsMenu));
+        GameObject options = UiRoot("OptionsMenu", typeof(OptionsMenu));
         GameObject page = Child(options, "SettingPage");
         GameObject dojo = Child(page, "DojoSpecific");
         Child(Child(dojo, "GameMode"), "Popup List", typeof(BoxCollider), typeof(UIPopupList));
@@ -361,7 +361,7 @@ public static partial class Host
     static void NewGameMenu()
     {
         Activate(Root("BotSkinManager", typeof(BotSkinManager)));
-        GameObject newGame = Root("NewGameMenu", typeof(NewGameMenu), typeof(NewGameMenuBotsHandler));
+        GameObject newGame = UiRoot("NewGameMenu", typeof(NewGameMenu), typeof(NewGameMenuBotsHandler));
         GameObject fade = Child(newGame, "Fade");
         GameObject picker = Child(newGame, "BotSelection");
         for (int i = 0; i < 4; i++)
@@ -426,7 +426,7 @@ public static partial class Host
     // buttons, and the match list HakitsuBrowser fills with its rows.
     static void LobbyMenu()
     {
-        GameObject lobby = Root("LobbyMenu", typeof(LobbyMenu));
+        GameObject lobby = UiRoot("LobbyMenu", typeof(LobbyMenu));
         Child(lobby, "VictoriesLabel", typeof(UILabel), typeof(LobbyLabel));
         Button<CreateGameButton>(lobby, "JoinGameButton").JoinGame = true;
         Button<CreateGameButton>(lobby, "CreateGameButton");
@@ -445,7 +445,7 @@ public static partial class Host
         Objects["HelpButton"].AddComponent<BoxCollider>();
         Objects["HelpButton"].AddComponent<SendMessageOnClick>().Message = new Message { MethodName = "ShowHelpPointsRelatedToCurrentScreen", MessageRecipient = help };
 
-        GameObject styles = Root("DifficultyMenu", typeof(DifficultyMenu));
+        GameObject styles = UiRoot("DifficultyMenu", typeof(DifficultyMenu));
         styles.AddComponent<HelpManagerAssistant>().HelpMenuType = HelpManager.HelpScreens.CodingLevel;
         foreach (CodingStyle style in new[] { CodingStyle.CodeFinger, CodingStyle.AutoCompleteBoost, CodingStyle.AutoComplete, CodingStyle.FreeCoding })
         {
@@ -456,7 +456,7 @@ public static partial class Host
         HelpPoint(styles, "HP_CODING_LEVEL_01", HelpManager.HelpScreens.CodingLevel);
         Activate(styles);
 
-        GameObject challenges = Root("ChallengesMenu", typeof(ChallengesMenu));
+        GameObject challenges = UiRoot("ChallengesMenu", typeof(ChallengesMenu));
         challenges.AddComponent<HelpManagerAssistant>().HelpMenuType = HelpManager.HelpScreens.Challenge;
         GameObject scroll = Child(challenges, "ScrollPanel", typeof(ScrollPanelManager));
         GameObject contents = Child(Child(scroll, "DragPanel", typeof(UIPanel), typeof(UIDraggablePanel)), "DragPanelContents");
@@ -497,7 +497,7 @@ public static partial class Host
     // create-account and reset screens go back to the login screen.
     static void LoginMenu()
     {
-        GameObject login = Root("LoginMenu", typeof(LoginMenu), typeof(LoginScreenHandler), typeof(LoginMenuManager));
+        GameObject login = UiRoot("LoginMenu", typeof(LoginMenu), typeof(LoginScreenHandler), typeof(LoginMenuManager));
         GameObject screen = Child(login, "Login", typeof(SocialSubMenu));
         Field(screen, "Email", UIField.FieldType.Email, login, "SetEmail");
         Field(screen, "Password", UIField.FieldType.Password, login, "SetPassword");
@@ -532,7 +532,7 @@ public static partial class Host
     // AccountMenu: the profile screen's password and email fields, its buttons and log out.
     static void AccountMenu()
     {
-        GameObject account = Root("AccountMenu", typeof(AccountMenu));
+        GameObject account = UiRoot("AccountMenu", typeof(AccountMenu));
         GameObject profile = Child(account, "ProfileInformation", typeof(SocialSubMenu), typeof(ProfileScreenHandler));
         GameObject password = Child(profile, "Password");
         Field(password, "OldPassword", UIField.FieldType.OldPassword, profile, "SetOldPassword");
@@ -575,10 +575,21 @@ public static partial class Host
         return go;
     }
 
+    // A root of the UI, with the scale the kit's root gives it: the screen's height is two world
+    // units, so a pixel of the UI is a small part of a unit.
+    static GameObject UiRoot(string name, params Type[] components)
+    {
+        GameObject go = Root(name, components);
+        go.transform.localScale = Vector3.one * (2f / Screen.height);
+        return go;
+    }
+
+    // A child at its parent's scale, as the kit adds one.
     static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
+        go.transform.localScale = Vector3.one;
         foreach (Type type in components)
         {
             go.AddComponent(type);

@@ -8,9 +8,9 @@ public static partial class Host
     static void MarketScene()
     {
         Activate(Root("BotSkinManager", typeof(BotSkinManager)));
-        Activate(MessageBoxOn(Root("MessageBox")));
+        Activate(MessageBoxOn(UiRoot("MessageBox")));
 
-        GameObject market = Root("MarketPlace", typeof(MarketMenuManager));
+        GameObject market = UiRoot("MarketPlace", typeof(MarketMenuManager));
         Child(market, "HomeScreen");
         GameObject convert = Child(market, "ConvertBytesToCCPopUp", typeof(ConvertBytesToCCManager));
         foreach (string name in new[] { "PlusIconButtonBox", "PlusIconButtonSprite", "MinusIconButtonBox", "MinusIconButtonSprite" })

@@ -85,7 +85,7 @@ public class MatchTests : GameTest
         Tap("NewGameMenu/BotSelection/BotChoice3");
         Tap("NewGameMenu/LeftBot2/Bot");
         Tap("NewGameMenu/BotSelection/BotChoice2");
-        Host.Drag("NewGameMenu/SelectArenaScrollPanel", -300f, 0f);
+        Host.Drag("NewGameMenu/SelectArenaScrollPanel", -250f, 0f);
         Tap("NewGameMenu/CheatsCenterBottomAnchor/AutoCompleteBoost");
         Assert.Throws<InvalidOperationException>(() => Tap("NewGameMenu/CheatsCenterBottomAnchor/AutoComplete"));
         Tap("NewGameMenu/MatchMode/MatchModeButton");
