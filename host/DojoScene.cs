@@ -13,7 +13,7 @@ public static partial class Host
         gameCam.AddComponent<CameraFade>();
         Ui<DojoCamera>("GameCam").NameOfCamera = "Spectator Cam";
         gameCam.GetComponent<DojoCamera>().AddAutomatically = false;
-        Ui("UI Root (2D)").transform.localScale = Vector3.one * (2f / Screen.height);
+        Ui("UI Root (2D)").transform.localScale = UiScale;
         Ui<Camera>("UI Root (2D)/UICamera");
         Ui<UICamera>("UI Root (2D)/UICamera");
         Ui<AudioSource>("UI Root (2D)/UICamera");

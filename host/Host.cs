@@ -575,12 +575,17 @@ public static partial class Host
         return go;
     }
 
-    // A root of the UI, with the scale the kit's root gives it: the screen's height is two world
-    // units, so a pixel of the UI is a small part of a unit.
+    // The scale the kit's root gives the UI: the screen's height is two world units, so a pixel of
+    // the UI is a small part of a unit.
+    static Vector3 UiScale
+    {
+        get { return Vector3.one * (2f / Screen.height); }
+    }
+
     static GameObject UiRoot(string name, params Type[] components)
     {
         GameObject go = Root(name, components);
-        go.transform.localScale = Vector3.one * (2f / Screen.height);
+        go.transform.localScale = UiScale;
         return go;
     }
 
