@@ -17,6 +17,11 @@ public class AccountAvatar : CalletorBehaviour
 
     void OnEnable()
     {
+        if (mAvatarTexture == null)
+        {
+            mAvatarTexture = this.gameObject.GetComponent<UITexture>();
+        }
+
         if (UserSearchManager.Get == null || AuthenticationManager.Get == null || AuthenticationManager.Get.PlayerId == null || mAvatarTexture == null)
         {
             return;
@@ -32,6 +37,17 @@ public class AccountAvatar : CalletorBehaviour
         mAvatarTexture.mainTexture = mDefaultTexture;
 
         UserSearchManager.Get.SendFindByCalletorId(AuthenticationManager.Get.PlayerId);
+    }
+
+    void OnDisable()
+    {
+        if (UserSearchManager.Get == null)
+        {
+            return;
+        }
+
+        UserSearchManager.Get.FindByCalletorIdSucceeded -= HandleCalletorClientGetFindByCalletorIdSucceeded;
+        UserSearchManager.Get.FindByCalletorIdFailed -= HandleCalletorClientGetFindByCalletorIdFailed;
     }
 
     private void HandleCalletorClientGetFindByCalletorIdFailed(object sender, EventArgsWebError e)
@@ -50,8 +66,9 @@ public class AccountAvatar : CalletorBehaviour
         mPlayerUser.AvatarDownloaded += HandleEUserAvatarDownloaded;
         mPlayerUser.AvatarDownloadFailed += HandleMPlayerUserAvatarDownloadFailed;
  
-        // Only the success handler is removed here; the failure handler stays subscribed.
+        // Both handlers are removed here because exactly one of them fires for each request.
         CalletorClient.Get.FindByCalletorIdSucceeded -= HandleCalletorClientGetFindByCalletorIdSucceeded;
+        CalletorClient.Get.FindByCalletorIdFailed -= HandleCalletorClientGetFindByCalletorIdFailed;
 
         mPlayerUser.GetAvatar();
     }
@@ -212,8 +229,11 @@ public class AccountAvatar : CalletorBehaviour
         Texture t = FriendsMenuManager.Get.LoadPhoto(mAvatarTexturePath);
         mAvatarTexture.mainTexture = t;
         // mPlayerUser is set only after the lookup in OnEnable succeeds, so a pick made before
-        // then would hit a null here.
-        mPlayerUser.ChangeAvatar(t);
+        // then skips this step.
+        if (mPlayerUser != null)
+        {
+            mPlayerUser.ChangeAvatar(t);
+        }
     }
 
     private void HandleAuthenticationManagerGetPhotoLoadedFailed(object sender, EventArgsWebError e)
