@@ -2,6 +2,7 @@ using UnityEngine;
 using P31RestKit;
 using P31RestKit.Web;
 using System.Text;
+using System.Globalization;
 
 public class AchievementsReport : WebMethodSimple
 {
@@ -24,9 +25,9 @@ public class AchievementsReport : WebMethodSimple
         AddAppName(form);
 
 		form.AddField("achievementName", achievementName, Encoding.UTF8);
-		// The float is written with ToString(), which follows the device culture and may use a
-		// comma as the decimal separator.
-		form.AddField("percentageComplete", percentageComplete.ToString(), Encoding.UTF8);
+		// The float is written with the invariant culture, so the decimal separator is always
+		// a period.
+		form.AddField("percentageComplete", percentageComplete.ToString(CultureInfo.InvariantCulture), Encoding.UTF8);
 		SendRequest(form);
     }
 	protected override WebResponse DeserialiseResponse(string response)

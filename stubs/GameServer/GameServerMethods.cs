@@ -600,10 +600,10 @@ public sealed partial class GameServer
         return double.Parse(score.Value, CultureInfo.InvariantCulture);
     }
 
-    // Keeps the highest percentage reported; the client writes it in its own culture.
+    // Keeps the highest percentage reported; the client writes it in the invariant culture.
     private WebResponse AchievementsReport(Call c)
     {
-        float percentage = float.Parse(c["percentageComplete"]);
+        float percentage = float.Parse(c["percentageComplete"], CultureInfo.InvariantCulture);
         Achievement achievement = c.Caller.Achievements.Find(a => a.Name == c["achievementName"]);
         if (achievement == null)
         {
