@@ -185,10 +185,11 @@ public class AchievementsUI : Menu
 	}
 
 	/// <summary>
-	/// Rebuilds the rows only. The totals labels are set in Initialise.
+	/// Rebuilds the rows and refreshes the totals labels.
 	/// </summary>
 	public void AchievementsUpdated()
 	{
 		SetupAllEntries();
+		SetupTotals();
 	}
 }
