@@ -36,10 +36,9 @@ public class ArenaClick : CalletorBehaviour
     }
 
     // Update is called once per frame
-    void FixedUpdate()
+    void Update()
     {
-		// The click is handled in FixedUpdate, so on frames without a physics step the press or
-		// release may not be seen.
+		// The click is handled in Update, so every frame's press or release is seen.
 		if(Input.GetMouseButtonDown(0))
 		{
 			mDragDist = 0f;
