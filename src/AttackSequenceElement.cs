@@ -107,7 +107,7 @@ public class AttackSequenceElement : SequenceElement
 						// The total counts the direct victim plus all splash victims.
 						mTotalVictims += mSplashVictims.Count;
 						
-						for( int i= mTotalVictims; i < mTotalVictims; i++)
+						for( int i= mTotalVictims - mSplashVictims.Count; i < mTotalVictims; i++)
 							mIsVictimAnimStarted.Insert(i, false);
 						
 						foreach(BotState b in mSplashVictims)
