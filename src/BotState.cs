@@ -354,12 +354,13 @@ public class BotState
 					continue;	
 				}
 				
-				Vector2Serializable posToCheck = gridPos;
+				Vector2Serializable posToCheck = gridPos.Clone();
 				posToCheck.x += (gridPos.x == 0) ? i : -i;
 				posToCheck.y += (gridPos.y == 0) ? j : -j;
 				
 				if (CheckGridPositionIsClear((int)posToCheck.x, (int)posToCheck.y) == true) {
-					gridPos = posToCheck;
+					gridPos.x = posToCheck.x;
+					gridPos.y = posToCheck.y;
 					isSafe = true;
 					break;
 				}
