@@ -709,6 +709,10 @@ public class BotVisualsConfig : CalletorBehaviour
             {
                 UnityEngine.Object.DestroyImmediate(mWeponAttachedRight);
             }
+            for (int i = 0; i < mRootLowerRightArm.childCount; i++)
+            {
+                mRootLowerRightArm.GetChild(i).gameObject.SetActive(false);
+            }
             mWeponAttachedRight = UnityEngine.Object.Instantiate(theWeaponObject) as UnityEngine.GameObject;
             mWeponAttachedRight.name = objectName;
             mWeponAttachedRight.transform.parent = mMainNodesDictonery[sLowerRightArm];
