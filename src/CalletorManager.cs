@@ -22,6 +22,7 @@ public abstract class CalletorManager<T> : CalletorBehaviour
             return;
         }
         
+        mInstance = (T)(object)this;
         DontDestroyOnLoad(this);
     }
     #endregion
