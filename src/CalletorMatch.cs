@@ -106,7 +106,9 @@ public class Match {
   public MatchData GetMatchData() {
     byte[] payloadBytes = Convert.FromBase64String(Payload);
     MatchData data = MatchDataVersioning.FromByteArray(payloadBytes);
-    data.MatchId = MatchId;
+    if (data != null) {
+      data.MatchId = MatchId;
+    }
     return data;
   }
 }
