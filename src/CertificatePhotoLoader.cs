@@ -22,12 +22,15 @@ public class CertificatePhotoLoader : MonoBehaviour
 	
     void OnDisable()
     {
-        // The texture is detached before unloading so the material holds no reference to the
-        // unloaded asset.
+        // The texture is detached before releasing so the material holds no reference to the
+        // released texture.
         Texture currentTexture = renderer.material.mainTexture;
         renderer.material.mainTexture = null;
 
-        Resources.UnloadAsset(currentTexture);
+        if (currentTexture != null && currentTexture == mTexture)
+            Destroy(currentTexture);
+        else
+            Resources.UnloadAsset(currentTexture);
     }
     
 	public void LoadImage ()
