@@ -589,10 +589,11 @@ public class ChallengeManager : CalletorBehaviour
         // reward.
         int numStars = HakitsuManager.Get.GetStarRating(ChallengeConfig.Collection, ChallengeConfig.Number, CodingStyle);
 
-        //bootcamp challenge numStar is always zero
+        //bootcamp stars are stored on challenge 0
         if (IsBootcampRound())
         {
             mCreditsEarned = 0;
+            numStars = HakitsuManager.Get.GetStarRating(ChallengeConfig.Collection, 0, CodingStyle);
 
             //do we need to give player credits for passing bootcamp?
             if (mStarsEarned > numStars && numStars == 0 && ChallengeConfig.Number == 2)
