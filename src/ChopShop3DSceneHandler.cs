@@ -85,8 +85,8 @@ public class ChopShop3DSceneHandler : CalletorBehaviour
     
     public void ActivateBotConfig(BotConfig botConfigInfo, bool doUpAnimation = true)
     { 
-        // The busy flag is cleared again before returning, including while the lift coroutines are
-        // still running, so it does not cover the animation itself.
+        // The busy flag stays set while the lift coroutines run and is cleared by SetActiveLift when
+        // the lift animation ends.
         mIsBusy = true;
         BotType desiredType = botConfigInfo.TheBotLoadOutConfigs.BotRigType;
         // Reconfigures the shown bot in place when the type is unchanged and no lift animation is
@@ -156,7 +156,10 @@ public class ChopShop3DSceneHandler : CalletorBehaviour
             StartCoroutine(FetchHiddenLift().PlayLiftUpFromBasement());
             StartCoroutine(FetchActiveLift().PlayLiftUpFromGround());
         }
-        mIsBusy = false;
+        else
+        {
+            mIsBusy = false;
+        }
     }
 
 	
