@@ -185,11 +185,11 @@ public class CodeEditor : CalletorBehaviour
 			}
 
 			string toAdd;
-			// The line being typed still shows only part of its text, so the full pending text is
-			// returned for it instead of the label.
+			// The line being typed still shows only part of its text, so the pending text is
+			// appended to the label's text for it.
 			if(mCodeLines[counter] == mTargetLabel)
 			{
-				toAdd = mTextToType;
+				toAdd = content.text + mTextToType;
 			}
 			else
 			{
@@ -246,7 +246,7 @@ public class CodeEditor : CalletorBehaviour
 	{
 		if(mTargetLabel != null)
 		{
-			mTargetLabel.text = mTextToType;
+			mTargetLabel.text += mTextToType;
 			mTargetLabel = null;
 		}
 		mTextToType = string.Empty;
