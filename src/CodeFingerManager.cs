@@ -75,7 +75,7 @@ public class CodeFingerManager : CalletorBehaviour
 		
 		// Detach from drag event, but process finger up event first
 		if (mDetach == true)
-			if (HakitsuManager.RunningOnDevice == false || Input.GetTouch(0).phase == TouchPhase.Ended)
+			if (HakitsuManager.RunningOnDevice == false || Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended)
 		{
 			mArenaClick.TileClick -= OnTileClicked;
 			mAttachedToEvents = false;
