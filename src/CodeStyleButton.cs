@@ -41,9 +41,11 @@ public class CodeStyleButton : CalletorBehaviour
             return;
         }
         mCodingStyleSelection = GameObject.Find(mCodingStyleSelectionGameObjectName).GetComponent<CodingStyleSelection>();
-        // Taken on each enable; a second enable while locked would store the lock sprite name as
-        // the default.
-        mDefaultSpriteName = SpriteIcon.spriteName;
+        // The lock sprite is never taken as the default, so an unlocked button gets its icon back.
+        if (SpriteIcon.spriteName != cLockSpriteName)
+        {
+            mDefaultSpriteName = SpriteIcon.spriteName;
+        }
         // Locked when CodingRank - 1 exceeds the style value; e.g. rank 3 locks styles 0 and 1.
         LockButton(((int)PlayerManager.Get.CurrentSaveData.CodingRank - 1) > (int)CodingStyle);
     }
