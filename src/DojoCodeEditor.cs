@@ -117,6 +117,7 @@ public class DojoCodeEditor : ICodeEditor
 
         if (!DojoManager.Get.SelectedBotState.HasError)
         {
+            mTempErrorCode = string.Empty;
             InitialiseEditorStringsFromBotMoveFunctions(botState.GetBotMoves(), typeLastFunction);
         }
         else
@@ -360,6 +361,8 @@ public class DojoCodeEditor : ICodeEditor
         // third line, and 8 then flags nothing more.
         if (DojoManager.Get.ActionPointsOverspent())
         {
+            botState.HasError = false;
+            mTempErrorCode = string.Empty;
             int iTotalUsedAp = (int)DojoManager.Get.GetCurrentActionPointSpend();
             for (int iIndex = auxFunctionList.Count - 1; iIndex >= 0; iIndex--)
             {
@@ -573,7 +576,7 @@ public class DojoCodeEditor : ICodeEditor
         }
 
         // Safe only because the check above proved at least one '(' exists; a ')' placed before
-        // the '(' is not rejected by the count checks.
+        // the '(' passes the count checks and is rejected below.
         string actionString = lineText.Substring(0, startOfBracketPos);
 
         if (iEndOfBracketCount == 0)
@@ -591,6 +594,11 @@ public class DojoCodeEditor : ICodeEditor
         {
             // We found a semi colon before the end of the parameters
             SetErrorTextOnLabel(ErrorCode.DOJO_CODE_ERR_NO_FUNCTION, lineCount, string.Empty, 0, 0, string.Empty);
+            return false;
+        }
+        if (endOfBracketPPos < startOfBracketPos)
+        {
+            SetErrorTextOnLabel(ErrorCode.DOJO_CODE_PARENTHESIS_MISMATCH, lineCount, actionString, 0, 0, string.Empty);
             return false;
         }
         // The length includes the first ')', which ValidActionCall strips again; only the first
