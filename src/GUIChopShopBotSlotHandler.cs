@@ -326,8 +326,7 @@ public class GUIChopShopBotSlotHandler : CalletorBehaviour
     }
 
     /// <summary>
-    /// The stored type can stay NotSet while the config is filed under Heavy, so the slot's config
-    /// is only found if the rig type is set later.
+    /// A NotSet rig type is stored as Heavy, the same key the slot's config is filed under.
     /// </summary>
     private void HandleChopShopDataLoadingComplete(object sender, System.EventArgs e)
     {
@@ -341,6 +340,7 @@ public class GUIChopShopBotSlotHandler : CalletorBehaviour
             if (btType == BotType.NotSet)
             {
                 btType = BotType.Heavy;
+                mSlotsBotType[index] = btType;
             }
             
             mCodeWalkerSlotBotConfigs[index].Add(btType, btConfig);
