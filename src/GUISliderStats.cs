@@ -46,7 +46,8 @@ public class GUISliderStats : CalletorBehaviour
 		Color labelColor = val ? mActiveColorLabel: DisableTint;
 		
 		TweenColor colorTween = TweenColor.Begin(mForgroundSprite.gameObject, 0.15f, color);
-		TweenColor addColorlabel = TweenColor.Begin(mStatsLabel.gameObject, 0.35f, labelColor);
+		if(mStatsLabel != null)
+			TweenColor.Begin(mStatsLabel.gameObject, 0.35f, labelColor);
 	}
 	
 	/// <summary>
@@ -75,12 +76,14 @@ public class GUISliderStats : CalletorBehaviour
 	}
 	
 	void TweenFinished(int target) {
-		mStatsLabel.text = target.ToString();
+		if(mStatsLabel != null)
+			mStatsLabel.text = target.ToString();
 	}
 	
 	void SetValToUISlider(float flt) {
 		mSlider.sliderValue = flt;
 		int v = (int)(mTargetMaxVal* flt);
-		mStatsLabel.text = v.ToString();
+		if(mStatsLabel != null)
+			mStatsLabel.text = v.ToString();
 	}
 }
