@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 
 public abstract class GeometryUtils
@@ -10,9 +11,9 @@ public abstract class GeometryUtils
     
     public static string StringFromVector2(Vector2 v)
     {
-        // ToString uses the current culture, so where the decimal mark is a comma the result
-        // splits into more than two parts.
-        return v.x.ToString() + "," + v.y.ToString();
+        // ToString uses the invariant culture, so the decimal mark is always a period and the
+        // result splits into exactly two parts.
+        return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture);
     }
 
     public static Vector2 Vector2FromString(string s)
@@ -27,8 +28,8 @@ public abstract class GeometryUtils
 
         return new Vector2()
         {
-            x = float.Parse(coords[0]),
-            y = float.Parse(coords[1])
+            x = float.Parse(coords[0], CultureInfo.InvariantCulture),
+            y = float.Parse(coords[1], CultureInfo.InvariantCulture)
         };
     }
 
