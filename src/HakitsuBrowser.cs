@@ -100,11 +100,11 @@ public class HakitsuBrowser : CalletorBehaviour
             case RefreshState.ReleaseToRefresh:
                 // Both the arrow reset here and the Loading spin rely on rotation being cleared
                 // first.
-                mRefreshSprite.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                mRefreshSprite.transform.localRotation = Quaternion.identity;
                 mRefreshLabel.text = TextManager.Get.RequestText(mReleaseToRefreshTextID);
                 break;
             case RefreshState.Loading:
-                mRefreshSprite.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                mRefreshSprite.transform.localRotation = Quaternion.identity;
                 mRefreshSprite.spriteName = "spinnerOutie";
                 mRefreshLabel.text = TextManager.Get.RequestText(mLoadingTextID);
                 // Entering Loading always triggers a lobby reload, so every path into Loading
