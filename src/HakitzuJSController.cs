@@ -160,6 +160,7 @@ public class HakitzuJSController : JSController {
 			}
 			catch (Exception genericException)
 			{
+				Debug.LogException(genericException);
 			}
 		}
 	}

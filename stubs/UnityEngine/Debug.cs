@@ -20,6 +20,11 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine("Exception: " + exception);
+        }
+
         // Pauses the editor; there is none here.
         public static void Break()
         {
