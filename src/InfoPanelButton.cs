@@ -32,7 +32,7 @@ public class InfoPanelButton : CalletorBehaviour
 		mHighlightSprite = transform.FindChild ("Highlight").GetComponent<UISprite>();	
 	}
 	
-	void FixedUpdate ()
+	void Update ()
 	{
 		if (mHighlightSprite.enabled)
 		{
@@ -61,6 +61,10 @@ public class InfoPanelButton : CalletorBehaviour
 				mDragged = true;
 			}
 		}
+	}
+	
+	void FixedUpdate ()
+	{
 		
 		// Cleared each fixed step, so a click arriving right after SetSelected in the same step is
 		// ignored.
