@@ -124,6 +124,15 @@ public class InfoPanelManager : CalletorBehaviour
 		}		
 	}
 	
+	private void OnEnable()
+	{
+		// Start subscribes on the first enable; later enables restore what OnDisable removed.
+		if (mFunctionsButtons != null)
+		{
+			DojoManager.Get.BotSelected += OnBotSelected;
+		}
+	}
+
 	private void OnDisable()
 	{
 		// Only BotSelected is removed here; CoreSelected stays subscribed.
