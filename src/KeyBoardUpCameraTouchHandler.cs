@@ -84,8 +84,8 @@ public class KeyBoardUpCameraTouchHandler : CalletorBehaviour {
 		if (Input.GetTouch(0).phase != TouchPhase.Moved && Input.GetTouch(1).phase != TouchPhase.Moved)
 			return false;
 
-		// Finger01Index and Finger02Index hold fingerIds but are passed to GetTouch, which takes a
-		// position in the touch array, so they match only while the ids equal those positions.
+		// Finger01Index and Finger02Index hold positions in the touch array, which is what
+		// GetTouch takes.
 		if (!IsPointOnValidTouchArea(Input.GetTouch(Finger01Index).position))
 			return false;
 
@@ -145,8 +145,8 @@ public class KeyBoardUpCameraTouchHandler : CalletorBehaviour {
 			if (Input.touchCount == 2)
 			{
 				Debug.Log("PinchV2 Start");
-				Finger01Index = Input.touches[0].fingerId;
-				Finger02Index = Input.touches[1].fingerId;
+				Finger01Index = 0;
+				Finger02Index = 1;
 				Debug.Log("Pass Pinch - yas");
 				OnPinchStart(System.EventArgs.Empty);
 				mPinchState = PinchGestureState.InProgress;
