@@ -98,10 +98,10 @@ public class LaserAxeSequenceElement : SequenceElement
 			int index = (int)BotState.ReturnHitReactAnimationIndex(mBot, mVictim);
 			mVictimsAnim = new AnimOneShot(mVictim.GetBotModel().animation, mBot.RightHandWeapon.HitAnimations[index]);
 			
-			// The weapon set as attacker here is mBot.Weapon, while animations and effects come
-			// from the right-hand weapon.
+			// The weapon set as attacker here is the right-hand weapon, which also supplies
+			// animations and effects.
 			DamageEventHandler damEventHandler = mVictim.GetBotModel().GetComponent<DamageEventHandler>();
-			damEventHandler.AttackerWeapon = mBot.Weapon;
+			damEventHandler.AttackerWeapon = mBot.RightHandWeapon;
 
 			BotEffectHandler effectHandler = mVictim.GetBotModel().GetComponent<BotEffectHandler>();
 			
