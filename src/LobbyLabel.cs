@@ -35,6 +35,23 @@ public class LobbyLabel : CalletorBehaviour
         }
 	}
 
+	void OnDestroy ()
+	{
+		if (mLobbyMenu != null)
+		{
+			mLobbyMenu.LobbyRefresh -= UpdateLabel;
+		}
+
+		if (label == LabelId.CompletedMatches || label == LabelId.Victories)
+		{
+			LeaderboardsManager.Get.LeaderboardsLoaded -= UpdateLabel;
+		}
+		else if (label == LabelId.CompletedChallenges)
+		{
+			AuthenticationManager.Get.AuthenticationSucceeded -= UpdateLabel;
+		}
+	}
+
 	private void UpdateLabel(object sender, System.EventArgs args)
 	{
 		switch (label)
