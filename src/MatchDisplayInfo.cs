@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -22,9 +23,9 @@ public class MatchDisplayInfo : System.IComparable
 
         // Creation and turn times use the fixed pattern "yyyy/MM/dd HH:mm:ss"; any other format
         // throws FormatException and the whole summary fails to build.
-        DateTime matchStartTime = DateTime.ParseExact(match.CreationDateTime, "yyyy/MM/dd HH:mm:ss", null);
+        DateTime matchStartTime = DateTime.ParseExact(match.CreationDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 		mMatchStartTime = string.Format( TextManager.Get.RequestText("MATCH_STARTTIME"), matchStartTime.ToShortTimeString(), matchStartTime.ToLongDateString() );
-        DateTime lastTurn = DateTime.ParseExact(player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", null);
+        DateTime lastTurn = DateTime.ParseExact(player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 
 
         // An opponent slot with no id counts as no opponent yet, so the match is shown as
@@ -37,7 +38,7 @@ public class MatchDisplayInfo : System.IComparable
         else
         {
             mHaveOpponent = true;
-            DateTime opponentLastTurn = DateTime.ParseExact(opponent.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", null);
+            DateTime opponentLastTurn = DateTime.ParseExact(opponent.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
             // The later of the two players' last turns is kept, so the list shows time since
             // anyone last moved.
             lastTurn = DateTime.Compare(opponentLastTurn, lastTurn) > 0 ? opponentLastTurn : lastTurn;
