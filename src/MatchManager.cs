@@ -133,9 +133,10 @@ public class MatchManager : CalletorBehaviour
         if (mInstance.mCurrentRegion != Regions.NotSet)
             return mInstance.mCurrentRegion;
 
-        // Subtracting UtcNow from Now gives the local offset as a TimeSpan. For example, UTC+9
-        // gives 9.0 hours.
-        var timespan = DateTime.Now - DateTime.UtcNow;
+        // Subtracting the UTC form of one local reading from that reading gives the local offset
+        // as a TimeSpan. For example, UTC+9 gives 9.0 hours.
+        var now = DateTime.Now;
+        var timespan = now - now.ToUniversalTime();
         var totalhours = timespan.TotalHours;
         if (totalhours >= -1 && totalhours <= 4)
             return Regions.Europe;
