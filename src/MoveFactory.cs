@@ -408,9 +408,9 @@ public class TurnCode : BaseFunction
     public override void GenerateSequenceElements(BotState xBotState,
                                                   ref List<SequenceElement> xSequenceList)
     {
-        // Only the step count is checked here; an "Invalid" direction still produces turn
-        // elements.
-        if (NumSteps > 0)
+        // Both the step count and the direction are checked here; an "Invalid" direction
+        // produces an error element.
+        if (NumSteps > 0 && TurnStrings.Contains(Direction))
         {
             //Turn Sequence Element each valid step in the specified direction
             for (int i = 0; i < NumSteps; ++i)
