@@ -52,9 +52,8 @@ public class NewsMenu : Menu
     {
         uiTableObject = UiTableGameObject.GetComponent<UITable>();
         mNewsItems = new List<GameObject>();
-        // Uses world position here, while OnReleaseOfDraggablePanel compares against
-        // localPosition.
-        mDraggalePanelMinY = DragPanel.transform.position.y;
+        // Uses localPosition here, the same space OnReleaseOfDraggablePanel compares against.
+        mDraggalePanelMinY = DragPanel.transform.localPosition.y;
     }
 
     private void OnEnable()
