@@ -67,7 +67,7 @@ public class ProfileScreenHandler : SocialScreenHandler
         AuthenticationManager.Get.ChangeEmailSucceeded += HandleAuthenticationManagerGetChangeEmailSucceeded;
         AuthenticationManager.Get.EmailChangeFailed += HandleAuthenticationManagerGetEmailChangeFailed;
         AuthenticationManager.Get.ChangeEmail(mEmailInput, mPasswordInput);
-        return false;
+        return true;
     }
 
     /// <summary>
