@@ -167,22 +167,26 @@ public class ScrollPanelSelectionArenaManager : CalletorBehaviour
 	
 	private void MoveClosestTierToCenter()
 	{
-		// Cards further than 10 units are never picked; if none is within range containerPos stays
-		// null.
+		// Cards further than 10 units are never picked; if none is within range the current card
+		// is kept.
 		float minDistFromCenter = 10.0f;
 		Transform containerPos = null;
 		float distFromCenter;
 		foreach (ScrollPanelSelectionArenaContainer container in mContainers)
 		{
 			container.DisableDot();
-			// Compares absolute x values, so cards mirrored either side of zero measure the same
-			// distance.
-			distFromCenter = Math.Abs(Math.Abs(container.gameObject.transform.position.x) - Math.Abs(mDragPanelContent.transform.position.x));
+			// Compares signed x values, so cards either side of zero measure their true distance.
+			distFromCenter = Math.Abs(container.gameObject.transform.position.x - mDragPanelContent.transform.position.x);
 			if (distFromCenter < minDistFromCenter)
 			{
 				minDistFromCenter = distFromCenter;
 				containerPos = container.gameObject.transform;
 			}
+		}
+		
+		if (containerPos == null)
+		{
+			containerPos = mCurrentContainer.gameObject.transform;
 		}
 		
 		MoveContainerToCenter(containerPos);	
@@ -194,6 +198,11 @@ public class ScrollPanelSelectionArenaManager : CalletorBehaviour
 	/// </summary>
 	public void SetContainerToCenter(Transform containerPos)
 	{
+		foreach (ScrollPanelSelectionArenaContainer container in mContainers)
+		{
+			container.DisableDot();
+		}
+		
 		mCurrentContainer = containerPos.gameObject.GetComponent<ScrollPanelSelectionArenaContainer>();
 		mCurrentContainer.ChangePage();
 		
