@@ -38,7 +38,7 @@ public class SelectedBotName : CalletorBehaviour
 		else
 		{
 			// Splits on spaces; a name with one word has no index 1, so the second-name label
-			// would throw.
+			// is left empty.
 			string[] botName = DojoManager.Get.SelectedBotState.BotName.Split(new char[]{' '});
 			
 			if (firstName)
@@ -47,7 +47,7 @@ public class SelectedBotName : CalletorBehaviour
 			}
 			else
 			{
-				mBotName.text = botName[1].ToUpper();
+				mBotName.text = botName.Length > 1 ? botName[1].ToUpper() : string.Empty;
 			}
 		}
 	}	
