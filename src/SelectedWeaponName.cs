@@ -54,6 +54,10 @@ public class SelectedWeaponName : CalletorBehaviour
 		{
 			mWeaponName.text = DojoManager.Get.SelectedBotState.RightHandWeapon.WeaponName;
 		}
+		else
+		{
+			mWeaponName.text = string.Empty;
+		}
 	}
 	
 	private void OnDisable()
