@@ -19,6 +19,8 @@ public class SentryRangedReactSequenceElement : SequenceElement
 	
 	private DojoSequencer mDojoSequencer = null;
 	
+	private DamageEventHandler mDamageEventHandler = null;
+	
 	private bool bMissfire = false;
 
 
@@ -50,6 +52,7 @@ public class SentryRangedReactSequenceElement : SequenceElement
 		// destroyed bot.
 		if ( bMissfire || !mVictimBot.Alive)
 		{
+			UnsubscribeDamageEvent();
 			return true;
 		}
 		// Initialisation
@@ -65,22 +68,10 @@ public class SentryRangedReactSequenceElement : SequenceElement
 			
 			
 			DamageEventHandler damageEventHandler = mVictimBot.GetBotModel().GetComponent<DamageEventHandler>();
-			// The handler is subscribed inside this element and stays subscribed after it
-			// finishes.
+			// The handler is subscribed inside this element and removed when it finishes.
 			damageEventHandler.Id = 0;
-			damageEventHandler.EventAttacked += delegate(object sender, DamageEventHandler.AttackedEventArgs args) { 
-
-				// Runs when the victim model reports the hit, so the reaction animation and effect
-				// line up with the impact rather than the shot.
-				int id = (int)BotState.ReturnHitReactAnimationIndex(mSentryBot, mVictimBot);
-				mVictimAnimOneShot = new AnimOneShot(mVictimBot.GetBotModel().animation, mSentryBot.Weapon.HitAnimations[id]);
-				mVictimAnimOneShot.FadeIn();
-				
-				// activate the bot damage effect
-				BotEffectHandler victimEffectHandler = mVictimBot.GetBotModel().GetComponent<BotEffectHandler>();
-				// Assumes the weapon lists at least one impact effect; an empty list throws here.
-				victimEffectHandler.ActivateEffect(mSentryBot.Weapon.ImpactEffects[0], id);
-			};
+			mDamageEventHandler = damageEventHandler;
+			damageEventHandler.EventAttacked += OnVictimAttacked;
 			
 			
 			
@@ -127,9 +118,33 @@ public class SentryRangedReactSequenceElement : SequenceElement
 			mVictimBot.GetBotModel().animation.Play(ANIM_NAME_IDLE);
 			DojoCameraManager.Get().ActivateModeHeelCam(mVictimBot, 0);
 			
+			UnsubscribeDamageEvent();
 			return true;
 		}
 		
 		return false;
 	}	
+	
+	private void OnVictimAttacked(object sender, DamageEventHandler.AttackedEventArgs args)
+	{
+		// Runs when the victim model reports the hit, so the reaction animation and effect
+		// line up with the impact rather than the shot.
+		int id = (int)BotState.ReturnHitReactAnimationIndex(mSentryBot, mVictimBot);
+		mVictimAnimOneShot = new AnimOneShot(mVictimBot.GetBotModel().animation, mSentryBot.Weapon.HitAnimations[id]);
+		mVictimAnimOneShot.FadeIn();
+		
+		// activate the bot damage effect
+		BotEffectHandler victimEffectHandler = mVictimBot.GetBotModel().GetComponent<BotEffectHandler>();
+		// Assumes the weapon lists at least one impact effect; an empty list throws here.
+		victimEffectHandler.ActivateEffect(mSentryBot.Weapon.ImpactEffects[0], id);
+	}
+	
+	private void UnsubscribeDamageEvent()
+	{
+		if(mDamageEventHandler != null)
+		{
+			mDamageEventHandler.EventAttacked -= OnVictimAttacked;
+			mDamageEventHandler = null;
+		}
+	}
 }
