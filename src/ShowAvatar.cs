@@ -22,6 +22,7 @@ public class ShowAvatar : CalletorBehaviour
 
     void OnEnable()
     {
+        mAvatarTexture = gameObject.GetComponent<UITexture>();
         // Any missing singleton, player id or texture skips the lookup, and the texture keeps
         // whatever it showed.
         if ((UserSearchManager.Get == null)
@@ -55,6 +56,7 @@ public class ShowAvatar : CalletorBehaviour
         mPlayerUser.AvatarDownloadFailed += HandleMPlayerUserAvatarDownloadFailed;
 
         CalletorClient.Get.FindByCalletorIdSucceeded -= HandleCalletorClientGetFindByCalletorIdSucceeded;
+        CalletorClient.Get.FindByCalletorIdFailed -= HandleCalletorClientGetFindByCalletorIdFailed;
 
         mPlayerUser.GetAvatar();
     }
