@@ -47,6 +47,7 @@ public class ShowPlayerAvatar : CalletorBehaviour
 		byte[] bytes = new byte [file_stream.Length];
 		// Cast to int limits the read to files under 2 GB.
 		file_stream.Read(bytes, 0, (int)file_stream.Length);
+		file_stream.Close();
 		playerTexture.LoadImage(bytes);
 
 		mAvatarMaterial.mainTexture = playerTexture;
