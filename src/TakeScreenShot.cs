@@ -33,8 +33,14 @@ public class TakeScreenShot : CalletorBehaviour
 	
 	void OnDisable()
 	{
-		// Subscription happens on every disable, so it is added repeatedly.
+		// Subscription is renewed on every disable, so it is held only once.
+		GUIChopShopEventManager.Get.ChangeCodeWalkerSlot -= HandleGUIChopShopEventManagerGetChangeCodeWalkerSlot;
 		GUIChopShopEventManager.Get.ChangeCodeWalkerSlot += HandleGUIChopShopEventManagerGetChangeCodeWalkerSlot;
+	}
+	
+	void OnDestroy()
+	{
+		GUIChopShopEventManager.Get.ChangeCodeWalkerSlot -= HandleGUIChopShopEventManagerGetChangeCodeWalkerSlot;
 	}
 	
 	/// <summary>
