@@ -352,8 +352,8 @@ public class TextManager : CalletorBehaviour
             {
                 sb.AppendLine("   <Row>");
                 sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + i.Id.ToString() + "</Data></Cell>");
-                sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + mEnText + "</Data></Cell>");
-                sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + mCnTextItem.Text + "</Data></Cell>");
+                sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + System.Security.SecurityElement.Escape(mEnText) + "</Data></Cell>");
+                sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + System.Security.SecurityElement.Escape(mCnTextItem.Text) + "</Data></Cell>");
                 sb.AppendLine("    <Cell><Data ss:Type=\"String\">" + mCnTextItem.EnHash + "</Data></Cell>");
                 sb.AppendLine("   </Row>");
             }
