@@ -269,6 +269,7 @@ public class TurnStageSendingTurn : TurnStageBase
 	{
 		PopUpManager.Get.HidePopUp( PopUpManager.PopUpType.SendFailed );
 		DetachFromSendEvents();
+		DetachFromEvents();
 		// Cancelling drops the unsent turn and leaves the dojo, and this stage never sets
 		// mFinished.
 		HakitsuManager.Get.LeaveDojo();
