@@ -41,7 +41,7 @@ public class UINewsItem : CalletorBehaviour {
 		}
 
 		// The collider is fitted after the line moves so that it covers the whole entry.
-		Bounds newsEntryBounds = NGUIMath.CalculateAbsoluteWidgetBounds(transform);
+		Bounds newsEntryBounds = NGUIMath.CalculateRelativeWidgetBounds(transform);
 
 		((BoxCollider)collider).center = newsEntryBounds.center;
 		((BoxCollider)collider).extents = newsEntryBounds.extents;

@@ -16,6 +16,18 @@ public static class NGUIMath
         return new Bounds(0.5f * (min + max), max - min);
     }
 
+    // Bounds of the widgets on and below trans, in trans's own local space.
+    public static Bounds CalculateRelativeWidgetBounds(Transform trans)
+    {
+        Vector3 min;
+        Vector3 max;
+        if (!BoundsOf(Map(WidgetCorners(trans), trans.worldToLocalMatrix), out min, out max))
+        {
+            return new Bounds(Vector3.zero, Vector3.zero);
+        }
+        return new Bounds(0.5f * (min + max), max - min);
+    }
+
     internal static Vector3[] WidgetCorners(Transform trans)
     {
         List<Vector3> corners = new List<Vector3>();
