@@ -76,6 +76,11 @@ public class User
     IEnumerator WaitForResponse(WWW www)
     {
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            OnAvatarDownloadFailed(new AvatarEventArgs(null));
+            yield break;
+        }
         Texture texture = www.texture;
         // If another download has already filled the pool, the first entry stays cached, but this
         // caller still receives its own texture.
