@@ -203,7 +203,7 @@ public class ScrollPanelItemViewManager : CalletorBehaviour
 	{
 		// big starting point on the first one or two
 		float shortestDistance = 1000f;
-		// This compares absolute x distances from the content's x. The 1000 start value means
+		// This compares signed x distances from the content's x. The 1000 start value means
 		// containers 1000 or more away are never chosen.
 		float position;
 		Transform moveObject = null;
@@ -215,7 +215,7 @@ public class ScrollPanelItemViewManager : CalletorBehaviour
 			cont.DisableDot();
 			
 			// value in the axies
-			position = System.Math.Abs(System.Math.Abs(cont.gameObject.transform.position.x) - System.Math.Abs(mDragPanelContent.transform.position.x));
+			position = System.Math.Abs(cont.gameObject.transform.position.x - mDragPanelContent.transform.position.x);
 						
 			// check to see if the new value found is smaller
 			// this establishes which tier item is closest to the center
