@@ -276,9 +276,9 @@ public class KeyBoardUpCameraTouchHandler : CalletorBehaviour {
 	}
 
  	/// <summary>
- 	/// Runs on the physics step, so a short touch phase can fall between two steps and be missed.
+ 	/// Runs every frame, so no short touch phase is missed.
  	/// </summary>
- 	void FixedUpdate ()
+ 	void Update ()
 	{
 		// Drag runs before pinch in every step, so on a two-finger frame the pinch state is the
 		// one that changes.
