@@ -1,6 +1,7 @@
 using P31RestKit;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MatchListRequestEventArgs : EventArgs {
   #region Fields
@@ -775,8 +776,8 @@ public class CalletorMatch : IXPlatformMatch {
         if ( opponent != null && player != null ) {
           // Timestamps must match the exact pattern, or ParseExact throws and the whole list pass
           // fails. They are compared against UtcNow, so they are assumed to be UTC.
-          DateTime oppLastTurn = DateTime.ParseExact( player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", null );
-          DateTime plyLastTurn = DateTime.ParseExact( opponent.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", null );
+          DateTime oppLastTurn = DateTime.ParseExact( player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture );
+          DateTime plyLastTurn = DateTime.ParseExact( opponent.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture );
           oppLastTurn = DateTime.Compare( plyLastTurn, oppLastTurn ) > 0 ? plyLastTurn : oppLastTurn;
           TimeSpan timeSinceLastAction = DateTime.UtcNow - oppLastTurn;
           if ( timeSinceLastAction.TotalDays > 21 ) {
@@ -839,8 +840,8 @@ public class CalletorMatch : IXPlatformMatch {
 
             // The player's last turn is used, but never earlier than creation. Example: created
             // day 0, last turn day 3, now day 18: 15 days have passed, so the match times out.
-            DateTime creationTime = DateTime.ParseExact( match.CreationDateTime, "yyyy/MM/dd HH:mm:ss", null );
-            DateTime oppLastTurn = DateTime.ParseExact( player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", null );
+            DateTime creationTime = DateTime.ParseExact( match.CreationDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture );
+            DateTime oppLastTurn = DateTime.ParseExact( player.LastTurnDateTime, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture );
             oppLastTurn = DateTime.Compare( creationTime, oppLastTurn ) > 0 ? creationTime : oppLastTurn;
             TimeSpan timeSinceLastAction = DateTime.UtcNow - oppLastTurn;
             if ( timeSinceLastAction.TotalDays > 14 ||  MatchManager.Get.Debug2MinTimeout && timeSinceLastAction.TotalMinutes > 2) {
