@@ -215,7 +215,6 @@ public class MarketMenuManager : CalletorBehaviour
 		// listen for product data being returned
 		PurchaseManager.Get.ProductDataRequestFailed += HandlePurchaseManagerGetProductDataRequestFailed;
 		PurchaseManager.Get.ProductDataRequestSucceeded += HandlePurchaseManagerGetProductDataRequestSucceeded;
-		// This subscription is never removed in OnDestroy, unlike the two purchase events.
 		AuthenticationManager.Get.AuthenticationSucceeded += HandleAuthenticationSucceeded;
 
 		// Dictionary.Add throws on a duplicate key, so Start must run only once. A screen missing
@@ -274,6 +273,7 @@ public class MarketMenuManager : CalletorBehaviour
         PurchaseManager.Get.ProductDataRequestFailed -= HandlePurchaseManagerGetProductDataRequestFailed;
         // After this point no purchase events reach a destroyed manager.
         PurchaseManager.Get.ProductDataRequestSucceeded -= HandlePurchaseManagerGetProductDataRequestSucceeded;
+        AuthenticationManager.Get.AuthenticationSucceeded -= HandleAuthenticationSucceeded;
 	}
 	
 	/// <summary>
