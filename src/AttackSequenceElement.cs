@@ -38,6 +38,11 @@ public class AttackSequenceElement : SequenceElement
 	/// </summary>
 	private int mTotalVictims;
 	
+	/// <summary>
+	/// The damage event source this attack listens to, so its handler is removed when it ends.
+	/// </summary>
+	private DamageEventHandler mDamageEventHandler;
+	
 	public AttackSequenceElement(BotState bot)
 	{
 		mBot = bot;
@@ -150,19 +155,15 @@ public class AttackSequenceElement : SequenceElement
 						damageHandler.AttackerWeapon = mBot.Weapon;
 						
 						damageHandler.Id = 0;
-						damageHandler.EventAttacked += delegate(object sender, DamageEventHandler.AttackedEventArgs args) {
-							InitiatateAllVictimsAnimations();
-							InitiatateAllVictimsEffects();
-						};
+						mDamageEventHandler = damageHandler;
+						damageHandler.EventAttacked += OnDamageEvent;
 					} else if(mBot.Weapon.SplashDamage > 0) {
 						DamageEventHandler damageHandler = mBot.GetBotModel().GetComponent<DamageEventHandler>();
 						damageHandler.AttackerWeapon = mBot.Weapon;
 						
 						damageHandler.Id = 0;
-						damageHandler.EventProjectileHitOnBlockerObject += delegate(object sender, DamageEventHandler.AttackedEventArgs args) {
-							InitiatateAllVictimsAnimations();
-							InitiatateAllVictimsEffects();
-						};
+						mDamageEventHandler = damageHandler;
+						damageHandler.EventProjectileHitOnBlockerObject += OnDamageEvent;
 					}
 				}
 				else
@@ -249,12 +250,28 @@ public class AttackSequenceElement : SequenceElement
 					}
 				}
 				
+				// The damage event source outlives this attack, so its handler is removed.
+				if(mDamageEventHandler != null)
+				{
+					mDamageEventHandler.EventAttacked -= OnDamageEvent;
+					mDamageEventHandler.EventProjectileHitOnBlockerObject -= OnDamageEvent;
+				}
+				
 				// This is the only place the attack reports completion.
 				return true;
 			}
 		}
 		
 		return false;
+	}
+	
+	/// <summary>
+	/// The damage event's handler: it starts the victims' reactions and effects.
+	/// </summary>
+	private void OnDamageEvent(object sender, DamageEventHandler.AttackedEventArgs args)
+	{
+		InitiatateAllVictimsAnimations();
+		InitiatateAllVictimsEffects();
 	}
 	
 	/// <summary>
