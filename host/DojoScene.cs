@@ -162,6 +162,7 @@ public static partial class Host
         Send(Button<SendMessageOnClick>(Ui("Review/PositiveReview"), "CancelButton"), review, "OnCancel");
         Send(Button<SendMessageOnClick>(Ui("Review/NegativeReview"), "EmailButton"), review, "OnEmail");
         Send(Button<SendMessageOnClick>(Ui("Review/NegativeReview"), "CancelButton"), review, "OnCancel");
+        PopUps();
         Activate(dojo);
     }
 

@@ -219,6 +219,15 @@ public static partial class Host
         bar.rightSprite = Child(topBar, "RightSprite");
         Activate(topBar);
         Activate(MessageBoxOn(UiRoot("MessageBox")));
+        PopUps();
+
+        Menus();
+        Activate(Root("MenuManager", typeof(MenuManager)));
+    }
+
+    // The scene's pop-ups of PopupConfig and the PopUpManager that finds them.
+    static void PopUps()
+    {
         foreach (string name in new[] { "LoadingPopUp", "SendFailedPopUp", "RetryCancelPopUp" })
         {
             GameObject popUp = UiRoot(name);
@@ -232,9 +241,6 @@ public static partial class Host
             Activate(popUp);
         }
         Activate(Root("PopUpManager", typeof(PopUpManager)));
-
-        Menus();
-        Activate(Root("MenuManager", typeof(MenuManager)));
     }
 
     // The menus of Hackitsu_GameConfig that have a Menu class, each with what it looks up.
