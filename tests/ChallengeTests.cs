@@ -149,6 +149,25 @@ public class ChallengeDojoTests : DojoTest
         Assert.Equal(string.Format(Text("CHALLENGE_BOOTCAMP_POST"), HakitsuManager.GetCodingStyleName(CodingStyle.AutoComplete)), Ui<UILabel>("ContextMenu/PostChallenge/Credits").text);
     }
 
+    // The bootcamp played again by a player who passed it before pays no credits a second time.
+    [Fact]
+    public void BootcampPassedBeforePaysNoCreditsWhenPlayedAgain()
+    {
+        SignIn();
+        Open(Menu.MenuType.DifficultyMenu);
+        Tap("DifficultyMenu/CodeFinger");
+        uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
+        Tap("ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/bootcamp/Challenge1");
+        EnterThroughLoadingScene();
+        StartChallenge("bootcamp", 0);
+        PlayRound(0, "Move 3 5");
+        PlayRound(1, "Turn 4 8", "Move 5 8");
+        PlayRound(2, "Move 3 6", "Turn 2 6", "Move 1 6");
+
+        Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
+        Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
+    }
+
     // Types each line the steps ask for on the lines from 4.
     private void TypeRound(int round, params string[] lines)
     {

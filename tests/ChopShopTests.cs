@@ -48,6 +48,25 @@ public class ChopShopTests : ChopShopTest
         Assert.Equal(name, ShownName());
     }
 
+    // A bot saved with no rig type is taken as the heavy rig, under which its config is kept, so
+    // the chop shop can be left.
+    [Fact]
+    public void ABotSavedWithNoRigTypeIsTakenAsHeavyAndTheChopShopIsLeft()
+    {
+        SignIn();
+        PlayerManager.Get.CurrentSaveData.Robots[0].TheBotLoadOutConfigs.BotRigType = BotType.NotSet;
+        EnterChopShop();
+        string name = ShownName();
+        Tap("SideTabs/SideTab2");
+        Tap("SideTabs/SideTab1");
+        Assert.Equal(name, ShownName());
+        Assert.True(Find("RigSelection/Heavy").GetComponent<UICheckbox>().isChecked);
+
+        Tap("BackButton");
+
+        Assert.Equal("SlimLoadingScene", Application.loadedLevelName);
+    }
+
     [Fact]
     public void ABundleTheStoreCannotSellShowsTheNetworkFailureInTheChopShopsMessageBox()
     {

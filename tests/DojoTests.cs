@@ -13,6 +13,8 @@ public class DojoTests : DojoTest
     {
         SignIn();
         PlayInDojo(NewMatch(CodingStyle.FreeCoding));
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
+        TypeLine(4, "Move(\"forward\",1);");
         Tap(Ui<SelectBot>("BotButtons/Bot1"));
         BotState bot = DojoManager.Get.SelectedBotState;
         Assert.Same(DojoManager.Get.GetPlayerBots().ElementAt(1), bot);
@@ -36,6 +38,12 @@ public class DojoTests : DojoTest
         Assert.Equal(new[] { 6 }, DojoManager.Get.DojoCodeEditor.GetEditorSettings().CurrentErrorList);
         Assert.Equal("SpriteGradiant_white", CodeEditor.MainCodeEditor.CodeLineList[5].CodeBackground.spriteName);
         Assert.Equal(2, bot.GetBotMoves().Count);
+
+        // The first bot, picked after this error, shows its code and keeps it when a line is typed.
+        Tap(Ui<SelectBot>("BotButtons/Bot0"));
+        Assert.Equal("Move(\"forward\", 1);", CodeEditor.MainCodeEditor.CodeLineList[3].CodeText.text.Trim());
+        TypeLine(5, "");
+        Assert.IsType<MoveCode>(Assert.Single(DojoManager.Get.SelectedBotState.GetBotMoves()));
     }
 
     // Job 20: CodeFinger. With Move picked, a tap two tiles ahead adds a step forward; with Turn,
@@ -205,6 +213,33 @@ public class DojoTests : DojoTest
         OpenAsBob();
         RunUntil(() => stored.Status == TurnBasedMatchStatus.Ended);
         Assert.Equal(TurnBasedMatchOutcome.Lost, stored.Participants[1].Outcome);
+    }
+
+    // Job 22: a won turn whose send fails and is cancelled leaves the Dojo; opened and won again,
+    // the win is sent and reported once.
+    [Fact]
+    public void CancelledSendLeavesAndTheWinPlayedAgainIsReportedOnce()
+    {
+        UseResourceFile("WebTests.xml", "<WebTests><List><WebTest><MethodName>sendWin</MethodName>" +
+            "<ErrorType>Http</ErrorType><NumTimes>1</NumTimes></WebTest></List></WebTests>");
+        Action<MatchData> win = match =>
+        {
+            match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
+            match.MatchState.CurrentCores[1].CurrentHealth = 1;
+        };
+        PlayAgainstBob(win);
+        PlayOneStep("Hack();");
+        RunUntil(() => Scene("SendFailedPopUp").activeSelf);
+        Tap("SendFailedPopUp/CancelButton");
+        RunUntil(() => Application.loadedLevelName == "MainMenu");
+
+        OpenNetworkMatch();
+        RunUntil(TurnStage.CodeCustomisation);
+        PlayOneStep("Hack();");
+        RunUntil(TurnStage.Disabled);
+
+        Assert.Equal(TurnBasedMatchOutcome.Won, Server.Matches.Single().Participants[0].Outcome);
+        Assert.Equal(1, LeaderboardsManager.Get.GetTotalVictories());
     }
 
     // Job 23: resigning on one's own turn from the pause menu, confirmed, sends the resignation;
