@@ -178,7 +178,7 @@ public class GUIChopShopBotSlotHandler : CalletorBehaviour
             BotConfig config;
             // The config lookup's result is ignored; if the slot has no config for its rig type,
             // config stays null and the next lines throw.
-            var tmp = mCodeWalkerSlotBotConfigs[currentSlotIndex].TryGetValue(mSlotsBotType[currentSlotIndex],out config);
+            mCodeWalkerSlotBotConfigs[currentSlotIndex].TryGetValue(mSlotsBotType[currentSlotIndex],out config);
             
             NameSelection.SetName(mCodeWalkerSlotsBotNames[currentSlotIndex]);
             mSlotsBotType[currentSlotIndex] = config.TheBotLoadOutConfigs.BotRigType;
@@ -319,7 +319,7 @@ public class GUIChopShopBotSlotHandler : CalletorBehaviour
         // Guards against NotSet, assuming it converts to -1.
         if (selectedTabIndex != -1)
         {
-            return mCodeWalkerSlotsBotNames[(int)selectedTabIndex].ToString();
+            return mCodeWalkerSlotsBotNames[selectedTabIndex].ToString();
         }
             
         return string.Empty;
