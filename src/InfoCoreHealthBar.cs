@@ -38,7 +38,7 @@ public class InfoCoreHealthBar : CalletorBehaviour
             mCurrentHealth = mSelectedCore.CurrentHealth;
 
             // A zero MaxHealth gives infinity or NaN as a float rather than an exception.
-            float ratio = (float)(mCurrentHealth * 100f / mMaxHealth);
+            float ratio = mCurrentHealth * 100f / mMaxHealth;
             mHealthLabel.text = mCurrentHealth.ToString();
             ratio = 100.0f - ratio;
             // The clip panel slides left by the share of health lost; for example, at 40 of 100

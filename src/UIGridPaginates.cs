@@ -56,7 +56,7 @@ public class UIGridPaginates : CalletorBehaviour
         }
         else
         {
-             GameObject Paginates = (GameObject)Instantiate(this.mPaginatesBluePrint) as GameObject;
+             GameObject Paginates = Instantiate(this.mPaginatesBluePrint) as GameObject;
         
              Paginates.transform.parent = this.gameObject.transform;
         
