@@ -128,9 +128,9 @@ public class DojoGraphicsManager : CalletorBehaviour
         }
     }
 
-    public void FireComabtRifleEffects(GameObject gameObject, BotState par1)
+    public void FireComabtRifleEffects(GameObject gameObject, BotState botState)
     {
-        FireProjectile(gameObject, par1, CombatRiflProjectilePrefab);
+        FireProjectile(gameObject, botState, CombatRiflProjectilePrefab);
     }
 
     public void FireGatlinggun(GameObject botGameObject, BotState botState)
@@ -272,7 +272,7 @@ public class DojoGraphicsManager : CalletorBehaviour
         rocket.AddComponent<Rigidbody>();
         // No gravity for rocket
         rocket.rigidbody.useGravity = false;
-        rocket.rigidbody.velocity = new Vector3((float)velocityX, 0f, (float)velocityY);
+        rocket.rigidbody.velocity = new Vector3(velocityX, 0f, velocityY);
     }
 
     public Vector3 GridToWorldSpace(Vector2 objectGridPosition)
@@ -707,7 +707,7 @@ public class DojoGraphicsManager : CalletorBehaviour
         p.transform.localEulerAngles = vecBarrelLocalRotation;
         p.AddComponent<Rigidbody>();
         p.rigidbody.useGravity = false;
-        p.rigidbody.velocity = new Vector3((float)velocityX, 0f, (float)velocityY);
+        p.rigidbody.velocity = new Vector3(velocityX, 0f, velocityY);
     }
 
     public static void ResetEyeBeamColour(GameObject xBot)
