@@ -56,12 +56,7 @@ public class ChallengeDojoTests : DojoTest
         Tap("LoginMenu/SelectAvatar/ContinueButton");
         RunUntil(() => Application.loadedLevelName == "SlimLoadingScene");
         EnterThroughLoadingScene();
-        StartChallenge("bootcamp", 0);
-        PlayRound(0, "Move 3 5");
-        PlayRound(1, "Turn 4 8", "Move 5 8");
-        PlayRound(2, "Move 3 6", "Turn 2 6", "Move 1 6");
-
-        Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
+        PlayBootcamp();
         Assert.Equal(Text("CHALLENGE_COMPLETE"), Ui<UILabel>("ContextMenu/PostChallenge/Complete").text);
         Assert.Equal(3, HakitsuManager.Get.GetStarRating("bootcamp", 0, CodingStyle.CodeFinger));
         Tap(Ui<BoxCollider>("ContextMenu/PostChallenge/2-Next/BackgroundNext"));
@@ -159,13 +154,18 @@ public class ChallengeDojoTests : DojoTest
         uint credits = PurchaseManager.Get.GetCurrentCodingCredits();
         Tap("ChallengesMenu/ScrollPanel/DragPanel/DragPanelContents/bootcamp/Challenge1");
         EnterThroughLoadingScene();
+        PlayBootcamp();
+        Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
+    }
+
+    // The bootcamp's three rounds played with CodeFinger orders, up to its post-challenge menu.
+    private void PlayBootcamp()
+    {
         StartChallenge("bootcamp", 0);
         PlayRound(0, "Move 3 5");
         PlayRound(1, "Turn 4 8", "Move 5 8");
         PlayRound(2, "Move 3 6", "Turn 2 6", "Move 1 6");
-
         Assert.True(Ui("ContextMenu/PostChallenge").activeSelf);
-        Assert.Equal(credits, PurchaseManager.Get.GetCurrentCodingCredits());
     }
 
     // Types each line the steps ask for on the lines from 4.
