@@ -198,11 +198,7 @@ public class DojoTests : DojoTest
     [Fact]
     public void WonMatchIsSentReportedAndAcknowledgedByTheLoser()
     {
-        PlayAgainstBob(match =>
-        {
-            match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
-            match.MatchState.CurrentCores[1].CurrentHealth = 1;
-        });
+        PlayAgainstBob(OneHackFromWinning);
         PlayOneStep("Hack();");
         RunUntil(TurnStage.Disabled);
 
@@ -222,12 +218,7 @@ public class DojoTests : DojoTest
     {
         UseResourceFile("WebTests.xml", "<WebTests><List><WebTest><MethodName>sendWin</MethodName>" +
             "<ErrorType>Http</ErrorType><NumTimes>1</NumTimes></WebTest></List></WebTests>");
-        Action<MatchData> win = match =>
-        {
-            match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
-            match.MatchState.CurrentCores[1].CurrentHealth = 1;
-        };
-        PlayAgainstBob(win);
+        PlayAgainstBob(OneHackFromWinning);
         PlayOneStep("Hack();");
         RunUntil(() => Scene("SendFailedPopUp").activeSelf);
         Tap("SendFailedPopUp/CancelButton");
@@ -274,6 +265,13 @@ public class DojoTests : DojoTest
         OpenNetworkMatch();
         RunUntil(TurnStage.CodeCustomisation);
         return bob;
+    }
+
+    // The first bot stands before the opponent's core, which one hack destroys.
+    private static void OneHackFromWinning(MatchData match)
+    {
+        match.MatchState.CurrentBots[0].GridPosition = new Vector2Serializable(4, 1);
+        match.MatchState.CurrentCores[1].CurrentHealth = 1;
     }
 
     // Bob, signed in on this device after Ada, opens the match from his lobby.
