@@ -377,16 +377,16 @@ public class LeaderboardUI : Menu
 			return;
 		}
 		
-		// Gold, silver and bronze go to positions 0, 1 and 2 as passed in.
-		if (position == 0)
+		// Gold, silver and bronze go to positions 1, 2 and 3, as the board counts from 1.
+		if (position == 1)
 		{
 			leaderboardEntry.SetHighlightType(LeaderboardEntry.HighlightType.Gold);
 		}
-		else if (position == 1)
+		else if (position == 2)
 		{
 			leaderboardEntry.SetHighlightType(LeaderboardEntry.HighlightType.Silver);
 		}
-		else if (position == 2)
+		else if (position == 3)
 		{
 			leaderboardEntry.SetHighlightType(LeaderboardEntry.HighlightType.Bronze);
 		}

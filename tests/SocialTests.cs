@@ -167,6 +167,9 @@ public class LeaderboardTests : SocialTest
         RunUntil(() => Board().Length == 10 && Board()[7] == "8 ADA 4");
         Assert.Equal("TOTAL WINS", Scene("Leaderboards/Title").GetComponent<UILabel>().text);
         Assert.Equal("1 P8 17", Board()[0]);
+        // The first three places pulse (gold, silver, bronze); the fourth does not.
+        EngineLoop.RunFrames(10);
+        Assert.Equal(new[] { true, true, true, false }, Scene("Leaderboards/EntriesPanel/Entries").GetComponentsInChildren<LeaderboardEntry>().Take(4).Select(e => e.Highlight.alpha > 0f));
 
         Tap("Leaderboards/ButtonTableHistory");
         RunUntil(() => Board()[9] == "10 ADA 4");
