@@ -54,7 +54,6 @@ public class GUILoadOutSectionHandler : CalletorBehaviour
         GUIChopShopEventManager.Get.ChangeLoadOutTabType += HandleChangeLoadOutTab;
         GUIChopShopEventManager.Get.RefreshGrid += HandleRefreshGrid;
         GUIChopShopEventManager.Get.ReloadGrid += HandleReloadGrid;
-        mIsDataInit = false;
     }
 
     private void OnDestroy()
