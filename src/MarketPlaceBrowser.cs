@@ -194,19 +194,17 @@ public class MarketPlaceBrowser : CalletorBehaviour
 				
 			case "Disposable":
 				
-				if(ProfileManager.Instance.Current.CurrentUser.SlotA != null)
+				// Either slot may hold the disposable, and an empty slot holds none.
+				if((ProfileManager.Instance.Current.CurrentUser.SlotA == null || 
+					ProfileManager.Instance.Current.CurrentUser.SlotA.Name != weaponDetail.WeaponGroup) && 
+					(ProfileManager.Instance.Current.CurrentUser.SlotB == null || 
+					ProfileManager.Instance.Current.CurrentUser.SlotB.Name != weaponDetail.WeaponGroup))
 				{
-					// SlotB is read whenever SlotA is set. Disposables are not listed at all while
-					// SlotA is null.
-					if(ProfileManager.Instance.Current.CurrentUser.SlotA.Name != weaponDetail.WeaponGroup && 
-						ProfileManager.Instance.Current.CurrentUser.SlotB.Name != weaponDetail.WeaponGroup)
-					{
-						playerDoesntHaveWeapon.Add(weaponDetail);	
-					}
-					else
-					{					
-						playerHasWeapon.Add(weaponDetail);
-					}
+					playerDoesntHaveWeapon.Add(weaponDetail);	
+				}
+				else
+				{					
+					playerHasWeapon.Add(weaponDetail);
 				}
 			break;
 
