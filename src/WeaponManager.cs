@@ -208,9 +208,8 @@ public class WeaponManager : CalletorBehaviour
             case "laser_gun_hb":
                 weapon.WeaponType = TypeOfWeapon.LaserHeavy;
                 break;
-            // Shares the LaserAxeElectric type with "laser_axe_eb".
             case "laser_gun_eb":
-                weapon.WeaponType = TypeOfWeapon.LaserAxeElectric;
+                weapon.WeaponType = TypeOfWeapon.LaserElectric;
                 break;
             case "laser_gun_lb":
                 weapon.WeaponType = TypeOfWeapon.LaserLight;
