@@ -50,10 +50,11 @@ public class CreateGameButton : CalletorBehaviour
 			return;
 		}
 		
-		// Subscription happens before FindMatch so a result raised immediately is still received.
-		AttachToEvents();
 		if (JoinGame == true)
 		{
+			// Subscription happens before FindMatch so a result raised immediately is still
+			// received.
+			AttachToEvents();
 			HakitsuManager.Get.IsMatchMaking = true;
 			MatchManager.Get.FindMatch();
 		}
