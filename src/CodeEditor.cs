@@ -667,13 +667,14 @@ public class CodeEditor : CalletorBehaviour
 	private void SetupErrorsAndHighlights()
 	{
 		// Marks are read in one pass, in order. CurrentErrorList and CurrentHighlightList must be
-		// ascending by line number and share a single index, so a line that matches neither list
+		// ascending by line number, each with its own index, so a line that matches neither list
 		// is simply skipped.
 		foreach(CodeLine line in mCodeLineList)
 		{
 			line.ClearError();
 		}
 		int count = 0;
+		int highlightCount = 0;
 		foreach(CodeLine line in mCodeLineList)
 		{
 			if(mSettings.CurrentErrorList.Count > count && line.NumberLine == mSettings.CurrentErrorList[count])
@@ -681,10 +682,10 @@ public class CodeEditor : CalletorBehaviour
 				line.SetError();
 				count++;
 			}
-			else if(mSettings.CurrentHighlightList.Count > count && line.NumberLine == mSettings.CurrentHighlightList[count])
+			else if(mSettings.CurrentHighlightList.Count > highlightCount && line.NumberLine == mSettings.CurrentHighlightList[highlightCount])
 			{
 				line.SetCemHighlight();
-				count++;
+				highlightCount++;
 			}
 			else
 			{
