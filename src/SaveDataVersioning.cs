@@ -144,8 +144,8 @@ public abstract class SaveDataVersioning
                 {
                     if (string.Compare(functionName.InnerXml, "StrongPunch") == 0)
                     {
-                        // Removing the node inside the loop over its siblings can skip the
-                        // following WeaponFunction.
+                        // The node list has already read the next WeaponFunction, so removing
+                        // this one skips none.
                         weaponFnElement.ParentNode.RemoveChild(weaponFnElement);
                     }
                 }
